@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MyBack : MonoBehaviour
+{
+    public static string demoSceneMyBack;
+    public static string sceneTypeMyBack;
+}

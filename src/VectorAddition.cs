@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class VectorAddition : MonoBehaviour
+{
+    public Transform vectorA; 
+    public Transform vectorB; 
+    public Transform result;  
+
+    void Start()
+    {
+        if (vectorA == null || vectorB == null)
+        {
+            Debug.LogError("Please assign all vector Transforms in the Inspector.");
+            return;
+        }
+
+        // Places this object at A minus B, the point from B to A, not their sum.
+        Vector3 resultingPosition = vectorA.position - vectorB.position;
+
+        transform.position = resultingPosition;
+
+        Debug.Log("Resulting Position: " + resultingPosition);
+    }
+
+    void Update()
+    {
+        // Recomputed every frame so it follows the ends while they are dragged; it has no null
+        // check, unlike Start.
+        Vector3 resultingPosition = vectorA.position - vectorB.position;
+        transform.position = resultingPosition;
+    }
+}

@@ -1,0 +1,112 @@
+using _TALTANOR.Script.Physic.Chapter2Motion;
+using UnityEngine;
+using System; // Important for Action
+
+namespace _TALTANOR.Script.Physic.Chapter2Motion
+{
+    /// <summary>
+    /// Solves s = u*t + a*t^2/2. Only mode 0 registers a solver, so modes 1 to 3 change the locked
+    /// row and the equation but compute nothing here.
+    /// </summary>
+    public class EducationCarDistanceTimeOptimized : BaseMotionPhysicsOptimized
+    {
+        // 4 rows: s, u, a, t 
+        public PhysicsProperty propS; // Var Doc
+        public PhysicsProperty propU; // Var Van_toc_dau
+        public PhysicsProperty propA; // Var Gia_toc
+        public PhysicsProperty propT; // Var Thoi_gian
+
+        // --- STEP 1: Initial Values  ---
+        protected override void InitializeProperties()
+        {
+            // Init s: Default 0, Range 0-500
+            propS.Initialize(0f, 0f, 500f, (val) => val_s = val);
+
+            // Init u: Default 5, Range 0-50
+            propU.Initialize(5f, 0f, 50f, (val) => val_u = val);
+
+            // Init a: Default 10, Range -20 - 20
+            propA.Initialize(10f, -20f, 20f, (val) => val_a = val);
+
+            // Init t: Default 5, Range 0-30
+            propT.Initialize(5f, 0f, 30f, (val) => val_t = val);
+        }
+
+        // --- STEP 2: Reset Default Behaviors ---
+        protected override void ResetDefaults()
+        {
+            // 1. Reset BackEnd
+            val_u = 5f;
+            // Unlike InitializeProperties, this sets a to 10, not 0; the two are consistent here.
+            // With these defaults, mode 0 gives s = 5*5 + 0.5*10*25 = 150 m.
+            val_a = 10f;
+            val_t = 5f;
+            val_s = 0f;
+
+            // position mode start 0
+            propS.ResetTo(0);
+
+            // 2. Reset UI
+            propU.ResetTo(5);
+            propA.ResetTo(10);
+            propT.ResetTo(5);
+        }
+
+        // --- STEP 3: Setup UI interaction according to Mode ---
+        protected override void SetupUIForMode(int mode)
+        {
+            // enable all first 
+            propS.SetInteractable(true);
+            propU.SetInteractable(true);
+            propA.SetInteractable(true);
+            propT.SetInteractable(true);
+
+            switch (mode)
+            {
+                case 0: // --- DEFAULT MODE: FIND DISTANCE (s) ---
+                        // Lock s + Override "?"
+                    propS.SetInteractable(false, "?");
+                    // Equation index 0
+                    ActivateEquation(0);
+                    break;
+
+                case 1: // --- MODE A: FIND VELOCITY (u) ---
+                        // Lock u + Override "?"
+                    propU.SetInteractable(false, "?");
+                    // Equation index 1
+                    ActivateEquation(1);
+                    break;
+
+                case 2: // --- MODE B: FIND ACCELERATION (a) ---
+                        // Lock a + Override "?"
+                    propA.SetInteractable(false, "?");
+                    // Equation index 2
+                    ActivateEquation(2);
+                    break;
+                case 3: // --- MODE C: FIND TIME (t) ---
+                        // Lock t + Override "?"
+                    propT.SetInteractable(false, "?");
+                    // Equation index 3
+                    ActivateEquation(3);
+                    break;
+            }
+        }
+
+        // --- STEP 4: Register Solvers---
+        protected override void RegisterSolvers()
+        {
+            // Default Mode 0: Find Distance S
+            _solvers.Add(0, () =>
+            {
+                // Example: u = 5, a = 10, t = 5 gives 25 + 125 = 150 m. A negative a can make s
+                // negative, and the slider then widens below 0.
+                val_s = (val_u * val_t) + (0.5f * val_a * val_t * val_t);
+                feedbackText.text = $"s: {val_s:F2} m";
+                propS.SetCalculatedValue(val_s);
+                // v is computed after s but is not shown in any row. It is stored only for other
+                // code that reads val_v.
+                val_v = val_u + (val_a * val_t);
+            });
+        }
+    }
+}
