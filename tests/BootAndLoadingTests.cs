@@ -1,0 +1,126 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Start;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class BootAndLoadingTests : EngineTest
+    {
+        [Fact]
+        public void WithoutDeepLinkTheBootSceneGoesToTheLoadingScene()
+        {
+            FollowScenes();
+            Open(Scenes.Boot);
+            Frames(0.1f);
+            Assert.Equal(Scenes.Loading, ActiveScene);
+            Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        }
+
+        [Fact]
+        public void LoadingBarTweensToFullAndTheMenuLoadsInPortrait()
+        {
+            FollowScenes();
+            Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Screen.orientation = ScreenOrientation.LandscapeLeft;
+            Open(Scenes.Loading);
+            var bar = Find<Slider>("LoadingBar");
+            var text = Find<TextMeshProUGUI>("LoadingText");
+
+            Frames(0.65f);
+            Assert.Equal(0.75f, bar.value, 3);
+            Assert.Equal("75%", text.text);
+            Frames(0.8f);
+            Assert.Equal(1f, bar.value, 3);
+            Assert.Equal("100%", text.text);
+            Assert.Equal(Scenes.Loading, ActiveScene);
+            Frames(1.1f);
+            Assert.Equal(Scenes.Menu, ActiveScene);
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        }
+
+        [Fact]
+        public void WithoutNetworkTheLoadingScreenWaitsAndRetriesUntilItIsBack()
+        {
+            FollowScenes();
+            Application.OverrideReachability(NetworkReachability.NotReachable);
+            Open(Scenes.Loading);
+            Frames(5f);
+            Assert.Equal("No internet connection. Please connect...", Find<TextMeshProUGUI>("LoadingText").text);
+            Assert.Equal(Scenes.Loading, ActiveScene);
+
+            Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Frames(3.1f);
+            Assert.NotEqual("No internet connection. Please connect...", Find<TextMeshProUGUI>("LoadingText").text);
+            Frames(3f);
+            Assert.Equal(Scenes.Menu, ActiveScene);
+        }
+
+        [Fact]
+        public void LodingManagerLoadsItsTargetTheSameWay()
+        {
+            FollowScenes();
+            Application.OverrideReachability(NetworkReachability.NotReachable);
+            UnityEngine.SceneManagement.SceneManager.SetFirstScene(Scenes.Loading);
+            var root = Scenes.Root("Loading");
+            var bar = Wire.Add<Slider>(root, "Bar");
+            var text = Wire.Add<TextMeshProUGUI>(root, "Text");
+            var manager = root.AddComponent<LodingManager>();
+            Wire.Set(manager, "loadingBar", bar);
+            Wire.Set(manager, "loadingScreen", root);
+            Wire.Set(manager, "loadingText", text);
+            Wire.Set(manager, "sceneName", Scenes.Menu);
+            Scenes.Wake(root);
+            Frames(1f);
+            Assert.Equal("No internet connection. Please connect...", text.text);
+
+            Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Frames(6f);
+            Assert.Equal(Scenes.Menu, ActiveScene);
+        }
+
+        [Fact]
+        public void LoadingQuoteChangesToAnotherAfterItsInterval()
+        {
+            Application.OverrideReachability(NetworkReachability.NotReachable);
+            Open(Scenes.Loading);
+            var quote = Find<TextMeshProUGUI>("Quote");
+            string first = quote.text;
+            Assert.False(string.IsNullOrEmpty(first));
+            Frames(4.9f);
+            Assert.Equal(first, quote.text);
+            Frames(0.2f);
+            Assert.NotEqual(first, quote.text);
+        }
+
+        [Fact]
+        public void StartedWithADeepLinkTheProgramGoesToTheViewerScene()
+        {
+            string output = StartProgram.Run("MASTERSAB3DV://open?scene=Demo");
+            Assert.Contains("== Scene: BootScene ==", output);
+            Assert.Contains("== Scene: MasterSab3DViewer ==", output);
+            Assert.DoesNotContain("== Scene: LoadingScene ==", output);
+        }
+    }
+
+    /// <summary>Runs the start program's own executable in a child process and returns what it printed.</summary>
+    internal static class StartProgram
+    {
+        public static string Run(params string[] args)
+        {
+            string dir = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            string exe = Path.Combine(dir, "PhysicsAppStart");
+            var info = new ProcessStartInfo(File.Exists(exe) ? exe : "dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            if (!File.Exists(exe)) info.ArgumentList.Add(Path.Combine(dir, "PhysicsAppStart.dll"));
+            foreach (var a in args) info.ArgumentList.Add(a);
+            using var process = Process.Start(info);
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+    }
+}
