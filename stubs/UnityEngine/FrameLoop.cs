@@ -101,6 +101,7 @@ namespace UnityEngine
                     mb.SendMessageNow("Start");
                 }
             }
+            Input.SendMouseMessages();
             CallAll("Update");
             RunCoroutines(false);
             RunInvokes();
@@ -109,6 +110,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             RunCoroutines(true);
             RunDestroys();
+            Input.EndFrame();
             SceneManager.ProcessPending();
         }
 

@@ -1,0 +1,78 @@
+// Stand-in for the engine's rendering objects (Renderer, Material, Shader, Mesh, MeshFilter,
+// SpriteRenderer): they hold what the scripts set; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private Material instance;
+
+        public bool enabled { get; set; } = true;
+
+        public Material sharedMaterial { get; set; }
+
+        /// <summary>As in Unity, reading the material gives this renderer its own copy.</summary>
+        public Material material
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
+                    sharedMaterial = instance;
+                }
+                return instance;
+            }
+            set
+            {
+                instance = value;
+                sharedMaterial = value;
+            }
+        }
+    }
+
+    public class Material : Object
+    {
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            color = source.color;
+            name = source.name;
+        }
+
+        public Shader shader { get; set; }
+
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, Matrix4x4> globalMatrices = new Dictionary<string, Matrix4x4>();
+
+        public static Shader Find(string name) => new Shader { name = name };
+
+        public static void SetGlobalMatrix(string name, Matrix4x4 value) => globalMatrices[name] = value;
+
+        public static Matrix4x4 GetGlobalMatrix(string name) => globalMatrices.TryGetValue(name, out var m) ? m : Matrix4x4.identity;
+    }
+
+    public class Mesh : Object { }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+
+        public Color color { get; set; } = Color.white;
+    }
+}
