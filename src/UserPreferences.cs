@@ -28,6 +28,11 @@ public static class UserPreferences
         PlayerPrefs.SetInt(BookIdKey, bookId);
     }
 
+    public static string GetApiEndPoint()
+    {
+        return PlayerPrefs.GetString(ApiEndPointKey);
+    }
+
     public static string GetAuthToken()
     {
         return PlayerPrefs.GetString(AuthTokenKey);

@@ -66,9 +66,9 @@ namespace Utilities
                 var type = sectionListSource.GetType();
                 // The field is private on the source, so it is read by reflection; renaming it
                 // there silently yields null here.
-                var field = type.GetField("m_ButtonList",
+                var @field = type.GetField("m_ButtonList",
                     System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                return field?.GetValue(sectionListSource) as List<BottomPanelButton>;
+                return @field?.GetValue(sectionListSource) as List<BottomPanelButton>;
             }
         }
 
@@ -81,9 +81,9 @@ namespace Utilities
                 var type = sectionListSource.GetType();
                 // Same reflection lookup as m_ButtonList; a renamed or retyped field makes
                 // SyncSectionsWithManager return without changes.
-                var field = type.GetField("m_SectionList",
+                var @field = type.GetField("m_SectionList",
                     System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                return field?.GetValue(sectionListSource) as List<string>;
+                return @field?.GetValue(sectionListSource) as List<string>;
             }
         }
         private void Start()

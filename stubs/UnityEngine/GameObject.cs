@@ -84,6 +84,8 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
 
+        public GameObject gameObject => this;
+
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }

@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.UI;
+using Utilities;
+using Vuplex.WebView;
+
+namespace Start
+{
+    /// <summary>
+    /// The chapter screen's shell, as each chapter scene holds it: the bottom section tabs, the
+    /// sub-section list, the book's PDF view, the video panel and the chapter topics request.
+    /// Built under a chapter scene's root before it wakes.
+    /// </summary>
+    public static partial class Scenes
+    {
+        public const string YoutubeEmbed = "https://www.youtube.com/embed/";
+
+        /// <summary>freeSections &lt; 0: every section is open; otherwise the rest are locked.</summary>
+        public static void ChapterShell(GameObject root, List<string> sections, List<SubSectionInfo> subSections, int freeSections = -1)
+        {
+            var book = Wire.Child(root, "BookUI");
+            var transition = root.AddComponent<UITransition>();
+            Wire.Set(transition, "bookUI", book);
+
+            // The book's PDF view.
+            var pdfView = Wire.Child(root, "PdfView");
+            var pdfLoader = pdfView.AddComponent<VuplexPlatformPrefabLoader>();
+            Wire.Set(pdfLoader, "desktopPrefab", WebViewPrefab("PdfWebView", false));
+            Wire.Set(pdfLoader, "initialUrl", "");
+            Wire.Set(pdfLoader, "DisableObject", pdfView);
+            var pdfUrl = pdfView.AddComponent<VuplexPdfUrl>();
+            Wire.Set(pdfUrl, "vuplexPlatformPrefabLoader", pdfLoader);
+
+            // The video panel, hidden until the video button opens it.
+            var videoPanel = Wire.Child(root, "VideoPanel");
+            videoPanel.SetActive(false);
+            var videoLoader = videoPanel.AddComponent<VuplexPlatformPrefabLoader>();
+            Wire.Set(videoLoader, "desktopPrefab", WebViewPrefab("VideoWebView", true));
+            Wire.Set(videoLoader, "DisableObject", videoPanel);
+            var video = Wire.Add<VideoManager>(root, "VideoManager");
+            Wire.Set(video, "youtubePanel", videoPanel);
+            Wire.Set(video, "VuplexPlatformPrefabLoader", videoLoader);
+
+            var videoButton = Wire.Add<Button>(root, "VideoButton");
+            var videoUI = videoButton.gameObject.AddComponent<VideoUIReferences>();
+            Wire.Set(videoUI, "videoBtn", videoButton);
+            Wire.Set(videoUI, "videoBtnImage", videoButton.gameObject.AddComponent<Image>());
+            Wire.Set(videoUI, "VideoManager", video);
+
+            var api = Wire.Add<ChapterAPIManager>(root, "ChapterAPI");
+            Wire.Set(api, "vuplexPdfUrl", pdfUrl);
+            Wire.Set(api, "videoManager", video);
+
+            // The bottom section tabs and their arrows.
+            var tabButton = new GameObject("SectionButton");
+            var panelButton = tabButton.AddComponent<BottomPanelButton>();
+            Wire.Set(panelButton, "m_Button", tabButton.AddComponent<Button>());
+            Wire.Set(panelButton, "m_Image", tabButton.AddComponent<Image>());
+            Wire.Set(panelButton, "m_Text", Wire.Add<TextMeshProUGUI>(tabButton, "Label"));
+            FrameLoop.AsPrefab(tabButton);
+
+            var tabsObject = Wire.Child(root, "BottomTabs");
+            BottomTabController tabs = freeSections < 0
+                ? tabsObject.AddComponent<BottomTabController>()
+                : tabsObject.AddComponent<BottomTabWithLock>();
+            if (freeSections >= 0) Wire.Set(tabs, "freeButtonCount", freeSections);
+            Wire.Set(tabs, "m_SectionList", sections);
+            Wire.Set(tabs, "m_BottomPanelButtonPrefab", panelButton);
+            Wire.Set(tabs, "m_ActiveColor", new Color(0.2f, 0.6f, 1f, 1f));
+            Wire.Set(tabs, "m_InactiveColor", new Color(0.5f, 0.5f, 0.5f, 1f));
+            Wire.Set(tabs, "m_InteractableColor", Color.white);
+            Wire.Set(tabs, "uiTransition", transition);
+            Wire.Set(tabs, "chapterAPIManager", api);
+            foreach (var side in new[] { "leftArrow", "rightArrow" })
+            {
+                var arrow = Wire.Add<Button>(root, side == "leftArrow" ? "LeftArrow" : "RightArrow");
+                arrow.gameObject.AddComponent<Image>();
+                Wire.Set(tabs, side, arrow);
+            }
+
+            // The sub-section list under the section title.
+            var subButton = new GameObject("SubSectionButton");
+            subButton.AddComponent<Button>();
+            Wire.Add<TextMeshProUGUI>(subButton, "Label");
+            FrameLoop.AsPrefab(subButton);
+            var subObject = Wire.Child(root, "SubSections");
+            var handler = subObject.AddComponent<UIManagerSubSectionHandler>();
+            Wire.Set(handler, "sectionListSource", tabs);
+            Wire.Set(handler, "subSectionButton", subButton.transform);
+            Wire.Set(handler, "buttonParent", Wire.Child(subObject, "SubSectionList").transform);
+            Wire.Set(handler, "sectionTitleOnSubSection", Wire.Add<TextMeshProUGUI>(subObject, "SectionTitle"));
+            Wire.Set(handler, "subSectionInfos", subSections);
+            handler.UseUIManagerSubSections = true;
+        }
+
+        /// <summary>A web view prefab; the video one keeps its page with a URL tracker.</summary>
+        private static CanvasWebViewPrefab WebViewPrefab(string name, bool tracked)
+        {
+            var go = new GameObject(name);
+            var prefab = go.AddComponent<CanvasWebViewPrefab>();
+            if (tracked)
+            {
+                var tracker = go.AddComponent<VuplexCurrentUrlTracker>();
+                Wire.Set(tracker, "urlForEmbededYoutube", YoutubeEmbed);
+            }
+            FrameLoop.AsPrefab(go);
+            return prefab;
+        }
+
+        /// <summary>A timeline with its play button, time text and slider.</summary>
+        public static void Timeline(GameObject root, double duration)
+        {
+            var director = Wire.Add<PlayableDirector>(root, "Director");
+            director.duration = duration;
+            var play = Wire.Add<Button>(root, "PlayButton");
+            play.gameObject.AddComponent<Image>();
+            var controller = root.AddComponent<TimeLineController>();
+            Wire.Set(controller, "playableDirector", director);
+            Wire.Set(controller, "toggleButton", play);
+            Wire.Set(controller, "playSprite", new Sprite { name = "Play" });
+            Wire.Set(controller, "pauseSprite", new Sprite { name = "Pause" });
+            Wire.Set(controller, "timeDisplay", Wire.Add<TextMeshProUGUI>(root, "TimeText"));
+            play.onClick.AddListener(controller.TogglePlayPause);
+
+            var slider = Wire.Add<Slider>(root, "TimelineSlider");
+            slider.maxValue = (float)duration;
+            var ui = root.AddComponent<TimeLineUI>();
+            Wire.Set(ui, "timelineSlider", slider);
+            Wire.Set(ui, "timelineControl", controller);
+            slider.onValueChanged.AddListener(v => ui.OnSliderValueChanged());
+        }
+    }
+}

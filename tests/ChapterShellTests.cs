@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Servers;
+using Start;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.UI;
+using Utilities;
+using Vuplex.WebView;
+using Xunit;
+
+namespace Tests
+{
+    public class ChapterShellTests : EngineTest, IDisposable
+    {
+        private static readonly List<string> Sections = new List<string> { "Motion", "Speed", "Acceleration", "Equations" };
+
+        private readonly List<int> sectionsSet = new List<int>();
+
+        public ChapterShellTests() => BottomTabController.OnSectionSet += sectionsSet.Add;
+
+        public new void Dispose()
+        {
+            BottomTabController.OnSectionSet -= sectionsSet.Add;
+            base.Dispose();
+        }
+
+        private static GameObject Shell(int freeSections = -1, List<SubSectionInfo> subSections = null)
+        {
+            var root = Scenes.Root("Chapter");
+            Scenes.ChapterShell(root, new List<string>(Sections), subSections ?? new List<SubSectionInfo>(), freeSections);
+            return Scenes.Wake(root);
+        }
+
+        private static List<BottomPanelButton> TabButtons() =>
+            (List<BottomPanelButton>)Wire.Get(Find<BottomTabController>("BottomTabs"), "m_ButtonList");
+
+        private static Button ButtonOf(BottomPanelButton b) => b.GetComponent<Button>();
+
+        private static string PdfPage() => Find<VuplexPlatformPrefabLoader>("PdfView").GetCurrentInstance()?.WebView?.Url;
+
+        [Fact]
+        public void TabsShowEachSectionAndAClickMovesToItsSection()
+        {
+            Shell();
+            Frames(0.1f);
+            var buttons = TabButtons();
+            Assert.Equal(Sections, buttons.Select(b => b.GetComponentInChildren<TextMeshProUGUI>().text));
+            Assert.Equal(new Color(0.2f, 0.6f, 1f, 1f), buttons[0].GetComponent<Image>().color);
+            Assert.Equal(new[] { 0 }, sectionsSet);
+            Assert.False(Find<Button>("LeftArrow").interactable);
+
+            ButtonOf(buttons[3]).onClick.Invoke();
+            Assert.Equal(new[] { 0, 3 }, sectionsSet);
+            Assert.False(Find<Transform>("BookUI").gameObject.activeSelf);
+            Assert.All(buttons, b => Assert.False(ButtonOf(b).interactable));
+            Assert.True(Find<Button>("LeftArrow").interactable);
+            Assert.False(Find<Button>("RightArrow").interactable);
+            Assert.Equal(0.25f, Find<Button>("RightArrow").GetComponent<Image>().color.a);
+
+            Frames(2.1f);
+            Assert.All(buttons, b => Assert.True(ButtonOf(b).interactable));
+            Assert.Equal(new Color(0.2f, 0.6f, 1f, 1f), buttons[3].GetComponent<Image>().color);
+            Assert.Equal(Color.white, buttons[1].GetComponent<Image>().color);
+
+            ButtonOf(buttons[3]).onClick.Invoke();
+            Assert.Equal(new[] { 0, 3 }, sectionsSet);
+        }
+
+        [Fact]
+        public void LockedSectionsOnlyAskForThePurchase()
+        {
+            Shell(freeSections: 2);
+            Frames(0.1f);
+            var buttons = TabButtons();
+            Assert.Equal(Color.gray, buttons[2].GetComponent<Image>().color);
+
+            ButtonOf(buttons[2]).onClick.Invoke();
+            Assert.True(Logged("Purchase this course"));
+            Assert.Equal(new[] { 0 }, sectionsSet);
+            Assert.True(Find<Transform>("BookUI").gameObject.activeSelf);
+
+            ButtonOf(buttons[1]).onClick.Invoke();
+            Assert.Equal(new[] { 0, 1 }, sectionsSet);
+        }
+
+        [Fact]
+        public void SubSectionsOfTheChosenSectionFadeInAndTheTitleTogglesThem()
+        {
+            var subSections = new List<SubSectionInfo>
+            {
+                new SubSectionInfo { sectionName = "Motion", subSectionNames = new List<string> { "Rest", "Motion" } },
+                new SubSectionInfo { sectionName = "Speed", subSectionNames = new List<string> { "Average", "Instant", "Units" } }
+            };
+            Shell(subSections: subSections);
+            var handler = Find<UIManagerSubSectionHandler>("SubSections");
+            var added = new List<int>();
+            handler.OnSubSectionAdded += (b, p) => added.Add(b.Count);
+            Frames(0.5f);
+            var title = Find<TextMeshProUGUI>("SectionTitle");
+            Assert.Equal("Motion", title.text);
+            Assert.Equal(new[] { "Rest", "Motion" }, Labels());
+
+            ButtonOf(TabButtons()[1]).onClick.Invoke();
+            Assert.Equal(new[] { 2, 3 }, added);
+            Assert.Equal("Speed", title.text);
+            Frames(0.5f);
+            Assert.Equal(new[] { "Average", "Instant", "Units" }, Labels());
+            var list = Find<Transform>("SubSectionList");
+            Assert.All(Children(list), c => Assert.Equal(1f, c.GetComponent<CanvasGroup>().alpha));
+
+            title.GetComponent<Button>().onClick.Invoke();
+            Frames(0.5f);
+            Assert.Empty(Labels());
+            title.GetComponent<Button>().onClick.Invoke();
+            Frames(0.5f);
+            Assert.Equal(3, Labels().Count);
+        }
+
+        private static List<Transform> Children(Transform t) =>
+            Enumerable.Range(0, t.childCount).Select(t.GetChild).ToList();
+
+        private static List<string> Labels() =>
+            Children(Find<Transform>("SubSectionList")).Where(c => c.gameObject.activeSelf)
+                .Select(c => c.GetComponentInChildren<TextMeshProUGUI>().text).ToList();
+
+        private static void SaveChapter(ChapterTopicsServer server, string token)
+        {
+            UserPreferences.SaveApiEndPoint(server.EndPoint);
+            UserPreferences.SaveAuthToken(token);
+            UserPreferences.SaveChapterId(7);
+        }
+
+        [Fact]
+        public void EachSectionShowsItsBookPageAndItsVideo()
+        {
+            using var server = new ChapterTopicsServer();
+            SaveChapter(server, "tok-1");
+            Shell();
+            FrameLoop.RunUntil(() => PdfPage() != null, 5f, 0.02f, true);
+            Assert.Equal(server.BaseUrl + "books/physics-chapter-7.pdf#page=3", PdfPage());
+            Assert.Contains("GET /chaptertopics/list/withindex/by/chapterId?chapterId=7 Bearer tok-1", server.Requests);
+            var videoButton = Find<Button>("VideoButton");
+            Assert.True(videoButton.gameObject.activeSelf);
+
+            var buttons = TabButtons();
+            ButtonOf(buttons[1]).onClick.Invoke();
+            Assert.EndsWith("#page=9", PdfPage());
+            Assert.False(videoButton.gameObject.activeSelf);
+            Frames(2.1f);
+            ButtonOf(buttons[2]).onClick.Invoke();
+            Assert.False(videoButton.gameObject.activeSelf);
+            Frames(2.1f);
+            ButtonOf(buttons[3]).onClick.Invoke();
+            Assert.EndsWith("#page=21", PdfPage());
+            Assert.True(videoButton.gameObject.activeSelf);
+
+            videoButton.onClick.Invoke();
+            Frames(0.1f);
+            Assert.True(Find<Transform>("VideoPanel").gameObject.activeSelf);
+            Assert.Equal(Color.green, videoButton.GetComponent<Image>().color);
+            var video = Find<VuplexPlatformPrefabLoader>("VideoPanel").GetCurrentInstance();
+            Assert.Equal(Scenes.YoutubeEmbed + "equations-of-motion", video.WebView.Url);
+
+            videoButton.onClick.Invoke();
+            Assert.False(Find<Transform>("VideoPanel").gameObject.activeSelf);
+            Assert.Equal(Color.white, videoButton.GetComponent<Image>().color);
+        }
+
+        [Fact]
+        public void ARefusedTopicsRequestLeavesTheBookWithoutPages()
+        {
+            using var server = new ChapterTopicsServer();
+            SaveChapter(server, "");
+            Shell();
+            FrameLoop.RunUntil(() => Logged("Chapter topics request failed"), 5f, 0.02f, true);
+            Assert.True(Logged("401"));
+            Frames(0.1f);
+            Assert.Null(PdfPage());
+            Assert.Equal(new[] { 0 }, sectionsSet);
+        }
+
+        [Fact]
+        public void TheVideoViewReturnsToItsVideoWhenThePageLeavesIt()
+        {
+            var root = Scenes.Root("Chapter");
+            Scenes.ChapterShell(root, new List<string>(Sections), new List<SubSectionInfo>());
+            Scenes.Wake(root);
+            var video = Find<VideoManager>("VideoManager");
+            video.SetVideoUrl("motion-and-rest", 0);
+            video.ToggleVideo();
+            Frames(0.1f);
+            var loader = Find<VuplexPlatformPrefabLoader>("VideoPanel");
+            var view = loader.GetCurrentInstance();
+            var tracker = view.GetComponent<VuplexCurrentUrlTracker>();
+            Assert.Equal("VideoWebView_Runtime", view.name);
+            Assert.True(tracker.isInitialized);
+
+            view.WebView.LoadUrl("https://elsewhere.example/ad");
+            Assert.Equal(Scenes.YoutubeEmbed + "motion-and-rest", view.WebView.Url);
+            Assert.Equal(Scenes.YoutubeEmbed + "motion-and-rest", tracker.currentUrl);
+            Assert.True(Logged("Reloading InitialUrl"));
+
+            var pdf = Find<VuplexPlatformPrefabLoader>("PdfView");
+            pdf.SetInitialUrl("http://127.0.0.1/book.pdf");
+            Assert.Equal("http://127.0.0.1/book.pdf", pdf.GetCurrentInstance().WebView.Url);
+            pdf.DestroyCurrentInstance();
+            Frames(0.1f);
+            Assert.False(pdf.HasInstance());
+            pdf.InstantiateForCurrentPlatform();
+            Frames(0.1f);
+            Assert.Equal("http://127.0.0.1/book.pdf", pdf.GetCurrentInstance().WebView.Url);
+        }
+
+        [Fact]
+        public void TimelinePlaysPausesSeeksAndRestartsAtTheEnd()
+        {
+            var root = Scenes.Root("Chapter");
+            Scenes.Timeline(root, 2.0);
+            Scenes.Wake(root);
+            var play = Find<Button>("PlayButton");
+            var slider = Find<Slider>("TimelineSlider");
+            var director = Find<PlayableDirector>("Director");
+            Frames(0.1f);
+
+            play.onClick.Invoke();
+            Assert.Equal("Pause", play.GetComponent<Image>().sprite.name);
+            Frames(1f);
+            Assert.Equal(director.time, slider.value, 1);
+            Assert.Equal(slider.value.ToString("F2"), Find<TextMeshProUGUI>("TimeText").text);
+            Assert.InRange(director.time, 0.9, 1.1);
+
+            play.onClick.Invoke();
+            Assert.Equal("Play", play.GetComponent<Image>().sprite.name);
+            slider.value = 1.5f;
+            Assert.Equal(1.5, director.time, 3);
+
+            play.onClick.Invoke();
+            Frames(1f);
+            Assert.Equal(PlayState.Paused, director.state);
+            Assert.Equal("Play", play.GetComponent<Image>().sprite.name);
+            Assert.Equal("2.00", Find<TextMeshProUGUI>("TimeText").text);
+
+            play.onClick.Invoke();
+            Assert.Equal(0, director.time, 3);
+            Assert.Equal(PlayState.Playing, director.state);
+        }
+    }
+}
