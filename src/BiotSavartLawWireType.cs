@@ -1,0 +1,9 @@
+/// <summary>
+/// The wire shapes the Biot–Savart section can show.
+/// </summary>
+public enum BiotSavartLawWireType
+{
+    CurvedWire,
+    StraightWire,
+    RoundLoopWire
+}
