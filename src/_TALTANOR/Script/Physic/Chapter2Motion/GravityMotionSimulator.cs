@@ -287,7 +287,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
                 onValueChange(val);
                 // Sets the slider, which fires the slider listener; the field is focused then, so
                 // its text is left alone and the loop ends.
-                SetInputAndSlider(input, slider, val);
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
             input.onEndEdit.AddListener((text) =>
             {

@@ -355,7 +355,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
                 onValueChange(val);
                 // Setting the slider fires its listener, which sets the value again and leaves the
                 // focused field's text alone.
-                SetInputAndSlider(input, slider, val);
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
             input.onEndEdit.AddListener((text) =>
             {

@@ -333,9 +333,9 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             // number.
             if (!float.TryParse(text, out float val)) return;
             onValueChange(val);
-            // This write-back sets the slider, which fires the slider listener again; the focus
-            // check there stops the text being rewritten mid-edit.
-            SetInputAndSlider(input, slider, val);
+            // While the field has focus only the slider is set, so the text is not rewritten
+            // mid-edit.
+            SetInputAndSlider(input.isFocused ? null : input, slider, val);
         });
         input.onEndEdit.AddListener((text) =>
         {

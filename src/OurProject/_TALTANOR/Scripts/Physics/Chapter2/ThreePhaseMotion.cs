@@ -81,12 +81,16 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
     // ──────────────────────────────────────────────────
     void OnEnable() => ResetSimulation();
 
-    void Start()
+    void Awake()
     {
         // Z is stored once from the scene placement. All later moves keep the vehicle on this
         // depth, whatever the transform's Z is later.
         if (vehicleTransform != null)
             _startZ = vehicleTransform.position.z;
+    }
+
+    void Start()
+    {
 
         simulateButton.onClick.AddListener(RunSimulation);
         restartButton.onClick.AddListener(ResetSimulation);
@@ -339,9 +343,9 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         {
             if (!float.TryParse(text, out float val)) return;
             onValueChange(val);
-            // Setting the slider here re-enters the slider listener, which the focus check above
-            // keeps from rewriting the text.
-            SetInputAndSlider(input, slider, val);
+            // While the field has focus only the slider is set, so the text is not rewritten
+            // mid-edit.
+            SetInputAndSlider(input.isFocused ? null : input, slider, val);
         });
         input.onEndEdit.AddListener((text) =>
         {

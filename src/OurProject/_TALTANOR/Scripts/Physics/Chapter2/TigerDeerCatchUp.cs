@@ -98,10 +98,14 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             ResetSimulation();
         }
 
-        void Start()
+        void Awake()
         {
             // Both animals move at this Z, taken from the tiger, so they stay in one depth plane.
             if (tigerTransform != null) _startZ = tigerTransform.position.z;
+        }
+
+        void Start()
+        {
             simulateButton.onClick.AddListener(RunSimulation);
             restartButton.onClick.AddListener(ResetSimulation);
 
@@ -407,7 +411,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 // until it parses.
                 if (!float.TryParse(text, out float val)) return;
                 onValueChange(val);
-                SetInputAndSlider(input, slider, val);
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
 
             input.onEndEdit.AddListener(text =>

@@ -313,7 +313,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 onValueChange(val);
                 // This also sets slider.value, which fires the slider listener and runs
                 // onValueChange a second time with the same value.
-                SetInputAndSlider(input, slider, val);
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
 
             // Input committed → format display

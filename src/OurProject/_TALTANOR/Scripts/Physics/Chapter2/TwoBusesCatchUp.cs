@@ -408,9 +408,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 if (!float.TryParse(text, out float val)) return;
                 onValueChange(val);
                 // This sets slider.value, which fires the slider listener and calls onValueChange
-                // a second time with the same value. The input text is reformatted to F2 on each
-                // successful parse.
-                SetInputAndSlider(input, slider, val);
+                // a second time with the same value. The focused field's text is left as typed.
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
 
             input.onEndEdit.AddListener(text =>

@@ -555,7 +555,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 if (!float.TryParse(text, out float val)) return;
 
                 onValueChange(val); // อัปเดตตัวแปรใน Class
-                SetInputAndSlider(input, slider, val); // อัปเดต Slider (และขยาย Range)
+                SetInputAndSlider(input.isFocused ? null : input, slider, val); // อัปเดต Slider (และขยาย Range)
             });
 
             // 3. จัดรูปแบบเมื่อแก้ไขเสร็จ

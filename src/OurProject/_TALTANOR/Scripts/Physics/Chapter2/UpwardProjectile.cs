@@ -397,7 +397,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 // stays in place.
                 if (!float.TryParse(text, out var val)) return;
                 onValueChange(val);
-                SetInputAndSlider(input, slider, val);
+                SetInputAndSlider(input.isFocused ? null : input, slider, val);
             });
             input.onEndEdit.AddListener(text =>
             {

@@ -1,0 +1,205 @@
+using OurProject._TALTANOR.Scripts.Physics.Chapter2;
+using Start;
+using TexDrawLib;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class MotionTests : EngineTest
+    {
+        /// <summary>A person clears the field and types the text key by key, then leaves it.</summary>
+        private static void Type(string field, string text)
+        {
+            var input = Find<TMP_InputField>(field);
+            input.ActivateInputField();
+            input.text = "";
+            foreach (char c in text) input.text += c;
+            input.onEndEdit.Invoke(input.text);
+            input.DeactivateInputField();
+        }
+
+        private static void Click(string button) => Find<Button>(button).onClick.Invoke();
+
+        private static string Text(string name) => Find<TextMeshProUGUI>(name).text;
+
+        private static string Tex(string name) => Find<TEXDraw>(name).text;
+
+        private static Vector3 At(string name) => Find<Transform>(name).position;
+
+        private static Vector2 Dot => Find<RectTransform>("CurrentPoint").anchoredPosition;
+
+        private static void Near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual} is not {expected}");
+
+        [Fact]
+        public void TigerCatchesTheDeerAtTheMeetingPoint()
+        {
+            Scenes.Simulation<TigerDeerCatchUp>();
+            Frames(0.1f);
+            Type("deerInputV", "28");
+            Type("tigerInputA", "4");
+            Click("simulateButton");
+            Assert.EndsWith(@"\boxed{t = 15.00\ \text{s}}", Tex("eq1ResultTxt"));
+            Assert.EndsWith(@"\boxed{S = 450.0\ \text{m}}", Tex("eq2ResultTxt"));
+            Frames(7.5f);
+            Assert.True(At("deerTransform").x > At("tigerTransform").x);
+            Frames(7.6f);
+            Assert.Equal("Tiger caught the Deer!\nTime     = 15.00 s\nDistance = 450.0 m", Text("catchUpLabel"));
+            Assert.Equal(new Vector3(8f, -1f, 2f), At("tigerTransform"));
+            Assert.Equal(new Vector3(8f, 1f, 2f), At("deerTransform"));
+            Near(new Vector2(600f, 250f), Dot);
+        }
+        [Fact]
+        public void TigerWithoutAccelerationIsRefused()
+        {
+            Scenes.Simulation<TigerDeerCatchUp>();
+            Frames(0.1f);
+            Type("tigerInputA", "0");
+            Click("simulateButton");
+            Frames(1f);
+            Assert.Equal(" Tiger acceleration must be > 0!", Text("catchUpLabel"));
+            Assert.Equal(-8f, At("tigerTransform").x);
+        }
+
+        [Fact]
+        public void DeerBehindTheTigerHasNoRealCatchUp()
+        {
+            Scenes.Simulation<TigerDeerCatchUp>();
+            Frames(0.1f);
+            Type("deerInputD", "-100");
+            Click("simulateButton");
+            Assert.Equal(" No real solution!", Text("catchUpLabel"));
+        }
+
+        [Fact]
+        public void CarOvertakesTheTruckThenTheTruckOvertakesTheCar()
+        {
+            Scenes.Simulation<CarTruckOvertake>();
+            Frames(0.1f);
+            Type("carInputV", "21");
+            Type("truckInputA", "2");
+            Type("truckInputD", "80");
+            Click("simulateButton");
+            Assert.EndsWith(@"\boxed{t_2 = 16.00\ \text{s},\quad S_2 = 336.0\ \text{m}}", Tex("eq3ResultTxt"));
+            Frames(5.1f);
+            Assert.Equal("Car overtook Truck!\nt₁ = 5.00 s   |   S = 105.0 m", Text("eventLabel"));
+            Frames(11f);
+            Assert.Equal("t = 16.00 s", Text("timeLabel"));
+            Assert.StartsWith(" Car overtook Truck at  t₁ = 5.00 s,  S = 105.0 m\nTruck overtook Car at  t₂ = 16.00 s,  S = 336.0 m", Text("eventLabel"));
+            Assert.Equal(new Vector3(8f, -1f, 2f), At("carTransform"));
+            Assert.Equal(new Vector3(8f, 1f, 2f), At("truckTransform"));
+        }
+
+        [Fact]
+        public void TruckWithoutAccelerationIsRefused()
+        {
+            Scenes.Simulation<CarTruckOvertake>();
+            Frames(0.1f);
+            Type("truckInputA", "0");
+            Click("simulateButton");
+            Assert.Equal("Truck acceleration must be > 0!", Text("eventLabel"));
+        }
+
+        [Fact]
+        public void CarTooSlowNeverCatchesTheTruck()
+        {
+            Scenes.Simulation<CarTruckOvertake>();
+            Frames(0.1f);
+            Type("truckInputD", "200");
+            Click("simulateButton");
+            Assert.Equal("Car never catches Truck! (disc < 0)", Text("eventLabel"));
+        }
+
+        [Fact]
+        public void TrainCatchesTheBus()
+        {
+            Scenes.Simulation<TrainBusCatchUp>();
+            Frames(0.1f);
+            Type("busInputV", "100");
+            Type("trainInputA", "10");
+            Click("simulateButton");
+            Frames(10f);
+            Assert.Equal("Train  v = 100.0 m/s", Text("trainVelocityLabel"));
+            Assert.Equal(-4f, At("trainTransform").x, 1);
+            Assert.Equal(0f, At("busTransform").x, 1);
+            Frames(10.1f);
+            Assert.Equal("Train caught the Bus!\nTime     =  20.00 s\nDistance =  2000.0 m", Text("catchUpLabel"));
+            Assert.Equal(new Vector3(8f, 1f, 2f), At("trainTransform"));
+            Near(new Vector2(600f, 250f), Dot);
+        }
+
+        [Fact]
+        public void TrainWithoutAccelerationIsRefused()
+        {
+            Scenes.Simulation<TrainBusCatchUp>();
+            Frames(0.1f);
+            Type("trainInputA", "0");
+            Click("simulateButton");
+            Assert.Equal("⚠ Train acceleration must be > 0!", Text("catchUpLabel"));
+        }
+
+        [Fact]
+        public void FasterAcceleratingBusCatchesTheOther()
+        {
+            Scenes.Simulation<TwoBusesCatchUp>();
+            Frames(0.1f);
+            Type("bus1InputU", "5");
+            Type("bus1InputA", "3");
+            Type("bus2InputU", "10");
+            Type("bus2InputA", "2");
+            Click("simulateButton");
+            Assert.EndsWith(@"\boxed{t = 10.00\ \text{s}}", Tex("eq1ResultTxt"));
+            Assert.EndsWith(@"\boxed{S = 200.0\ \text{m}}", Tex("eq2ResultTxt"));
+            Frames(10.1f);
+            Assert.Equal("Bus 1 caught Bus 2!\nTime     = 10.00 s\nDistance = 200.0 m", Text("catchUpLabel"));
+            Assert.Equal(new Vector3(8f, 1f, 2f), At("bus1Transform"));
+            Assert.Equal(new Vector3(8f, -1f, 2f), At("bus2Transform"));
+        }
+
+        [Fact]
+        public void BusThatAcceleratesLessIsRefused()
+        {
+            Scenes.Simulation<TwoBusesCatchUp>();
+            Frames(0.1f);
+            Type("bus1InputA", "2");
+            Click("simulateButton");
+            Assert.Equal("Bus 1 acceleration must be > Bus 2", Text("catchUpLabel"));
+        }
+
+        [Fact]
+        public void BusAlreadyAheadIsRefused()
+        {
+            Scenes.Simulation<TwoBusesCatchUp>();
+            Frames(0.1f);
+            Type("bus1InputU", "10");
+            Click("simulateButton");
+            Assert.Equal(" Bus 2 initial velocity must be > Bus 1!", Text("catchUpLabel"));
+        }
+
+        [Fact]
+        public void ThreePhaseJourneyCoversSixHundredMetres()
+        {
+            Scenes.Simulation<ThreePhaseMotion>();
+            Frames(0.1f);
+            Type("p1InputA", "4");
+            Type("p1InputT", "10");
+            Type("p2InputT", "5");
+            Type("p3InputT", "10");
+            Click("simulateButton");
+            Assert.EndsWith(@"\boxed{S = 600.0\ \text{m}}", Tex("eqTotalResultTxt"));
+            Frames(5f);
+            Assert.Equal("Phase 1: Accelerating", Text("phaseLabel"));
+            Frames(7f);
+            Assert.Equal("Phase 2: Constant Velocity", Text("phaseLabel"));
+            Assert.Equal("v = 40.0 m/s", Text("velocityLabel"));
+            Frames(5f);
+            Assert.Equal("Phase 3: Decelerating", Text("phaseLabel"));
+            Frames(8.1f);
+            Assert.Equal("Journey Complete!\nS₁=200m  +  S₂=200m  +  S₃=200m\nTotal S = 600 m", Text("phaseLabel"));
+            Assert.Equal("t = 25.0 s", Text("timeLabel"));
+            Assert.Equal(new Vector3(8f, 0f, 2f), At("vehicleTransform"));
+        }
+    }
+}
