@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Script.Audio;
 using Servers;
 using Start;
 using TMPro;
@@ -246,6 +247,41 @@ namespace Tests
             play.onClick.Invoke();
             Assert.Equal(0, director.time, 3);
             Assert.Equal(PlayState.Playing, director.state);
+        }
+
+        [Fact]
+        public void SoundPanelSetsTheVolumeAndMutesEffectsAndMusic()
+        {
+            var audio = Scenes.Audio();
+            var root = Scenes.Root("Chapter");
+            Scenes.SoundPanel(root);
+            Scenes.Wake(root);
+            Frames(0.1f);
+            var slider = Find<Slider>("VolumeSlider");
+            var icon = Find<Image>("SfxButton");
+            var sfx = (AudioSource)Wire.Get(audio, "sfxSource");
+            var bgm = (AudioSource)Wire.Get(audio, "bgmSource");
+
+            slider.value = 0.4f;
+            Assert.Equal(0.4f, AudioListener.volume);
+            Assert.Equal("SoundOn", icon.sprite.name);
+            slider.value = 0f;
+            Assert.Equal("SoundOff", icon.sprite.name);
+
+            Find<Button>("SfxButton").onClick.Invoke();
+            Assert.Equal("SoundOn", icon.sprite.name);
+            Assert.Equal(1f, AudioListener.volume);
+            Assert.True(sfx.mute);
+            Find<Button>("SfxButton").onClick.Invoke();
+            Assert.Equal(0f, slider.value);
+            Assert.False(sfx.mute);
+
+            Find<Button>("BgmButton").onClick.Invoke();
+            Assert.True(bgm.mute);
+            Assert.Equal(Color.gray, Find<Image>("BgmButton").color);
+            Find<Button>("BgmButton").onClick.Invoke();
+            Assert.False(bgm.mute);
+            Assert.Equal(Color.white, Find<Image>("BgmButton").color);
         }
     }
 }

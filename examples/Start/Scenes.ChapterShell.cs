@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TMPro;
+using Script.Audio;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.UI;
@@ -130,6 +131,37 @@ namespace Start
             Wire.Set(ui, "timelineSlider", slider);
             Wire.Set(ui, "timelineControl", controller);
             slider.onValueChanged.AddListener(v => ui.OnSliderValueChanged());
+        }
+
+        /// <summary>The app's sound settings, kept across scenes.</summary>
+        public static AudioManager Audio()
+        {
+            var go = new GameObject("AudioManager");
+            go.SetActive(false);
+            var audio = go.AddComponent<AudioManager>();
+            var bgm = go.AddComponent<AudioSource>();
+            bgm.loop = true;
+            Wire.Set(audio, "bgmSource", bgm);
+            Wire.Set(audio, "sfxSource", go.AddComponent<AudioSource>());
+            go.SetActive(true);
+            return audio;
+        }
+
+        /// <summary>The chapter's sound panel: volume slider, SFX and BGM buttons.</summary>
+        public static void SoundPanel(GameObject root)
+        {
+            var panel = root.AddComponent<AudioUIController>();
+            var sfx = Wire.Add<Button>(root, "SfxButton");
+            var bgm = Wire.Add<Button>(root, "BgmButton");
+            var colors = bgm.gameObject.AddComponent<ButtonColorControll>();
+            Wire.Set(colors, "buttonImage", bgm.gameObject.AddComponent<Image>());
+            Wire.Set(panel, "bgmButton", bgm);
+            Wire.Set(panel, "sfxButton", sfx);
+            Wire.Set(panel, "slider", Wire.Add<Slider>(root, "VolumeSlider"));
+            Wire.Set(panel, "onImage", new Sprite { name = "SoundOn" });
+            Wire.Set(panel, "offImage", new Sprite { name = "SoundOff" });
+            Wire.Set(panel, "soundButtonImage", sfx.gameObject.AddComponent<Image>());
+            Wire.Set(panel, "buttonColorControll", colors);
         }
     }
 }
