@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Drives one vector: a line between two draggable sphere ends, with coordinate labels whose format

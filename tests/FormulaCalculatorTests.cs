@@ -308,5 +308,49 @@ namespace Tests
             graph.UpdateLivePoint(20f, 5.5f);
             Assert.Equal("(300.00, 122.22)", dot.anchoredPosition.ToString());
         }
+
+
+        [Fact]
+        public void VectorTriangleLogsTheSumsLengthAndTheAngle()
+        {
+            var root = Scenes.Root("Triangle");
+            root.AddComponent<VectorTriangularCalculators>();
+            Scenes.Wake(root);
+            Frames(0.02f);
+            Assert.True(Logged("|r1 + r2| = 3.61"));
+            Assert.True(Logged("Angle θ = 98.13°"));
+        }
+
+        private static LineRendererControllerr Line(GameObject root, string name, Vector3 end)
+        {
+            var line = Wire.Add<LineRendererControllerr>(root, name);
+            Wire.Set(line, "sphere1", Wire.Child(line.gameObject, "Start").transform);
+            Wire.Set(line, "sphere2", Wire.Child(line.gameObject, "End").transform);
+            foreach (string text in new[] { "coordinateTextA", "coordinateTextB", "startPosText", "endPosText" })
+                Wire.Set(line, text, Wire.Add<TextMeshProUGUI>(line.gameObject, text));
+            line.sphere2.position = end;
+            return line;
+        }
+
+        [Fact]
+        public void TripleProductShowsTheWorkingForTheLinesVectors()
+        {
+            var root = Scenes.Root("Triple");
+            var calc = root.AddComponent<VectorTripleProductCalculators>();
+            var text = Wire.Add<TextMeshProUGUI>(root, "Result");
+            Wire.Set(calc, "vectorA", Line(root, "A", Vector3.right));
+            Wire.Set(calc, "vectorB", Line(root, "B", Vector3.up));
+            var c = Line(root, "C", Vector3.forward);
+            Wire.Set(calc, "vectorC", c);
+            Wire.Set(calc, "tripleProductText", text);
+            Scenes.Wake(root);
+            Frames(0.02f);
+            Assert.StartsWith("Vector Triple Product: A · (B × C) =\nCross product (B × C) breakdown \n= (1.00, 0.00, 0.00) · \n  ( (1.00 * 1.00 - 0.00 * 0.00)", text.text);
+            Assert.EndsWith("Final result of the triple product\n= 1.00", text.text);
+
+            c.SetVector(new Vector3(0f, 0f, 1f), new Vector3(1f, 0f, -2f));
+            Frames(0.02f);
+            Assert.EndsWith("= -3.00", text.text);
+        }
     }
 }
