@@ -309,7 +309,6 @@ namespace Tests
             Assert.Equal("(300.00, 122.22)", dot.anchoredPosition.ToString());
         }
 
-
         [Fact]
         public void VectorTriangleLogsTheSumsLengthAndTheAngle()
         {
