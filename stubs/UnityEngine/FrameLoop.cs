@@ -59,7 +59,13 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine, timer, scene and setting of the engine.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.Live.ToArray()) go.isDestroyed = true;
+            // A destroyed object's components are destroyed with it, so singletons left from
+            // the last run compare equal to null.
+            foreach (var go in GameObject.Live.ToArray())
+            {
+                go.isDestroyed = true;
+                foreach (var c in go.components) c.isDestroyed = true;
+            }
             GameObject.Live.Clear();
             behaviours.Clear();
             coroutines.Clear();
