@@ -19,7 +19,7 @@ public class MenuManager : MonoBehaviour
 
     private void HandleBackButtonPress()
     {
-        SceneManager.LoadScene("menuScene");
+        SceneManager.LoadScene(menuScene);
         StartCoroutine(SetPortraitMode());
     }
     private IEnumerator SetPortraitMode()

@@ -5,4 +5,5 @@ public class MyBack : MonoBehaviour
 {
     public static string demoSceneMyBack;
     public static string sceneTypeMyBack;
+    public static string menuScene = "MenuScene";
 }

@@ -23,7 +23,8 @@ public class SceneLodingManager : MonoBehaviour
 
     void Start()
     {
-        if (loadingUI != null)
+        // Left shown while a load runs (OnEnable showed it in "LoadingScene").
+        if (loadingUI != null && !isLoading)
         {
             loadingUI.SetActive(false);
         }

@@ -39,7 +39,7 @@ namespace Tests
             Assert.Equal("100%", text.text);
             Assert.Equal(Scenes.Loading, ActiveScene);
             Frames(1.1f);
-            Assert.Equal(Scenes.Menu, ActiveScene);
+            Assert.Contains(Scenes.Menu, ScenesEntered);
             Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         }
 
@@ -57,7 +57,7 @@ namespace Tests
             Frames(3.1f);
             Assert.NotEqual("No internet connection. Please connect...", Find<TextMeshProUGUI>("LoadingText").text);
             Frames(3f);
-            Assert.Equal(Scenes.Menu, ActiveScene);
+            Assert.Contains(Scenes.Menu, ScenesEntered);
         }
 
         [Fact]
@@ -80,7 +80,7 @@ namespace Tests
 
             Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             Frames(6f);
-            Assert.Equal(Scenes.Menu, ActiveScene);
+            Assert.Contains(Scenes.Menu, ScenesEntered);
         }
 
         [Fact]

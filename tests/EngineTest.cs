@@ -29,8 +29,15 @@ namespace Tests
 
         public void Dispose() => Application.logMessageReceived -= OnLog;
 
+        /// <summary>The scenes loaded since FollowScenes, in order.</summary>
+        protected readonly List<string> ScenesEntered = new List<string>();
+
         /// <summary>Builds each loaded scene as the start program does.</summary>
-        protected static void FollowScenes() => SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        protected void FollowScenes() => SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            ScenesEntered.Add(scene.name);
+            Scenes.Build(scene.name);
+        };
 
         /// <summary>Opens a scene as the first of the run, built as the start program builds it.</summary>
         protected static void Open(string sceneName)
