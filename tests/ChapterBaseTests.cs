@@ -138,5 +138,30 @@ namespace Tests
             Assert.False(s.FormulaDropdown.gameObject.activeSelf);
             Assert.All(slots, t => Assert.False(t.gameObject.activeSelf));
         }
+
+        [Fact]
+        public void AnOptionWithoutStepsHidesTheSlotsAndASectionWithoutOptionsHidesTheDropdown()
+        {
+            var screen = Scenes.Chapter<ProbeChapter>("Current Electricity", new List<string> { "Ohm", "Power", "Empty" });
+            Scenes.AddFormulas(screen.Sections[1], new[] { "P = VI", "W = Pt" }, new[] { "P = VI" });
+            Scenes.AddFormulas(screen.Sections[2], new string[0]);
+            Scenes.Wake(screen.Root);
+            Frames(0.05f);
+            int changed = -1;
+            Formula.OnFormulaChanged = i => changed = i;
+            screen.SelectSection(1);
+            Frames(0.05f);
+            var slot = screen.InfoPanel.GetComponentsInChildren<UITMPTextGUIs>(true)[0].GetTexDrawText();
+            Assert.True(slot.gameObject.activeSelf);
+
+            screen.FormulaDropdown.value = 1;
+            Assert.Equal(0, changed);
+            Assert.False(slot.gameObject.activeSelf);
+
+            screen.SelectSection(2);
+            Frames(0.05f);
+            Assert.True(Logged("No Formula Found"));
+            Assert.False(screen.FormulaDropdown.gameObject.activeSelf);
+        }
     }
 }
