@@ -80,6 +80,39 @@ namespace Tests
         }
 
         [Fact]
+        public void ADragOutsideTheUiTurnsTheTargetsAboutY()
+        {
+            var events = Awake<UnityEngine.EventSystems.EventSystem>("EventSystem");
+            Scenes.Wake(events.gameObject);
+            var dragger = Awake<RotateOnDrags>("Dragger");
+            var model = new GameObject("Model");
+            dragger.m_TargetObjects = new List<GameObject>();
+            dragger.SetTargetObjects(model.transform);
+            Scenes.Wake(dragger.gameObject);
+
+            events.pointerOverUI = true;
+            Input.PressMouse();
+            FrameLoop.Step(0.1f);
+            Input.MoveMouse(new Vector2(20f, 0f));
+            FrameLoop.Step(0.1f);
+            Near(0f, model.transform.eulerAngles.y);
+            Input.ReleaseMouse();
+            FrameLoop.Step(0.1f);
+
+            events.pointerOverUI = false;
+            Input.PressMouse();
+            FrameLoop.Step(0.1f);
+            Input.MoveMouse(new Vector2(50f, 0f));
+            FrameLoop.Step(0.1f);
+            Near(30f, model.transform.eulerAngles.y);
+            Input.ReleaseMouse();
+            FrameLoop.Step(0.1f);
+            Input.MoveMouse(new Vector2(90f, 0f));
+            FrameLoop.Step(0.1f);
+            Near(30f, model.transform.eulerAngles.y);
+        }
+
+        [Fact]
         public void MirrorFollowsItsTargetOnTheChosenAxes()
         {
             var mirror = Awake<TransformMirror>("Mirror");
