@@ -1,3 +1,4 @@
+using _TALTANOR.Script.Physic.Chapter2Motion;
 using OurProject._TALTANOR.Scripts.Physics.Chapter2;
 using Start;
 using TexDrawLib;
@@ -32,6 +33,12 @@ namespace Tests
         private static Vector2 Dot => Find<RectTransform>("CurrentPoint").anchoredPosition;
 
         private static void Near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual} is not {expected}");
+
+        private static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual} is not {expected}");
+
+        private static string Field(string name) => Find<TMP_InputField>(name).text;
+
+        private static void Choose(int mode) => Find<TMP_Dropdown>("problemMode").value = mode;
 
         [Fact]
         public void TigerCatchesTheDeerAtTheMeetingPoint()
@@ -200,6 +207,79 @@ namespace Tests
             Assert.Equal("Journey Complete!\nS₁=200m  +  S₂=200m  +  S₃=200m\nTotal S = 600 m", Text("phaseLabel"));
             Assert.Equal("t = 25.0 s", Text("timeLabel"));
             Assert.Equal(new Vector3(8f, 0f, 2f), At("vehicleTransform"));
+        }
+        [Fact]
+        public void ProjectileGivenItsFlightTimeRisesAndFallsBack()
+        {
+            Scenes.Simulation<UpwardProjectile>(null, "Given u", "Given T", "Given H");
+            Frames(0.1f);
+            Choose(1);
+            Type("inputT", "10");
+            Click("simulateButton");
+            Assert.Equal("49.00", Field("inputU"));
+            Assert.Equal("122.50", Field("inputH"));
+            Frames(5f);
+            Assert.InRange(At("objectTransform").y, 7.3f, 7.36f);
+            Frames(5.1f);
+            Assert.Equal(new Vector3(0f, 0f, 2f), At("objectTransform"));
+            Assert.Equal("v = -49.00 m/s", Text("velocityLabel"));
+        }
+
+        [Fact]
+        public void UpwardThrowGivenTopAndHeightFindsSpeedAndTime()
+        {
+            Scenes.Simulation<UpwardMoving>(null, "Find v, h", "Find t, h", "Find u, t", "Find u, v");
+            Frames(0.1f);
+            Choose(2);
+            Type("inputV", "0");
+            Type("inputH", "122.5");
+            Click("simulateButton");
+            Assert.Equal("49.00", Field("inputU"));
+            Assert.Equal("5.00", Field("inputT"));
+            Frames(2.5f);
+            Assert.InRange(At("objectTransform").y, 5f, 6f);
+            Frames(2.6f);
+            Near(new Vector3(0f, 7.35f, 2f), At("objectTransform"));
+            Assert.Equal("v = 0.00 m/s", Text("velocity"));
+        }
+
+        [Fact]
+        public void BodyFallsFromRestWithVEqualsUPlusGt()
+        {
+            Scenes.Simulation<GravityMotionSimulator>(sim => sim.objectTransform.position = new Vector3(0f, 130f, 2f), "Find v", "Find u", "Find t");
+            Frames(0.1f);
+            Type("inputU", "0");
+            Type("inputT", "2.5");
+            Click("simulateButton");
+            Assert.Equal("Result v: 24.50 m/s", Text("feedbackText"));
+            Frames(1.25f);
+            Assert.InRange(At("objectTransform").y, 122f, 123f);
+            Frames(1.3f);
+            Near(new Vector3(0f, 99.375f, 2f), At("objectTransform"));
+        }
+
+        [Fact]
+        public void FreeFallSolvesGivenTimeHeightOrVelocity()
+        {
+            Scenes.Simulation<GravityMotionSimulators>(null, "Given h", "Given t", "Given v");
+            Frames(0.1f);
+            Choose(1);
+            Type("inputT", "10");
+            Click("simulateButton");
+            Assert.Equal("Result: h = 490.00 m, v = 98.00 m/s", Text("feedbackText"));
+            Frames(5f);
+            Assert.InRange(At("objectTransform").y, 8.9f, 9.1f);
+            Frames(5.1f);
+            Assert.Equal("Time t: 10.00 s\nHeight: 0.00 m", Text("liveStatsText"));
+            Assert.Equal("Velocity v: 98.00 m/s ", Text("velocityLiveStatsText"));
+            Assert.Equal(new Vector3(0f, 0f, 2f), At("objectTransform"));
+
+            Choose(0);
+            Click("simulateButton");
+            Assert.Equal("Result: t = 10.00 s, v = 98.00 m/s", Text("feedbackText"));
+            Choose(2);
+            Click("simulateButton");
+            Assert.Equal("Result: h = 490.00 m, t = 10.00 s", Text("feedbackText"));
         }
     }
 }

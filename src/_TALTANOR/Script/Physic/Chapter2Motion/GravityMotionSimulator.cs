@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace _TALTANOR.Script.Physic.Chapter2Motion
 {
     /// <summary>
-    /// Solves v = u + g*t for one unknown with g fixed at 9.8 and up taken as positive, then
+    /// Solves v = u + g*t for one unknown with g fixed at 9.8 and down taken as positive, then
     /// animates the object along y with a live speed-time graph.
     /// </summary>
     public class GravityMotionSimulator : MonoBehaviour
@@ -43,16 +43,19 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
 
         void OnEnable()
         {
-            // OnEnable runs before Start on first enable, so this reset uses whatever
-            // _initialPosition holds then (zero) until Start records the real one.
+            // Awake has already recorded the start position from the scene.
             ResetSimulation();
         }
 
-        void Start()
+        void Awake()
         {
             // Captured once; every run and reset snaps the object back here, so moving it in the
             // scene later is not picked up.
             _initialPosition = objectTransform.position;
+        }
+
+        void Start()
+        {
             simulateButton.onClick.AddListener(RunSimulation);
             restartButton.onClick.AddListener(ResetSimulation);
             // 1. Listen to Dropdown
@@ -194,11 +197,11 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             if (!_isSimulating) return;
             _currentTime += Time.deltaTime;
             float currentVelocity = _u + (G * _currentTime);
-            // 4.9 is G / 2, so this is u*t + g*t^2/2 written with a positive g; the object rises
-            // for positive u and falls only for negative u.
+            // 4.9 is G / 2, so this is u*t + g*t^2/2 with down taken as positive; the object
+            // falls by it.
             float distanceFallen = (_u * _currentTime) + (4.9f * _currentTime * _currentTime);
             Vector3 newPos = _initialPosition;
-            newPos.y += distanceFallen;
+            newPos.y -= distanceFallen;
             // Keeps the object from going below y = 0.5 in world space, whatever the start height.
             if (newPos.y < 0.5f) newPos.y = 0.5f;
             objectTransform.position = newPos;
@@ -215,7 +218,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
                 // Verify final position
                 float finalDist = _u * _t + (4.9f * _t * _t);
                 Vector3 finalPos = _initialPosition;
-                finalPos.y += finalDist;
+                finalPos.y -= finalDist;
                 // Clamp
                 if (finalPos.y < 0.5f) finalPos.y = 0.5f;
                 objectTransform.position = finalPos;

@@ -63,17 +63,20 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
         private float _startX, _startZ;
         void OnEnable()
         {
-            // As on first enable this runs before Start, _startX and _startZ are still zero and
-            // the object is placed at x = 0, z = 0.
+            // Awake has already taken the start X and Z from the scene.
             ResetSimulation();
         }
-        void Start()
+        void Awake()
         {
             if (objectTransform != null)
             {
                 _startX = objectTransform.position.x;
                 _startZ = objectTransform.position.z;
             }
+        }
+
+        void Start()
+        {
             simulateButton.onClick.AddListener(RunSimulation);
             restartButton.onClick.AddListener(ResetSimulation);
             problemMode.onValueChanged.AddListener(OnModeChanged);

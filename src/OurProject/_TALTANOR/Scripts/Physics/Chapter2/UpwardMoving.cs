@@ -79,9 +79,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             ResetSimulation();
         }
 
-        void Start()
+        void Awake()
         {
-            
             if (objectTransform != null)
             {
                 // Only X and Z are captured. Y is always driven from groundY and the height
@@ -89,6 +88,10 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 _startX = objectTransform.position.x;
                 _startZ = objectTransform.position.z;
             }
+        }
+
+        void Start()
+        {
 
             // 1. ผูก Event ปุ่ม
             simulateButton.onClick.AddListener(RunSimulation);

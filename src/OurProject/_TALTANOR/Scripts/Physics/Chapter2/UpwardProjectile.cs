@@ -80,13 +80,17 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         /// </summary>
         private void OnEnable() => ResetSimulation();
 
-        private void Start()
+        private void Awake()
         {
             if (objectTransform != null)
             {
                 _startX = objectTransform.position.x;
                 _startZ = objectTransform.position.z;
             }
+        }
+
+        private void Start()
+        {
 
             // Listeners are added only in Start, so enabling the component again does not register
             // them twice.
