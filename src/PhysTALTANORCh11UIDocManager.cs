@@ -432,10 +432,8 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     float vv1 = value1;
                     float vv2 = value2;
                     float vv3 = value3;
-                    // In this case slider 2 holds the area, but its value is passed to
-                    // SetCableLength.
                     sec1EffectofTemperatureonResistanceController.SetResistance(value1);
-                    sec1EffectofTemperatureonResistanceController.SetCableLength(value2);
+                    sec1EffectofTemperatureonResistanceController.SetCableArea(value2);
                     sec1EffectofTemperatureonResistanceController.SetResistivity(value3);
 
                     // l = (R × A) / ρ
@@ -452,9 +450,9 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     float xxx = value1;
                     float yyy = value2;
                     float zzz = value3;
-                    sec1EffectofTemperatureonResistanceController.SetResistivity(value1);
-                    sec1EffectofTemperatureonResistanceController.SetCableLength(value2);
-                    sec1EffectofTemperatureonResistanceController.SetCableArea(value3);
+                    sec1EffectofTemperatureonResistanceController.SetResistance(value1);
+                    sec1EffectofTemperatureonResistanceController.SetCableArea(value2);
+                    sec1EffectofTemperatureonResistanceController.SetCableLength(value3);
                     // ρ = (R × A) / l
                     outputResistance = (xxx * yyy) / zzz;
 
@@ -1945,7 +1943,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 {
                     formula.SetTexts("\\frac{1}{R_{p}} = 0");
                     calculations.SetTexts("");
-                    result.SetTexts("R_{s} = 0\\,\\Omega");
+                    result.SetTexts("R_{p} = 0\\,\\Omega");
                     return;
                 }
 
@@ -2243,9 +2241,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
                     formulaStr += $"\\frac{{1}}{{R_{{p}}}} = {parallelFormula}";
                     calcStr += $"\\frac{{1}}{{R_{{p}}}} = {parallelCalc}";
-                    // This escape is written as a literal backslash followed by n inside a normal
-                    // string, so it reaches the TEX text as those two characters.
-                    calcStr += $"\\nR_{{p}} = {FormatValue(parallelEquivalent)}\\,\\Omega";
+                    calcStr += $"\nR_{{p}} = {FormatValue(parallelEquivalent)}\\,\\Omega";
                 }
 
                 // ----- Final formula -----

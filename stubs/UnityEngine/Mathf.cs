@@ -106,7 +106,7 @@ namespace UnityEngine
             return length - Math.Abs(t - length);
         }
 
-        private static float Repeat(float t, float length)
+        public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         }
