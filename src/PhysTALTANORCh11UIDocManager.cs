@@ -1912,7 +1912,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 // The controller returns its new count. When that count does not match the list
                 // after the new value is added, the value is dropped, so the list and the model
                 // always hold the same number of resistors.
-                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
+                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
                 string input = addFarad.GetInputField().text;
                 // An empty field adds a 0 Ω entry. Convert.ToDecimal parses with the current
                 // culture and throws on text it cannot parse.
@@ -1930,7 +1930,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             {
                 // The model is asked to remove one first, and the list is trimmed only if it has
                 // an entry, so an empty list is never indexed.
-                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(-1);
+                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(-1);
                 if (seriesResistorValues.Count > 0)
                     seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
                 RefreshDisplay(seriesResistorValues.ToArray());
@@ -2000,7 +2000,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             RefreshDisplay(parallelResistorValues.ToArray());
             void AddCapacitor()
             {
-                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
+                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
                 string input = addFarad.GetInputField().text;
                 decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 parallelResistorValues.Add(val);
@@ -2014,7 +2014,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             }
             void RemoveCapacitor()
             {
-                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(-1);
+                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(-1);
                 if (parallelResistorValues.Count > 0)
                     parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
                 RefreshDisplay(parallelResistorValues.ToArray());

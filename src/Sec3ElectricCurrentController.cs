@@ -8,7 +8,7 @@ public class Sec3ElectricCurrentController : MonoBehaviour
 {
     [Header("Charges")]
     [SerializeField] private Transform[] charges;
-    [SerializeField] private float chargePerMarker = 200f;
+    [SerializeField] private float chargePerMarker = 400f;
 
     [Header("Wire")]
     [SerializeField] private float wireLength = 10f;
