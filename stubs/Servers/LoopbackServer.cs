@@ -3,6 +3,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Servers
@@ -10,6 +11,7 @@ namespace Servers
     public abstract class LoopbackServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
+        private int requests;
 
         protected LoopbackServer()
         {
@@ -21,6 +23,9 @@ namespace Servers
 
         /// <summary>The base address, ending in a slash.</summary>
         public string Url { get; }
+
+        /// <summary>How many requests it has answered.</summary>
+        public int Requests => Volatile.Read(ref requests);
 
         /// <summary>A loopback port that nothing listens on: requests to it fail to connect.</summary>
         public static int FreePort()
@@ -57,6 +62,7 @@ namespace Servers
                     context.Response.StatusCode = 500;
                 }
                 context.Response.Close();
+                Interlocked.Increment(ref requests);
             }
         }
 

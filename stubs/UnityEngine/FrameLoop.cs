@@ -118,6 +118,8 @@ namespace UnityEngine
             RunDestroys();
             Input.EndFrame();
             SceneManager.ProcessPending();
+            // Destroys asked for while a scene loaded (in Awake) also land before the next frame.
+            RunDestroys();
         }
 
         /// <summary>Runs frames for the given span of game time; in real time the clock waits for the wall clock.</summary>
