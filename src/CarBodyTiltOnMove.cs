@@ -1,5 +1,5 @@
 using UnityEngine;
-using _TALTANOR.Script.Physic.Chapter4Work_Energy_Power;
+using OurProject._TALTANOR.Scripts.Physics.Chapter4;
 
 /// <summary>
 /// Pitches the car body around local X from the simulator's running state: a steady lean while
@@ -29,7 +29,7 @@ public class CarBodyTiltOnMove : MonoBehaviour
 
     private Quaternion _baseLocalRot;
 
-    public WorkSimulationControl simulator;
+    public WorkEnergyPower simulator;
 
     private bool _prevSimulating;
     private float _stopKickTimer;

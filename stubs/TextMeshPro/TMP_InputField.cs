@@ -46,5 +46,8 @@ namespace TMPro
         public void ActivateInputField() => isFocused = true;
 
         public void DeactivateInputField() => isFocused = false;
+
+        /// <summary>Lets go of the field's text selection; the field is no longer being edited.</summary>
+        public void ReleaseSelection() => isFocused = false;
     }
 }

@@ -123,7 +123,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
         private float _simEndV;
 
         private float _currentTime     = 0f;
-        private bool  _isSimulating    = false;
+        internal bool _isSimulating    = false;
         private float _lastDispTime    = -1f;
         private float _lastDispVel     = -1f;
         private int   _activeMode      = -1;
