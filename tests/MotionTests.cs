@@ -1,4 +1,7 @@
+using System.Linq;
 using _TALTANOR.Script.Physic.Chapter2Motion;
+using _TALTANOR.Script.Physic.Chapter2Motion.DistanceAndTime;
+using Unity.Cinemachine;
 using OurProject._TALTANOR.Scripts.Physics.Chapter2;
 using Start;
 using TexDrawLib;
@@ -280,6 +283,149 @@ namespace Tests
             Choose(2);
             Click("simulateButton");
             Assert.Equal("Result: h = 490.00 m, t = 10.00 s", Text("feedbackText"));
+        }
+        [Fact]
+        public void CarLessonFindsTheFinalSpeedDrivesAndResets()
+        {
+            Scenes.CarLesson<EducationCarVelocitySquaredOptimized>();
+            Frames(0.1f);
+            Type("propU.input", "20");
+            Type("propA.input", "1.5");
+            Type("propS.input", "75");
+            Click("simulateButton");
+            Assert.Equal("v: 25.00 m/s", Text("feedbackText"));
+            Assert.Equal("25.00", Field("propV.input"));
+            Frames(1f);
+            Assert.Equal(20, Find<CinemachineCamera>("ChaseCamera").Priority);
+            Assert.Equal(0, Find<CinemachineCamera>("SideCamera").Priority);
+            Assert.Equal(At("carTransform").x, At("CameraPivot").x, 3);
+            Assert.Equal(21.5f, Find<Transform>("CameraPivot").localEulerAngles.y, 0);
+            Frames(2.5f);
+            float x = At("carTransform").x;
+            Assert.InRange(x, 75f, 76.5f);
+            Assert.Equal("v: 25.0 m/s", Text("velocityLiveStatsText"));
+            Assert.Equal(70f, At("road").x);
+            Assert.NotEqual(Quaternion.identity, Find<Transform>("WheelFront").localRotation);
+            Assert.All(Find<InfiniteRoadController>("Scenery").roadSegments, s => Assert.InRange(s.position.x, x - 10f, x + 20f));
+            Near(new Vector2(600f, 250f), Find<RectTransform>("EndPoint").anchoredPosition);
+            Assert.Equal(600f, Dot.x, 2);
+
+            Click("restartButton");
+            Assert.Equal(new[] { "20.00", "?", "1.50", "75.00" }, new[] { "propU", "propV", "propA", "propS" }.Select(p => Field(p + ".input")));
+            Assert.Equal("", Text("feedbackText"));
+            Assert.Equal("t: 0.0s", Text("liveStatsText"));
+            Assert.Equal(Scenes.Authored, At("carTransform"));
+            Assert.Equal(-10f, At("Verge-1").x);
+            Assert.Equal(20, Find<CinemachineCamera>("SideCamera").Priority);
+        }
+
+        [Fact]
+        public void CarLessonFindsTheAcceleration()
+        {
+            Scenes.CarLesson<EducationCarMotionOptimized>();
+            Frames(0.1f);
+            Choose(1);
+            Type("propU.input", "10");
+            Type("propV.input", "20");
+            Type("propT.input", "5");
+            Click("simulateButton");
+            Assert.Equal("a: 2.00 m/s²", Text("feedbackText"));
+            Assert.True(Find<Transform>("Equation1").gameObject.activeSelf);
+            Frames(5.1f);
+            Assert.InRange(At("carTransform").x, 75f, 76.5f);
+        }
+
+        [Fact]
+        public void CarLessonFindsTheTimeFromTheAverageSpeed()
+        {
+            Scenes.CarLesson<EducationCarDistanceOptimized>();
+            Frames(0.1f);
+            Choose(3);
+            Type("propS.input", "150");
+            Click("simulateButton");
+            Assert.Equal("t: 10.00 s", Text("feedbackText"));
+            Frames(10.1f);
+            Assert.InRange(At("carTransform").x, 150f, 151f);
+        }
+
+        [Fact]
+        public void CarLessonFindsTheTimeToCoverADistance()
+        {
+            Scenes.CarLesson<EducationCarDistanceTimeOptimized>();
+            Frames(0.1f);
+            Choose(3);
+            Type("propS.input", "150");
+            Click("simulateButton");
+            Assert.Equal("t: 5.00 s", Text("feedbackText"));
+            Frames(5.1f);
+            Assert.InRange(At("carTransform").x, 150f, 152f);
+        }
+
+        [Fact]
+        public void VelocityGraphDrawsItsGridLineAndLiveDot()
+        {
+            var root = Scenes.Root("Screen");
+            var graph = Scenes.VelocityGraph(root, "Graph");
+            Scenes.Wake(root);
+            graph.InitializeGraph(0f, 20f, 10f);
+            graph.InitializeGraph(0f, 20f, 10f);
+            Frames(0.1f);
+            var labels = graph.GetComponentsInChildren<TextMeshProUGUI>().Select(l => l.text).ToArray();
+            Assert.Equal(13, labels.Length);
+            Assert.Contains("24ms<sup>-1</sup>", labels);
+            Assert.Contains("10.0s", labels);
+            Near(new Vector2(600f, 250f), graph.endPoint.anchoredPosition);
+            Assert.Equal(650f, graph.mainLine.sizeDelta.x, 2);
+            graph.UpdateLivePoint(5f, 10f);
+            Near(new Vector2(300f, 125f), Dot);
+        }
+
+        [Fact]
+        public void DistanceGraphsPlotTheirPoints()
+        {
+            var root = Scenes.Root("Screen");
+            var graph = Scenes.DistanceGraph(root, "DistanceGraph");
+            Scenes.Wake(root);
+            graph.SetupGraph(10f, 150f);
+            graph.AddDataPoint(0f, 0f);
+            graph.AddDataPoint(5f, 75f);
+            graph.AddDataPoint(10f, 200f);
+            graph.UpdateLivePoint(5f, 75f);
+            Assert.Contains("150m", graph.GetComponentsInChildren<TextMeshProUGUI>().Select(l => l.text));
+            Assert.Equal(new Vector3(600f, 300f, -1f), graph.curveRenderer.GetPosition(2));
+            Assert.Equal(new Vector2(300f, 150f), Dot);
+
+            var board = new GameObject("Board");
+            board.transform.position = new Vector3(1f, 2f, 0f);
+            var grapher = board.AddComponent<SimpleGrapher>();
+            grapher.AddDataPoint(2f, 10f);
+            var line = board.GetComponent<LineRenderer>();
+            Assert.Equal(new Vector3(3f, 7f, 0f), line.GetPosition(0));
+            grapher.ResetGraph();
+            Assert.Equal(0, line.positionCount);
+        }
+        [Fact]
+        public void CarLessonWithNoRealStartingSpeedShowsAnError()
+        {
+            Scenes.CarLesson<EducationCarVelocitySquaredOptimized>();
+            Frames(0.1f);
+            Choose(1);
+            Click("simulateButton");
+            Assert.Equal("Error", Text("feedbackText"));
+            Assert.Equal("?", Field("propU.input"));
+        }
+
+        [Fact]
+        public void GravityChoiceSetsTheLabsGravity()
+        {
+            var lab = Scenes.GravityChoice();
+            Frames(0.1f);
+            Assert.Equal("g = 9.8 m/s²", Text("GravityInfo"));
+            Find<TMP_Dropdown>("GravityDropdown").value = 1;
+            Assert.Equal(1.62f, lab.earthGravity);
+            Assert.Equal("g = 1.62 m/s²", Text("GravityInfo"));
+            Find<TMP_Dropdown>("GravityDropdown").value = 3;
+            Assert.Equal("g = 0 m/s²", Text("GravityInfo"));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using _TALTANOR.Script.Physic.Chapter2Motion;
+using _TALTANOR.Script.Physic.Chapter2Motion.DistanceAndTime;
 using OurProject._TALTANOR.Scripts.Physics.Chapter2;
 using TMPro;
 using Unity.Cinemachine;
@@ -42,7 +43,43 @@ namespace Start
             Wire.Set(rig, "pivot", pivot.transform);
             Wire.Set(rig, "target", car);
             Wire.Set(rig, "presets", new[] { Wire.Add<CinemachineCamera>(pivot, "ChaseCamera"), Wire.Add<CinemachineCamera>(pivot, "SideCamera") });
+            var scenery = Wire.Add<InfiniteRoadController>(go, "Scenery");
+            scenery.car = car;
+            scenery.roadSegments = Enumerable.Range(-1, 3).Select(i =>
+            {
+                var piece = Wire.Child(scenery.gameObject, "Verge" + i).transform;
+                piece.position = new Vector3(10f * i, 0f, 4f);
+                return piece;
+            }).ToArray();
+            ((Button)Wire.Get(lesson, "restartButton")).onClick.AddListener(scenery.ResetRoad);
         }, "Mode 0", "Mode 1", "Mode 2", "Mode 3");
+
+        public static PhysicsLabController GravityChoice()
+        {
+            var root = Root("Lab");
+            var lab = root.AddComponent<PhysicsLabController>();
+            Wire.Set(lab, "infoText", Wire.Add<TextMeshProUGUI>(root, "GravityInfo"));
+            var dropdown = Wire.Add<TMP_Dropdown>(root, "GravityDropdown");
+            Dropdown(dropdown, "Earth (9.8)", "Moon (1.62)", "Mars (3.71)", "Space");
+            Wire.Set(dropdown.gameObject.AddComponent<GravityDropdownTMP>(), "physicsLabController", lab);
+            Wake(root);
+            return lab;
+        }
+
+        public static GraphVisualizer DistanceGraph(GameObject parent, string name)
+        {
+            var graph = Wire.Add<GraphVisualizer>(parent, name);
+            var box = (RectTransform)graph.transform;
+            box.sizeDelta = new Vector2(600f, 300f);
+            graph.graphContainer = box;
+            graph.curveRenderer = Wire.Add<LineRenderer>(graph.gameObject, "Curve");
+            graph.currentPoint = (RectTransform)Wire.Add<Image>(graph.gameObject, "CurrentPoint").transform;
+            graph.labelTemplateX = Wire.Add<TextMeshProUGUI>(graph.gameObject, "LabelX").gameObject;
+            graph.labelTemplateY = Wire.Add<TextMeshProUGUI>(graph.gameObject, "LabelY").gameObject;
+            graph.horizontalLineTemplate = Wire.Add<Image>(graph.gameObject, "GridLine").gameObject;
+            graph.verticalTickTemplate = Wire.Add<Image>(graph.gameObject, "Tick").gameObject;
+            return graph;
+        }
 
         public static VelocityGraphUI VelocityGraph(GameObject parent, string name)
         {
@@ -72,14 +109,14 @@ namespace Start
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.GetValue(target) != null && !(f.GetValue(target) is UnityEngine.Object)) continue;
                     string name = prefix + f.Name;
                     if (f.FieldType == typeof(PhysicsProperty))
                     {
-                        var prop = new PhysicsProperty();
+                        var prop = (PhysicsProperty)f.GetValue(target) ?? new PhysicsProperty();
                         Fill(prop, root, name + ".");
                         f.SetValue(target, prop);
                     }
+                    else if (f.GetValue(target) as UnityEngine.Object) continue;
                     else if (f.FieldType == typeof(VelocityGraphUI)) f.SetValue(target, VelocityGraph(root, name));
                     else if (f.FieldType == typeof(Transform))
                     {
@@ -87,7 +124,7 @@ namespace Start
                         body.transform.position = Authored;
                         f.SetValue(target, body.transform);
                     }
-                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !(f.GetValue(target) as UnityEngine.Object))
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
                         f.SetValue(target, Wire.Child(root, name).AddComponent(f.FieldType));
                 }
             }

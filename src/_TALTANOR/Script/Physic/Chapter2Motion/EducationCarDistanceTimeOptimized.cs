@@ -5,8 +5,7 @@ using System; // Important for Action
 namespace _TALTANOR.Script.Physic.Chapter2Motion
 {
     /// <summary>
-    /// Solves s = u*t + a*t^2/2. Only mode 0 registers a solver, so modes 1 to 3 change the locked
-    /// row and the equation but compute nothing here.
+    /// Solves s = u*t + a*t^2/2 for the unknown of the mode: 0 s, 1 u, 2 a, 3 t.
     /// </summary>
     public class EducationCarDistanceTimeOptimized : BaseMotionPhysicsOptimized
     {
@@ -105,6 +104,41 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
                 propS.SetCalculatedValue(val_s);
                 // v is computed after s but is not shown in any row. It is stored only for other
                 // code that reads val_v.
+                val_v = val_u + (val_a * val_t);
+            });
+
+            // Mode 1: Find u = (s - a*t^2/2) / t
+            _solvers.Add(1, () =>
+            {
+                if (val_t <= 0) return;
+                val_u = (val_s - 0.5f * val_a * val_t * val_t) / val_t;
+                feedbackText.text = $"u: {val_u:F2} m/s";
+                propU.SetCalculatedValue(val_u);
+                val_v = val_u + (val_a * val_t);
+            });
+
+            // Mode 2: Find a = 2(s - u*t) / t^2
+            _solvers.Add(2, () =>
+            {
+                if (val_t <= 0) return;
+                val_a = 2f * (val_s - val_u * val_t) / (val_t * val_t);
+                feedbackText.text = $"a: {val_a:F2} m/s²";
+                propA.SetCalculatedValue(val_a);
+                val_v = val_u + (val_a * val_t);
+            });
+
+            // Mode 3: Find t, the first time s is reached: t = (sqrt(u^2 + 2as) - u) / a
+            _solvers.Add(3, () =>
+            {
+                float disc = (val_u * val_u) + (2 * val_a * val_s);
+                if (disc < 0)
+                {
+                    feedbackText.text = "Error";
+                    return;
+                }
+                val_t = Mathf.Abs(val_a) > 0.001f ? (Mathf.Sqrt(disc) - val_u) / val_a : (val_u > 0 ? val_s / val_u : 0);
+                feedbackText.text = $"t: {val_t:F2} s";
+                propT.SetCalculatedValue(val_t);
                 val_v = val_u + (val_a * val_t);
             });
         }
