@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 [DefaultExecutionOrder(-100)]
 public class AutoUpdater : MonoBehaviour

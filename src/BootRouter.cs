@@ -13,7 +13,7 @@ public class BootRouter : MonoBehaviour
     [SerializeField] private string viewerScene = "MasterSab3DViewer";
 
     [Header("Deep link scheme")]
-    [SerializeField] private string deepLinkPrefix = "mastersab3dv:";
+    [SerializeField] private string deepLinkPrefix = "wellalio3dv:";
 
     private void Start()
     {
@@ -41,7 +41,7 @@ public class BootRouter : MonoBehaviour
                 // Trim quotes
                 a = a.Trim().Trim('"');
 
-                // The prefix match ignores case, so "MASTERSAB3DV:" matches too.
+                // The prefix match ignores case, so "WELLALIO3DV:" matches too.
                 if (a.StartsWith(deepLinkPrefix, StringComparison.OrdinalIgnoreCase))
                     return true;
             }

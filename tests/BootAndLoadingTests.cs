@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -100,21 +101,29 @@ namespace Tests
         [Fact]
         public void StartedWithADeepLinkTheProgramGoesToTheViewerScene()
         {
-            string output = StartProgram.Run("MASTERSAB3DV://open?scene=Demo");
+            string output = StartProgram.Run("wellalio3dv://open/Physics?scene=Demo");
             Assert.Contains("== Scene: BootScene ==", output);
             Assert.Contains("== Scene: MasterSab3DViewer ==", output);
             Assert.DoesNotContain("== Scene: LoadingScene ==", output);
+            // The viewer builds the scene key from the link and loads that scene.
+            Assert.Contains("UrlDebugText: assetKey: Assets/Scenes/Physics/Demo.unity", output);
+            Assert.Contains("LoadingText: Loading... 100%", output);
+            Assert.Contains("== Scene: Demo ==", output);
         }
     }
 
     /// <summary>Runs the start program's own executable in a child process and returns what it printed.</summary>
     internal static class StartProgram
     {
-        public static string Run(params string[] args)
+        public static string Run(params string[] args) => RunWith(new Dictionary<string, string>(), args);
+
+        /// <summary>The same, with these environment variables set for the child.</summary>
+        public static string RunWith(Dictionary<string, string> environment, params string[] args)
         {
             string dir = Path.GetDirectoryName(typeof(Program).Assembly.Location);
             string exe = Path.Combine(dir, "PhysicsAppStart");
             var info = new ProcessStartInfo(File.Exists(exe) ? exe : "dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var e in environment) info.Environment[e.Key] = e.Value;
             if (!File.Exists(exe)) info.ArgumentList.Add(Path.Combine(dir, "PhysicsAppStart.dll"));
             foreach (var a in args) info.ArgumentList.Add(a);
             using var process = Process.Start(info);

@@ -132,6 +132,7 @@ namespace UnityEngine.AddressableAssets
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
     using System.Collections;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
 
     public enum AsyncOperationStatus
@@ -161,7 +162,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool released;
         public long totalBytes;
         public long downloadedBytes;
-        public readonly TaskCompletionSource<object> done = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
+        private readonly List<System.Action> waiting = new List<System.Action>();
 
         public bool IsDone => status != AsyncOperationStatus.None;
 
@@ -171,8 +172,18 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         {
             status = outcome;
             result = value;
-            done.TrySetResult(value);
+            foreach (var complete in waiting) complete();
+            waiting.Clear();
             return true;
+        }
+
+        public Task<T> TaskOf<T>()
+        {
+            var source = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            void Complete() => source.SetResult(result is T r ? r : default);
+            if (IsDone) Complete();
+            else waiting.Add(Complete);
+            return source.Task;
         }
     }
 
@@ -195,7 +206,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public object Result => op.result;
 
-        public Task<object> Task => op.done.Task;
+        public Task<object> Task => op.TaskOf<object>();
 
         public DownloadStatus GetDownloadStatus() =>
             new DownloadStatus { TotalBytes = op.totalBytes, DownloadedBytes = op.downloadedBytes, IsDone = op.IsDone };
@@ -226,7 +237,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public TObject Result => op.result is TObject r ? r : default;
 
-        public Task<TObject> Task => op.done.Task.ContinueWith(t => (TObject)t.Result, TaskContinuationOptions.ExecuteSynchronously);
+        public Task<TObject> Task => op.TaskOf<TObject>();
 
         public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle) => new AsyncOperationHandle(handle.op);
 

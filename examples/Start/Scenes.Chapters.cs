@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        /// <summary>The physics chapter menu, behind the subject purchase gate.</summary>
+        public const string ChapterMenu = "PhysicsChapterMenu";
+
+        /// <summary>The scene list demo of ExampleTest; no scene leads to it.</summary>
+        public const string SceneListDemo = "SceneListDemo";
+
+        public const int PhysicsBookId = 24;
+
+        /// <summary>Number, name, id and scene of each chapter on the menu.</summary>
+        public static readonly (string number, string name, int id, string scene)[] PhysicsChapters =
+        {
+            ("Chapter 1", "Physical Quantities and Measurement", 101, "Assets/Scenes/Physics/Chapter1.unity"),
+            ("Chapter 2", "Motion", 102, "Assets/Scenes/Physics/Chapter2.unity"),
+            ("Chapter 3", "Force", 103, "Assets/Scenes/Physics/Chapter3.unity")
+        };
+
+        [Scene(ChapterMenu)]
+        public static void BuildChapterMenu()
+        {
+            var loaderRoot = Root("Addressable_SceneLoader_Menu");
+            var manager = loaderRoot.AddComponent<AddressableAndroidSceneManager>();
+            var overlay = Wire.Child(loaderRoot, "LoadingUI");
+            overlay.SetActive(false);
+            manager.loadingUI = overlay;
+            manager.loadingImage = Wire.Add<Image>(overlay, "LoadingImage");
+            manager.loadingText = Wire.Add<TextMeshProUGUI>(overlay, "LoadingText");
+            manager.sceneList = PhysicsChapters.Select(c => new AssetReference(c.scene)).ToList();
+            manager.chapterIds = PhysicsChapters.Select(c => c.id).ToList();
+            manager.bookId = PhysicsBookId;
+            Wake(loaderRoot);
+
+            var root = Root("ChapterMenuCanvas");
+            var topBar = Wire.Child(root, "TopBar");
+            var topBarInfo = topBar.AddComponent<MenuSceneTopBarInfoController>();
+            Wire.Set(topBarInfo, "subjectBg", Wire.Add<Image>(topBar, "SubjectBg"));
+            Wire.Set(topBarInfo, "subjectName", Wire.Add<TextMeshProUGUI>(topBar, "SubjectName"));
+            Wire.Set(topBarInfo, "subjectBgImage", new Sprite { name = "PhysicsBackground" });
+            Wire.Set(topBarInfo, "subjectNameText", "Physics");
+
+            var holder = root.AddComponent<MenuSceneChapterInfoHolder>();
+            holder.sceneManager = manager;
+            holder.chapterInfo = PhysicsChapters.Select(c => new MenuSceneChapterInfo
+            {
+                chapterTitle = c.number,
+                chapterCoverImage = new Sprite { name = c.number + " Cover" },
+                chapterNumberText = c.number,
+                chapterName = c.name
+            }).ToList();
+            var loader = Wire.Child(root, "ChapterList").AddComponent<MenuSceneChapterLoader>();
+            Wire.Set(loader, "infoHolder", holder);
+            Wire.Set(loader, "chapterCardPrefab", ChapterCardPrefab().transform);
+            Wake(root);
+        }
+
+        /// <summary>A chapter card: a button with its cover, number, name and status image.</summary>
+        public static GameObject ChapterCardPrefab()
+        {
+            var card = new GameObject("ChapterCardPrefab_Potrait");
+            card.AddComponent<Image>();
+            card.AddComponent<Button>();
+            var controller = card.AddComponent<ChapterCardController>();
+            controller.chapterCoverImage = Wire.Add<Image>(card, "Cover");
+            controller.chapterNumberText = Wire.Add<Text>(card, "Number");
+            controller.chapterName = Wire.Add<Text>(card, "Name");
+            controller.chapterStatusIndicatorImage = Wire.Add<Image>(card, "Status");
+            return FrameLoop.AsPrefab(card);
+        }
+
+        [Scene(SceneListDemo)]
+        public static void BuildSceneListDemo()
+        {
+            var root = Root("SceneListDemo");
+            // The demo's loader object persists through the Single-mode loads it starts.
+            Object.DontDestroyOnLoad(root);
+            var demo = root.AddComponent<ExampleTest>();
+            var overlay = Wire.Child(root, "LoadingUI");
+            overlay.SetActive(false);
+            demo.loadingUI = overlay;
+            demo.loadingImage = Wire.Add<Image>(overlay, "LoadingImage");
+            demo.loadingText = Wire.Add<TextMeshProUGUI>(overlay, "LoadingText");
+            for (int i = 0; i < PhysicsChapters.Length; i++)
+            {
+                demo.sceneList.Add(new AssetReference(PhysicsChapters[i].scene));
+                demo.buttonList.Add(Wire.Add<Button>(root, "SceneButton" + (i + 1)));
+            }
+            Wake(root);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Start;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The physics chapter menu (behind the purchase gate, so opened directly) and its chapter loads.</summary>
+    public class ChapterMenuTests : EngineTest
+    {
+        private static Transform Cards => Find<MenuSceneChapterLoader>("ChapterList").transform;
+
+        private static GameObject Overlay => Find<Image>("LoadingImage").transform.parent.gameObject;
+
+        private static TextMeshProUGUI LoadingText => Find<TextMeshProUGUI>("LoadingText");
+
+        private static List<string> WatchOverlayUntilHidden()
+        {
+            var seen = new List<string>();
+            FrameLoop.RunUntil(() => { seen.Add(LoadingText.text); return !Overlay.activeSelf; }, 4f, 1f / 30f, true);
+            return seen;
+        }
+
+        [Fact]
+        public void TheMenuShowsOneCardPerChapterAndHandsTheirButtonsToTheSceneLoader()
+        {
+            Open(Scenes.ChapterMenu);
+            Assert.Equal(3, Cards.childCount);
+            var card = Cards.GetChild(1).GetComponent<ChapterCardController>();
+            Assert.Equal("Chapter 2", card.name);
+            Assert.Equal("Chapter 2", card.chapterNumberText.text);
+            Assert.Equal("Motion", card.chapterName.text);
+            Assert.Equal("Chapter 2 Cover", card.chapterCoverImage.sprite.name);
+            Assert.Equal(Enumerable.Range(0, 3).Select(i => Cards.GetChild(i).GetComponent<Button>()), AddressableAndroidSceneManager.Instance.buttonList);
+        }
+
+        [Fact]
+        public void TheTopBarShowsTheSubjectBackgroundAndName()
+        {
+            Open(Scenes.ChapterMenu);
+            Frames(0.05f);
+            Assert.Equal("Physics", Find<TextMeshProUGUI>("SubjectName").text);
+            Assert.Equal("PhysicsBackground", Find<Image>("SubjectBg").sprite.name);
+        }
+
+        [Fact]
+        public void ClickingACardSavesTheChapterAndLoadsItsSceneInLandscapeBehindTheOverlay()
+        {
+            FollowScenes();
+            PlayerPrefs.SetString("SavedAuthToken", "token-7");
+            Screen.orientation = ScreenOrientation.Portrait;
+            Open(Scenes.ChapterMenu);
+            Frames(0.1f);
+            var buttons = AddressableAndroidSceneManager.Instance.buttonList.ToList();
+
+            buttons[1].onClick.Invoke();
+            Assert.True(Overlay.activeSelf);
+            Assert.Equal("Preparing...", LoadingText.text);
+            Assert.All(buttons, b => Assert.False(b.interactable));
+            Assert.Equal(102, UserPreferences.GetChapterId());
+            Assert.Equal(Scenes.PhysicsBookId, UserPreferences.GetBookId());
+            Assert.Equal("token-7", UserPreferences.GetAuthToken());
+            Assert.Contains("chaptertopics", PlayerPrefs.GetString("UserPrefs.ApiEndPoint"));
+
+            var seen = WatchOverlayUntilHidden();
+            Assert.Contains(seen, t => Regex.IsMatch(t, @"^Loading scene\.\.\. \d+%$"));
+            Assert.Contains("Loading complete 100%", seen);
+            Assert.False(Overlay.activeSelf);
+            Assert.Equal("Chapter2", ActiveScene);
+            Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+        }
+
+        [Fact]
+        public void AClickBeforeAddressablesAreReadyOnlyAsksToWait()
+        {
+            FollowScenes();
+            Open(Scenes.ChapterMenu);
+            AddressableAndroidSceneManager.Instance.buttonList[0].onClick.Invoke();
+            Assert.Equal("Please wait...", LoadingText.text);
+            Frames(0.5f);
+            Assert.Equal(Scenes.ChapterMenu, ActiveScene);
+            Assert.Equal(0, UserPreferences.GetChapterId());
+        }
+
+        [Fact]
+        public void ContentNotOnTheDeviceWaitsForTheNetworkThenDownloadsBeforeLoading()
+        {
+            FollowScenes();
+            Addressables.SetDownloadSize(Scenes.PhysicsChapters[2].scene, 5 * 1024 * 1024);
+            Application.OverrideReachability(NetworkReachability.NotReachable);
+            Open(Scenes.ChapterMenu);
+            Frames(0.1f);
+            AddressableAndroidSceneManager.Instance.buttonList[2].onClick.Invoke();
+            Frames(0.1f);
+            Assert.Equal("Waiting for internet...", LoadingText.text);
+
+            Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            var seen = WatchOverlayUntilHidden();
+            Assert.Contains(seen, t => Regex.IsMatch(t, @"^Downloading: \d\.\d\d / 5\.00 MB\n"));
+            Assert.Equal("Chapter3", ActiveScene);
+        }
+
+        [Fact]
+        public void MoreCardsThanScenesAreRefused()
+        {
+            Open(Scenes.ChapterMenu);
+            Frames(0.1f);
+            var root = Scenes.Root("OtherChapterList");
+            var holder = root.AddComponent<ChapterInfoHolder>();
+            holder.chapterInfo = Enumerable.Range(1, 4).Select(i => new ChapterInfo { chapterTitle = "Chapter " + i, chapterNumberText = "0" + i, chapterName = "Topic " + i }).ToList();
+            Wire.Set(holder, "chapterCardPrefab", Scenes.ChapterCardPrefab().transform);
+            Wire.Set(holder, "sceneManager", AddressableAndroidSceneManager.Instance);
+            Scenes.Wake(root);
+
+            Assert.True(Logged("Mismatch between buttons, scenes and chapter IDs."));
+            Assert.Equal(4, root.transform.childCount);
+            Assert.Equal("Topic 4", root.transform.GetChild(3).GetComponent<ChapterCardController>().chapterName.text);
+            root.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+            Assert.False(Overlay.activeSelf);
+        }
+
+        [Fact]
+        public void WithoutACardPrefabTheListLogsItAndBuildsNothing()
+        {
+            Open(Scenes.ChapterMenu);
+            var list = Scenes.Root("PortraitList");
+            Wire.Set(list.AddComponent<MenuSceneChapterLoader>(), "infoHolder", Find<MenuSceneChapterInfoHolder>("ChapterMenuCanvas"));
+            Scenes.Wake(list);
+            Assert.True(Logged("chapterCardPrefab is not assigned on 'PortraitList'"));
+            Assert.Equal(0, list.transform.childCount);
+        }
+
+        [Fact]
+        public void TheSceneListDemoDownloadsAndLoadsTheSceneOfTheButton()
+        {
+            FollowScenes();
+            Open(Scenes.SceneListDemo);
+            Frames(0.05f);
+            Find<Button>("SceneButton2").onClick.Invoke();
+            var seen = new List<string>();
+            FrameLoop.RunUntil(() => { seen.Add(LoadingText.text); return LoadingText.text == "Scene fully loaded!"; }, 2f);
+            Assert.Contains(seen, t => Regex.IsMatch(t, @"^Progress: \d+%$"));
+            Assert.Equal("Scene fully loaded!", LoadingText.text);
+            Assert.Equal("Chapter2", ActiveScene);
+        }
+    }
+}
