@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void TheMenuShowsOneCardPerChapterAndHandsTheirButtonsToTheSceneLoader()
         {
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             Assert.Equal(3, Cards.childCount);
             var card = Cards.GetChild(1).GetComponent<ChapterCardController>();
             Assert.Equal("Chapter 2", card.name);
@@ -42,7 +42,7 @@ namespace Tests
         [Fact]
         public void TheTopBarShowsTheSubjectBackgroundAndName()
         {
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             Frames(0.05f);
             Assert.Equal("Physics", Find<TextMeshProUGUI>("SubjectName").text);
             Assert.Equal("PhysicsBackground", Find<Image>("SubjectBg").sprite.name);
@@ -54,7 +54,7 @@ namespace Tests
             FollowScenes();
             PlayerPrefs.SetString("SavedAuthToken", "token-7");
             Screen.orientation = ScreenOrientation.Portrait;
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             Frames(0.1f);
             var buttons = AddressableAndroidSceneManager.Instance.buttonList.ToList();
 
@@ -79,11 +79,11 @@ namespace Tests
         public void AClickBeforeAddressablesAreReadyOnlyAsksToWait()
         {
             FollowScenes();
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             AddressableAndroidSceneManager.Instance.buttonList[0].onClick.Invoke();
             Assert.Equal("Please wait...", LoadingText.text);
             Frames(0.5f);
-            Assert.Equal(Scenes.ChapterMenu, ActiveScene);
+            Assert.Equal(Scenes.PhysicsSubject, ActiveScene);
             Assert.Equal(0, UserPreferences.GetChapterId());
         }
 
@@ -93,7 +93,7 @@ namespace Tests
             FollowScenes();
             Addressables.SetDownloadSize(Scenes.PhysicsChapters[2].scene, 5 * 1024 * 1024);
             Application.OverrideReachability(NetworkReachability.NotReachable);
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             Frames(0.1f);
             AddressableAndroidSceneManager.Instance.buttonList[2].onClick.Invoke();
             Frames(0.1f);
@@ -108,7 +108,7 @@ namespace Tests
         [Fact]
         public void MoreCardsThanScenesAreRefused()
         {
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             Frames(0.1f);
             var root = Scenes.Root("OtherChapterList");
             var holder = root.AddComponent<ChapterInfoHolder>();
@@ -127,7 +127,7 @@ namespace Tests
         [Fact]
         public void WithoutACardPrefabTheListLogsItAndBuildsNothing()
         {
-            Open(Scenes.ChapterMenu);
+            Open(Scenes.PhysicsSubject);
             var list = Scenes.Root("PortraitList");
             Wire.Set(list.AddComponent<MenuSceneChapterLoader>(), "infoHolder", Find<MenuSceneChapterInfoHolder>("ChapterMenuCanvas"));
             Scenes.Wake(list);

@@ -9,13 +9,10 @@ namespace Start
 {
     public static partial class Scenes
     {
-        /// <summary>The physics chapter menu, behind the subject purchase gate.</summary>
-        public const string ChapterMenu = "PhysicsChapterMenu";
-
         /// <summary>The scene list demo of ExampleTest; no scene leads to it.</summary>
         public const string SceneListDemo = "SceneListDemo";
 
-        public const int PhysicsBookId = 24;
+        public const int PhysicsBookId = 11;
 
         /// <summary>Number, name, id and scene of each chapter on the menu.</summary>
         public static readonly (string number, string name, int id, string scene)[] PhysicsChapters =
@@ -25,7 +22,8 @@ namespace Start
             ("Chapter 3", "Force", 103, "Assets/Scenes/Physics/Chapter3.unity")
         };
 
-        [Scene(ChapterMenu)]
+        /// <summary>The physics chapter menu, which the subject picker opens behind its purchase gate.</summary>
+        [Scene(PhysicsSubject)]
         public static void BuildChapterMenu()
         {
             var loaderRoot = Root("Addressable_SceneLoader_Menu");

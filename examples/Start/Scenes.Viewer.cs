@@ -65,16 +65,18 @@ namespace Start
             return updater;
         }
 
-        /// <summary>The person at the desktop: takes an update when one is offered by clicking Download once.</summary>
+        /// <summary>The person at the desktop: reads an offered update for a second, then clicks Download once.</summary>
         private sealed class UpdateTaker : MonoBehaviour
         {
-            private bool clicked;
+            private float shownFor;
 
             private void Update()
             {
                 var download = transform.Find("UpdatePanel/UpdateContent/DownloadButton")?.GetComponent<Button>();
-                if (clicked || download == null || !download.gameObject.activeInHierarchy || !download.interactable) return;
-                clicked = true;
+                if (shownFor < 0f || download == null || !download.gameObject.activeInHierarchy || !download.interactable) return;
+                shownFor += Time.unscaledDeltaTime;
+                if (shownFor < 1f) return;
+                shownFor = -1f;
                 Console.WriteLine("  (clicks Download)");
                 download.onClick.Invoke();
             }
