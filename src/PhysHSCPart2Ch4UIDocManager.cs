@@ -562,6 +562,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
 
         UITogglers toggler = GetCurrentSectionUItogglers(1)[0];
         toggler.SetTogglerText("Magnet");
+        toggler.GetToggler().isOn = false;
 
         toggler.GetToggler().onValueChanged.AddListener((isOn) =>
         {
@@ -811,6 +812,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         float mfVal = GetSliderValue(mfSlider);
 
         (float h, float z, float b) results = sec16ElementsOfEarthsMagneticFieldController.EarthMagneticFieldOnSphere.SetSliderValues(GetSliderValue(latitdeSlider));
+        UpdateText();
 
         latitdeSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
@@ -942,6 +944,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         // The toggle is made interactable explicitly, since the same toggle object may be reused
         // across sections.
         toggler.GetToggler().interactable = true;
+        toggler.GetToggler().isOn = false;
 
         toggler.GetToggler().onValueChanged.AddListener((isOn) =>
         {
@@ -1011,6 +1014,8 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
 
         toggler01.SetTogglerText("Magnetic Field Lines");
         toggler02.SetTogglerText("Magnetic Field");
+        toggler01.GetToggler().isOn = false;
+        toggler02.GetToggler().isOn = false;
 
         // Each toggle drives an independent display, so field lines and the force direction can be
         // shown together.
