@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using Utilities;
 using Vuplex.WebView;
 using Xunit;
+using UIE = UnityEngine.UIElements;
 
 namespace Tests
 {
@@ -141,8 +142,8 @@ namespace Tests
             SaveChapter(server, "tok-1");
             Shell();
             FrameLoop.RunUntil(() => PdfPage() != null, 5f, 0.02f, true);
-            Assert.Equal(server.BaseUrl + "books/physics-chapter-7.pdf#page=3", PdfPage());
-            Assert.Contains("GET /chaptertopics/list/withindex/by/chapterId?chapterId=7 Bearer tok-1", server.Requests);
+            Assert.Equal(server.Url + "books/physics-chapter-7.pdf#page=3", PdfPage());
+            Assert.Contains("GET /chaptertopics/list/withindex/by/chapterId?chapterId=7 Bearer tok-1", server.RequestLines);
             var videoButton = Find<Button>("VideoButton");
             Assert.True(videoButton.gameObject.activeSelf);
 
@@ -158,6 +159,12 @@ namespace Tests
             Assert.EndsWith("#page=21", PdfPage());
             Assert.True(videoButton.gameObject.activeSelf);
 
+            Assert.Equal(UIE.Visibility.Visible, MenuButton("bookVideoBtn").style.visibility.value);
+            ButtonOf(buttons[1]).onClick.Invoke();
+            Assert.Equal(UIE.Visibility.Hidden, MenuButton("bookVideoBtn").style.visibility.value);
+            Frames(2.1f);
+            ButtonOf(buttons[3]).onClick.Invoke();
+
             videoButton.onClick.Invoke();
             Frames(0.1f);
             Assert.True(Find<Transform>("VideoPanel").gameObject.activeSelf);
@@ -165,7 +172,7 @@ namespace Tests
             var video = Find<VuplexPlatformPrefabLoader>("VideoPanel").GetCurrentInstance();
             Assert.Equal(Scenes.YoutubeEmbed + "equations-of-motion", video.WebView.Url);
 
-            videoButton.onClick.Invoke();
+            Click("bookVideoBtn");
             Assert.False(Find<Transform>("VideoPanel").gameObject.activeSelf);
             Assert.Equal(Color.white, videoButton.GetComponent<Image>().color);
         }
@@ -282,6 +289,153 @@ namespace Tests
             Find<Button>("BgmButton").onClick.Invoke();
             Assert.False(bgm.mute);
             Assert.Equal(Color.white, Find<Image>("BgmButton").color);
+        }
+
+        private static UIE.Button MenuButton(string name) =>
+            UIE.UQueryExtensions.Q<UIE.Button>(Find<UIE.UIDocument>("MenuBar").rootVisualElement, name);
+
+        private static void Click(string name) => MenuButton(name).SendEvent(UIE.ClickEvent.GetPooled());
+
+        [Fact]
+        public void MenuBarOpensItsLinksAndGoesBackToTheMenuInLandscape()
+        {
+            UserPreferences.SaveBookId(3);
+            UserPreferences.SaveChapterId(7);
+            UserPreferences.SaveAuthToken("tok-1");
+            Screen.orientation = ScreenOrientation.Portrait;
+            Shell();
+            Frames(0.1f);
+
+            Click("cneBtn");
+            Click("mslBtn");
+            Click("mcqBtn");
+            Assert.True(Logged("Application.OpenURL: https://learning-portal.example/contact"));
+            Assert.Contains("Application.OpenURL: https://learning-portal.example/", Logs);
+            Assert.True(Logged("Application.OpenURL: https://learning-portal.example/my-courses/3/exams/quick-mcq?chapterId=7&token=tok-1"));
+            Assert.Equal(UIE.Visibility.Hidden, MenuButton("keybBtn").style.visibility.value);
+
+            Click("MenuBtn");
+            Frames(0.1f);
+            Assert.Equal(Scenes.PhysicsSubject, ActiveScene);
+            Assert.Equal(ScreenOrientation.Landscape, Screen.orientation);
+        }
+
+        [Fact]
+        public void MenuButtonGoesToTheDemoSceneWhenComingFromTheDemo()
+        {
+            MyBack.sceneTypeMyBack = "Demo";
+            MyBack.demoSceneMyBack = "SceneListDemo";
+            try
+            {
+                Shell();
+                Frames(0.1f);
+                Click("MenuBtn");
+                Frames(0.1f);
+                Assert.Equal("SceneListDemo", ActiveScene);
+            }
+            finally
+            {
+                MyBack.sceneTypeMyBack = null;
+                MyBack.demoSceneMyBack = null;
+            }
+        }
+
+        [Fact]
+        public void MenuBarStartsMutedAndItsSoundControlsDriveTheAudio()
+        {
+            var audio = Scenes.Audio();
+            Shell();
+            Frames(0.1f);
+            var bgm = (AudioSource)Wire.Get(audio, "bgmSource");
+            var master = MenuButton("masterSoundBtn");
+            var music = MenuButton("bgsoundBtn");
+            Assert.Equal(0f, AudioListener.volume);
+            Assert.True(bgm.mute);
+            Assert.Equal("Muted", master.style.backgroundImage.value.sprite.name);
+            Assert.Equal(Color.gray, music.style.unityBackgroundImageTintColor.value);
+
+            Click("masterSoundBtn");
+            Assert.Equal(0.5f, AudioListener.volume);
+            Assert.Equal("Unmuted", master.style.backgroundImage.value.sprite.name);
+            Assert.Equal(Color.gray, music.style.unityBackgroundImageTintColor.value);
+            Click("bgsoundBtn");
+            Assert.False(bgm.mute);
+            Assert.Equal(Color.white, music.style.unityBackgroundImageTintColor.value);
+
+            var slider = UIE.UQueryExtensions.Q<UIE.Slider>(Find<UIE.UIDocument>("MenuBar").rootVisualElement, "soundSlider");
+            slider.value = 0.8f;
+            Assert.Equal(0.8f, AudioListener.volume);
+            slider.value = 0f;
+            Assert.Equal("Muted", master.style.backgroundImage.value.sprite.name);
+            Assert.Equal(Color.gray, music.style.unityBackgroundImageTintColor.value);
+
+            Frames(0.5f);
+            Assert.True(MenuButton("mslBtn").transform.scale.x > 1f);
+        }
+
+        [Fact]
+        public void SubMenuOpensFromItsIconAndClosesOnAClickOutsideTheUI()
+        {
+            Shell();
+            Frames(0.1f);
+            var subMenu = Find<Transform>("SubMenu").gameObject;
+            var icon = Find<Button>("SubMenuIcon");
+            icon.onClick.Invoke();
+            Assert.True(subMenu.activeSelf);
+            Assert.False(icon.gameObject.activeSelf);
+
+            Frames(0.05f);
+            Find<Button>("OpinionButton").onClick.Invoke();
+            Assert.True(Logged("Application.OpenURL: " + Scenes.OpinionUrl));
+
+            var events = Find<UnityEngine.EventSystems.EventSystem>("EventSystem");
+            events.pointerOverUI = true;
+            Input.PressMouse();
+            Frames(0.05f);
+            Input.ReleaseMouse();
+            Assert.True(subMenu.activeSelf);
+
+            events.pointerOverUI = false;
+            Input.PressMouse();
+            Frames(0.05f);
+            Input.ReleaseMouse();
+            Assert.False(subMenu.activeSelf);
+            Assert.True(icon.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AClickOnTheToolkitPanelCountsAsOutsideAndClosesTheSubMenu()
+        {
+            Shell();
+            Frames(0.1f);
+            Find<Button>("SubMenuIcon").onClick.Invoke();
+            var events = Find<UnityEngine.EventSystems.EventSystem>("EventSystem");
+            events.pointerOverUI = true;
+            events.currentSelectedGameObject = Find<UIE.UIDocument>("MenuBar").gameObject;
+            events.currentSelectedGameObject.AddComponent<UIE.PanelEventHandler>();
+            Input.PressMouse();
+            Frames(0.05f);
+            Assert.False(Find<Transform>("SubMenu").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TabArrowsShowFromTheScrollPosition()
+        {
+            Shell();
+            var scroll = Find<ScrollRect>("BottomTabs");
+            var left = Find<Button>("LeftArrow").gameObject;
+            var right = Find<Button>("RightArrow").gameObject;
+            scroll.horizontalNormalizedPosition = 0.5f;
+            Frames(0.05f);
+            Assert.True(left.activeSelf && right.activeSelf);
+            scroll.horizontalNormalizedPosition = 1f;
+            Frames(0.05f);
+            Assert.False(left.activeSelf);
+            Assert.True(right.activeSelf);
+            scroll.horizontalNormalizedPosition = 0f;
+            Frames(0.05f);
+            Assert.True(left.activeSelf);
+            Assert.False(right.activeSelf);
         }
     }
 }

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
-using TMPro;
 using Script.Audio;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Playables;
 using UnityEngine.UI;
 using Utilities;
@@ -74,11 +75,14 @@ namespace Start
             Wire.Set(tabs, "m_InteractableColor", Color.white);
             Wire.Set(tabs, "uiTransition", transition);
             Wire.Set(tabs, "chapterAPIManager", api);
+            var tabScroll = tabsObject.AddComponent<TabSliderController>();
+            Wire.Set(tabScroll, "scrollRect", tabsObject.AddComponent<ScrollRect>());
             foreach (var side in new[] { "leftArrow", "rightArrow" })
             {
                 var arrow = Wire.Add<Button>(root, side == "leftArrow" ? "LeftArrow" : "RightArrow");
                 arrow.gameObject.AddComponent<Image>();
                 Wire.Set(tabs, side, arrow);
+                Wire.Set(tabScroll, side, arrow.gameObject);
             }
 
             // The sub-section list under the section title.
@@ -94,6 +98,45 @@ namespace Start
             Wire.Set(handler, "sectionTitleOnSubSection", Wire.Add<TextMeshProUGUI>(subObject, "SectionTitle"));
             Wire.Set(handler, "subSectionInfos", subSections);
             handler.UseUIManagerSubSections = true;
+
+            // The submenu, closed by a click outside the UI.
+            Wire.Add<EventSystem>(root, "EventSystem");
+            var subMenu = Wire.Add<SubMenuBottomController>(root, "SubMenuBar");
+            var icon = Wire.Add<Button>(subMenu.gameObject, "SubMenuIcon");
+            subMenu.subMenuIcon = icon.gameObject;
+            subMenu.subMenu = Wire.Child(subMenu.gameObject, "SubMenu");
+            subMenu.subMenu.SetActive(false);
+            Wire.Set(subMenu, "subMenuIconButton", icon);
+            var opinion = Wire.Add<MenuBarSectionController>(subMenu.subMenu, "OpinionPanel");
+            Wire.Set(opinion, "opnionBtn", Wire.Add<Button>(opinion.gameObject, "OpinionButton"));
+            Wire.Set(opinion, "URL", OpinionUrl);
+
+            MenuBar(root, video);
+        }
+
+        public const string OpinionUrl = "https://learning-portal.example/opinion";
+
+        /// <summary>The UI Toolkit menu bar, its tree as the UXML holds it.</summary>
+        private static void MenuBar(GameObject root, VideoManager video)
+        {
+            var document = Wire.Add<UnityEngine.UIElements.UIDocument>(root, "MenuBar");
+            var tree = document.rootVisualElement;
+            foreach (var name in new[] { "MenuBtn", "cneBtn", "mslBtn", "mcqBtn", "keybBtn", "bookVideoBtn", "bgsoundBtn", "masterSoundBtn" })
+            {
+                var button = new UnityEngine.UIElements.Button { name = name };
+                // The video button starts hidden until a section has a video.
+                if (name == "bookVideoBtn") button.style.visibility = UnityEngine.UIElements.Visibility.Hidden;
+                tree.Add(button);
+            }
+            tree.Add(new UnityEngine.UIElements.Slider { name = "soundSlider", highValue = 1f });
+
+            var bar = document.gameObject.AddComponent<MenuBarController>();
+            Wire.Set(bar, "_uiDocument", document);
+            Wire.Set(bar, "videoManager", video);
+            Wire.Set(bar, "physicMenuScene", PhysicsSubject);
+            Wire.Set(bar, "mvbSprite", new[] { new Sprite { name = "Muted" }, new Sprite { name = "Unmuted" } });
+            Wire.Set(bar, "activeColor", Color.white);
+            Wire.Set(bar, "deActiveColor", Color.gray);
         }
 
         /// <summary>A web view prefab; the video one keeps its page with a URL tracker.</summary>

@@ -4,6 +4,11 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
+        static EventSystem()
+        {
+            FrameLoop.Resetting += () => current = null;
+        }
+
         public static EventSystem current { get; set; }
 
         public GameObject currentSelectedGameObject { get; set; }

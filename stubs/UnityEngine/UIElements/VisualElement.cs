@@ -38,6 +38,12 @@ namespace UnityEngine.UIElements
 
         public VisualElement parent { get; private set; }
 
+        public IStyle style { get; } = new InlineStyle();
+
+        public ITransform transform { get; } = new ElementTransform();
+
+        public void MarkDirtyRepaint() { }
+
         public void Add(VisualElement child)
         {
             child.parent?.children.Remove(child);
@@ -64,5 +70,14 @@ namespace UnityEngine.UIElements
             e.SelfAndDescendants().OfType<T>().FirstOrDefault(v => name == null || v.name == name);
     }
 
-    public class Button : VisualElement { }
+    /// <summary>A click (a ClickEvent sent to it) raises clicked, as its Clickable does.</summary>
+    public class Button : VisualElement
+    {
+        public event Action clicked;
+
+        public Button()
+        {
+            RegisterCallback<ClickEvent>(e => clicked?.Invoke());
+        }
+    }
 }
