@@ -56,7 +56,7 @@ namespace Tests
             float end = Time.unscaledTime + seconds;
             while (!condition() && Time.unscaledTime < end)
             {
-                System.Threading.Thread.Sleep(1);
+                System.Threading.Thread.Sleep(2);
                 FrameLoop.Step(0.05f);
             }
             return condition();
