@@ -66,8 +66,9 @@ namespace Tests
         {
             using var server = new TimeServer();
             var shown = Gate(DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), server.Url);
-            Assert.False(Until(() => shown.activeSelf, 12f));
-            Assert.Equal(1, server.Requests);
+            Assert.True(Until(() => server.Requests == 1, 20f));
+            Frames(6f);
+            Assert.False(shown.activeSelf);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace Tests
             int before = Scenes.SignIn.Requests;
             Open(Scenes.Menu);
             Assert.True(Until(() => Scenes.SignIn.Requests > before, 10f));
-            Frames(0.2f);
+            Assert.False(Until(() => ActiveScene != Scenes.Menu, 2f));
             Assert.Equal(Scenes.Menu, ActiveScene);
             Assert.Equal("token-valid", PlayerPrefs.GetString("SavedAuthToken"));
             Assert.Equal("11", PlayerPrefs.GetString("PurchasedSubjects"));

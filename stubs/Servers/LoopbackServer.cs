@@ -61,8 +61,8 @@ namespace Servers
                 {
                     context.Response.StatusCode = 500;
                 }
-                context.Response.Close();
                 Interlocked.Increment(ref requests);
+                context.Response.Close();
             }
         }
 
