@@ -8,13 +8,12 @@ namespace Unity.Cinemachine
     [Serializable]
     public struct LensSettings
     {
-        public float FieldOfView;
         public float OrthographicSize;
     }
 
     public class CinemachineCamera : MonoBehaviour
     {
-        public LensSettings Lens = new LensSettings { FieldOfView = 60f, OrthographicSize = 5f };
+        public LensSettings Lens = new LensSettings { OrthographicSize = 5f };
 
         public int Priority;
     }
