@@ -148,5 +148,19 @@ namespace Tests
             Assert.Equal("Scene fully loaded!", LoadingText.text);
             Assert.Equal("Chapter2", ActiveScene);
         }
+
+        [Fact]
+        public void TheSceneListDemoStopsWhenTheDownloadFails()
+        {
+            FollowScenes();
+            Addressables.SetDownloadSize(Scenes.PhysicsChapters[0].scene, 1024 * 1024);
+            Application.OverrideReachability(NetworkReachability.NotReachable);
+            Open(Scenes.SceneListDemo);
+            Frames(0.05f);
+            Find<Button>("SceneButton1").onClick.Invoke();
+            Frames(0.5f);
+            Assert.Equal("Core scene download failed!", LoadingText.text);
+            Assert.Equal(Scenes.SceneListDemo, ActiveScene);
+        }
     }
 }

@@ -92,6 +92,14 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUnreachableUpdateHostShowsNoPopup()
+        {
+            OpenUpdater("http://127.0.0.1:" + LoopbackServer.FreePort() + "/version.json");
+            Assert.True(Waited(() => Logged("[AutoUpdater] Version check failed")));
+            Assert.False(Panel.activeSelf);
+        }
+
+        [Fact]
         public void ANewerVersionOffersTheUpdateWithItsNotesAndLater()
         {
             Manifest("1.2.0");
