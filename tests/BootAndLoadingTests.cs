@@ -121,14 +121,21 @@ namespace Tests
         public static string RunWith(Dictionary<string, string> environment, params string[] args)
         {
             string dir = Path.GetDirectoryName(typeof(Program).Assembly.Location);
-            string exe = Path.Combine(dir, "PhysicsAppStart");
-            var info = new ProcessStartInfo(File.Exists(exe) ? exe : "dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            // The viewer ends every other process of its own name (never run it under dotnet): the
+            // child is the start's executable copied under a name of this test run, whose only
+            // namesakes are its own.
+            string exe = Path.Combine(dir, "PhysicsAppStart-" + System.Environment.ProcessId);
+            File.Copy(Path.Combine(dir, "PhysicsAppStart"), exe, true);
+            var info = new ProcessStartInfo(exe) { RedirectStandardOutput = true, UseShellExecute = false };
             foreach (var e in environment) info.Environment[e.Key] = e.Value;
-            if (!File.Exists(exe)) info.ArgumentList.Add(Path.Combine(dir, "PhysicsAppStart.dll"));
             foreach (var a in args) info.ArgumentList.Add(a);
-            using var process = Process.Start(info);
-            string output = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
+            string output;
+            using (var process = Process.Start(info))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
+            File.Delete(exe);
             return output;
         }
     }
