@@ -34,6 +34,9 @@ namespace TMPro
 
         public TMP_Text captionText;
 
+        /// <summary>Shown while nothing is picked; with one, the value may be -1 (no selection).</summary>
+        public Graphic placeholder;
+
         public int value
         {
             get => current;
@@ -44,7 +47,7 @@ namespace TMPro
 
         private void Set(int input, bool notify)
         {
-            int v = options.Count == 0 ? 0 : Mathf.Clamp(input, 0, options.Count - 1);
+            int v = options.Count == 0 ? 0 : Mathf.Clamp(input, placeholder != null ? -1 : 0, options.Count - 1);
             if (v == current) return;
             current = v;
             RefreshShownValue();
@@ -53,7 +56,7 @@ namespace TMPro
 
         public void RefreshShownValue()
         {
-            if (captionText != null) captionText.text = options.Count > current ? options[current].text : "";
+            if (captionText != null) captionText.text = current >= 0 && options.Count > current ? options[current].text : "";
         }
 
         public void ClearOptions()
