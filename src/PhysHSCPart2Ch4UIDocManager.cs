@@ -230,6 +230,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         sec2MagneticFieldController = contentSections[currentSectionIndex].GetComponent<Sec2MagneticFieldController>();
         List<UIButtons> btns = GetCurrentSectionUIButtons(1);
         List<UISliders> sliders = GetCurrentSectionUISliders(4);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string chargeText = "Zwor cÖevn";
         string velocityText = "cixÿv Kiv `~iZ¡";
@@ -425,6 +426,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         UITMPTextGUIs resultTextField = texts[1];
 
         List<UISliders> sliders = GetCurrentSectionUISliders(2);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string currentText = "Zwor cÖevn";
         string radiusText = "cixÿv Kiv `~iZ¡";
@@ -487,6 +489,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         sec7LorentzForceController = contentSections[currentSectionIndex].GetComponent<Sec7LorentzForceController>();
         List<UIButtons> btns = GetCurrentSectionUIButtons(1);
         List<UISliders> sliders = GetCurrentSectionUISliders(4);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string chargeText = "Zwor cÖevn";
         string velocityText = "cixÿv Kiv `~iZ¡";
@@ -616,6 +619,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         SetPanelsOff();
 
         List<UISliders> sliders = GetCurrentSectionUISliders(2);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string currentText = "Zwor cÖevn";
         string radiusText = "cixÿv Kiv `~iZ¡";
@@ -657,6 +661,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         SetPanelsOff();
 
         List<UISliders> sliders = GetCurrentSectionUISliders(2);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string currentText = "Zwor cÖevn";
         string radiusText = "cixÿv Kiv `~iZ¡";
@@ -697,6 +702,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         SetPanelsOff();
 
         List<UISliders> sliders = GetCurrentSectionUISliders(2);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string currentText = "Zwor cÖevn";
         string radiusText = "cixÿv Kiv `~iZ¡";
@@ -771,6 +777,7 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         UITMPTextGUIs resultTextField = texts[1];
 
         List<UISliders> sliders = GetCurrentSectionUISliders(5);
+        sliders.ForEach(s => s.GetSlider().onValueChanged.RemoveAllListeners());
 
         string latitudeText = "Aÿvsk";
         string longitudeText = "`ªvwNgvsk";

@@ -161,6 +161,8 @@ namespace Tests
         [Fact]
         public void AmperesLawShowsTheFieldForTheCurrentAndDistance()
         {
+            // The Earth's-field section's handlers leave its sliders with it, so they write nothing here.
+            Open(16);
             Open(6);
             Ranges(1, 20, 1, 30);
             Assert.Equal("Magnetic Field (B) = 0 μT", Result(1));
