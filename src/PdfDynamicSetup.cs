@@ -33,6 +33,15 @@ public class PdfDynamicSetup
         var topic = _topics[sectionIndex];
         _pdfView.SetupUrlPdf(_pdfUrl, topic.pageIndex);
         _pdfView.vuplexPlatformPrefabLoader.ReloadInitialUrlOnCurrentInstance();
+        var videoLoader = _videoManager.VuplexPlatformPrefabLoader;
+        string previousVideo = videoLoader.initialUrl;
         _videoManager.SetVideoUrl(topic.videoUrl, sectionIndex);
+
+        // A video view already made is made again, so it starts on this section's video.
+        if (videoLoader.initialUrl != previousVideo && videoLoader.HasInstance())
+        {
+            videoLoader.DestroyCurrentInstance();
+            if (videoLoader.isActiveAndEnabled) videoLoader.InstantiateForCurrentPlatform();
+        }
     }
 }

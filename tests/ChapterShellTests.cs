@@ -171,6 +171,11 @@ namespace Tests
             Assert.Equal(Color.green, videoButton.GetComponent<Image>().color);
             var video = Find<VuplexPlatformPrefabLoader>("VideoPanel").GetCurrentInstance();
             Assert.Equal(Scenes.YoutubeEmbed + "equations-of-motion", video.WebView.Url);
+            Frames(2.1f);
+            ButtonOf(buttons[0]).onClick.Invoke();
+            Frames(0.1f);
+            video = Find<VuplexPlatformPrefabLoader>("VideoPanel").GetCurrentInstance();
+            Assert.Equal(Scenes.YoutubeEmbed + "motion-and-rest", video.WebView.Url);
 
             Click("bookVideoBtn");
             Assert.False(Find<Transform>("VideoPanel").gameObject.activeSelf);
