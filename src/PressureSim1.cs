@@ -452,6 +452,9 @@ public class PressureSim1 : MonoBehaviour
     {
         // The $ math delimiters are removed first, before any regex replacement adds text.
         s = s.Replace("$", "");
+        // Common squares and cubes become Unicode superscripts. Any other exponent falls through
+        // to <sup> tags. Done first, so a unit such as \mathrm{m^{2}} has no inner braces left.
+        s = s.Replace("^{2}", "²").Replace("^2", "²").Replace("^{3}", "³").Replace("^3", "³");
         s = s.Replace("\\cdot", "·")
              .Replace("\\times", "×")
              .Replace("\\Longrightarrow", "⟹")
@@ -477,9 +480,6 @@ public class PressureSim1 : MonoBehaviour
         for (int i = 0; i < 4 && fracRx.IsMatch(s); i++) s = fracRx.Replace(s, "($1)/($2)");
 
         s = System.Text.RegularExpressions.Regex.Replace(s, @"\\sqrt\{([^{}]*)\}", "√($1)");
-        // Common squares and cubes become Unicode superscripts. Any other exponent falls through
-        // to <sup> tags.
-        s = s.Replace("^{2}", "²").Replace("^2", "²").Replace("^{3}", "³").Replace("^3", "³");
         s = System.Text.RegularExpressions.Regex.Replace(s, @"\^\{([^{}]+)\}", "<sup>$1</sup>");
         s = System.Text.RegularExpressions.Regex.Replace(s, @"\^([0-9A-Za-z])", "<sup>$1</sup>");
         s = System.Text.RegularExpressions.Regex.Replace(s, @"_\{([^{}]+)\}", "<sub>$1</sub>");

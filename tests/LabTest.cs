@@ -33,6 +33,9 @@ namespace Tests
         protected static void Near(Vector3 expected, Vector3 actual, float within = 0.01f) =>
             Assert.True((expected - actual).magnitude < within, $"{actual} is not {expected}");
 
+        protected static void Near(Color expected, Color actual) =>
+            Assert.True(Mathf.Abs(expected.r - actual.r) + Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.b - actual.b) + Mathf.Abs(expected.a - actual.a) < 0.01f, $"{actual} is not {expected}");
+
         protected static void Near(float expected, float actual, float within = 0.01f) =>
             Assert.True(Mathf.Abs(expected - actual) < within, $"{actual} is not {expected}");
     }

@@ -100,6 +100,18 @@ namespace Start
         /// <summary>A weight that the mouse drags (with a camera to see it).</summary>
         public static SimpleDragWeight DragWeightLab() => Simulation<SimpleDragWeight>(w => MainCamera(w.gameObject, false).transform.SetParent(null));
 
+        /// <summary>TMP's dropdown sample: one dropdown starts on its first option, the other on its placeholder.</summary>
+        public static DropdownSample DropdownSampleScreen() => Simulation<DropdownSample>(d =>
+        {
+            var plain = (TMP_Dropdown)Wire.Get(d, "dropdownWithoutPlaceholder");
+            var picked = (TMP_Dropdown)Wire.Get(d, "dropdownWithPlaceholder");
+            Dropdown(plain, "Option A", "Option B", "Option C");
+            Dropdown(picked, "Option A", "Option B", "Option C");
+            picked.placeholder = Wire.Add<TextMeshProUGUI>(picked.gameObject, "Placeholder");
+            picked.SetValueWithoutNotify(-1);
+            Wire.Add<Button>(d.gameObject, "SubmitButton").onClick.AddListener(d.OnButtonClick);
+        });
+
         /// <summary>The 2D vector calculator: four typed components, four operation buttons.</summary>
         public static GraphSystems VectorCalculator() => Simulation<GraphSystems>(g =>
         {
