@@ -134,8 +134,8 @@ public class LineRendererControllerr : MonoBehaviour
                     // it parallel to the screen at its current depth.
                     dragPlane = new Plane(mainCamera.transform.forward, selectedSphere.position);
                     // Keeps the grab point under the cursor, so the sphere does not jump to centre
-                    // on it when the drag starts.
-                    offset = selectedSphere.position - hit.point;
+                    // on it when the drag starts; taken on the plane, so the depth is kept.
+                    offset = selectedSphere.position - (dragPlane.Raycast(ray, out float grab) ? ray.GetPoint(grab) : hit.point);
                 }
             }
         }

@@ -73,6 +73,13 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
 
-        public Color color { get; set; } = Color.white;
+        // Serialized, as in Unity, so a copy of a sprite keeps its tint.
+        [SerializeField] private Color m_Color = Color.white;
+
+        public Color color
+        {
+            get => m_Color;
+            set => m_Color = value;
+        }
     }
 }
