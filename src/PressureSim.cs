@@ -287,7 +287,7 @@ public class PressureSim : MonoBehaviour
     {
         // 0 = Square, 1 = Rect, 2 = Cylinder
         bool isRect = (val == 1);
-        SetGroupInteractable(groupDim2, isRect);
+        SetGroupInteractable(groupDim2, isRect && calcModeDropdown.value != 2);
 
         if (val == 0) labelDim1.text = "Side Length";
         else if (val == 1) { labelDim1.text = "Length"; labelDim2.text = "Width"; }

@@ -460,6 +460,7 @@ public class PressureSim1 : MonoBehaviour
              .Replace("\\Longrightarrow", "⟹")
              .Replace("\\Rightarrow", "⇒")
              .Replace("\\approx", "≈")
+             .Replace("\\qquad", "    ")
              .Replace("\\pi", "π")
              .Replace("\\;", " ")
              .Replace("\\,", " ")
@@ -534,7 +535,7 @@ public class PressureSim1 : MonoBehaviour
     /// Only the rectangle (shape 1) uses the second dimension, so its group is interactable only
     /// for that shape. Shapes 0 and 2 keep _d2 but ignore it in the area.
     /// </summary>
-    void OnShapeChanged(int val) { bool isRect = (val == 1); SetGroupInteractable(groupDim2, isRect); if (val == 0) labelDim1.text = "Side Length, L (Meter)"; else if (val == 1) { labelDim1.text = "Length"; labelDim2.text = "Width"; } else labelDim1.text = "Radius"; RecalculateUnknown(); }
+    void OnShapeChanged(int val) { bool isRect = (val == 1); SetGroupInteractable(groupDim2, isRect && calcModeDropdown.value != 2); if (val == 0) labelDim1.text = "Side Length, L (Meter)"; else if (val == 1) { labelDim1.text = "Length"; labelDim2.text = "Width"; } else labelDim1.text = "Radius"; RecalculateUnknown(); }
     /// <summary>
     /// Sets _isUpdatingUI around the interactable changes, then clears it before
     /// RecalculateUnknown, which returns early while the flag is set. Every group is re-enabled

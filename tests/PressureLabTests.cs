@@ -53,6 +53,8 @@ namespace Tests
             Frames(0.1f);
             Assert.Equal("400 Pa", Text("gaugeText"));
             Near(-54f, lab.gaugeNeedle.localEulerAngles.z - 360f);
+            Choose("shapeDropdown", 1);
+            Assert.False(Usable("groupDim2"));
         }
 
         [Fact]
@@ -82,6 +84,9 @@ namespace Tests
             Assert.Equal("2.00", Find<TMP_InputField>("inputDim2").text);
             Assert.Contains("L = W  =  √(4)  =  2 m", Text("derivationFallback"));
             Assert.Equal("A = F / P = 98.10 / 24.52 = 4.00 m²\nA = L×W = 2.00×2.00 = 4.00 m²", Text("formulaText"));
+            Assert.False(Usable("groupDim2"));
+            Choose("calcModeDropdown", 1);
+            Assert.Contains("┃  F  =  98.1 N     ( m ≈ 10 kg )  ┃", Text("derivationFallback"));
         }
 
         [Fact]
