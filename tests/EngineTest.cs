@@ -50,17 +50,8 @@ namespace Tests
 
         protected static void Frames(float seconds) => FrameLoop.Run(seconds);
 
-        /// <summary>Runs frames until the condition holds, pausing a moment each frame so real requests come back.</summary>
-        protected static bool Until(Func<bool> condition, float seconds)
-        {
-            float end = Time.unscaledTime + seconds;
-            while (!condition() && Time.unscaledTime < end)
-            {
-                System.Threading.Thread.Sleep(2);
-                FrameLoop.Step(0.05f);
-            }
-            return condition();
-        }
+        /// <summary>Runs frames in real time until the condition holds, so real requests come back.</summary>
+        protected static bool Until(Func<bool> condition, float seconds) => FrameLoop.RunUntil(condition, seconds, 0.05f, true);
 
         protected static T Find<T>(string name) where T : Component =>
             UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
