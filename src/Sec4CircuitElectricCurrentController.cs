@@ -2,48 +2,17 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Circuit current model: three circuits (single resistor, two in series, two in parallel), one
-/// shown at a time, with a label for each value the screen passes.
+/// Circuit current model: the circuit model with the source's e.m.f.
 /// </summary>
-public class Sec4CircuitElectricCurrentController : MonoBehaviour
+public class Sec4CircuitElectricCurrentController : CircuitModelController
 {
-    [Header("Circuits (0 single, 1 series, 2 parallel)")]
-    [SerializeField] private GameObject[] circuits;
-
-    [Header("Labels")]
-    [SerializeField] private TMP_Text resistorText;
-    [SerializeField] private TMP_Text seriesResistor2Text;
-    [SerializeField] private TMP_Text parallelResistor1Text;
-    [SerializeField] private TMP_Text parallelResistor2Text;
-    [SerializeField] private TMP_Text internalResistorText;
     [SerializeField] private TMP_Text emfText;
-    [SerializeField] private TMP_Text currentText;
 
-    public void SetCurrentCicuitType(int type)
-    {
-        for (int i = 0; i < circuits.Length; i++)
-        {
-            circuits[i].SetActive(i == type);
-        }
-    }
-
-    // A value left null keeps its label as it was.
     public void SetResistorVoltageCurrentValue(float? resistorValue = null, float? seriesResistor2Value = null,
         float? parallelResistor1Value = null, float? parallelResistor2Value = null,
         float? internalResistorValue = null, float? emfValue = null, float? currentValue = null)
     {
-        Show(resistorText, resistorValue, "Ω");
-        Show(seriesResistor2Text, seriesResistor2Value, "Ω");
-        Show(parallelResistor1Text, parallelResistor1Value, "Ω");
-        Show(parallelResistor2Text, parallelResistor2Value, "Ω");
-        Show(internalResistorText, internalResistorValue, "Ω");
+        ShowValues(resistorValue, seriesResistor2Value, parallelResistor1Value, parallelResistor2Value, internalResistorValue, currentValue);
         Show(emfText, emfValue, "V");
-        Show(currentText, currentValue, "A");
-    }
-
-    private static void Show(TMP_Text label, float? value, string unit)
-    {
-        if (value.HasValue)
-            label.text = $"{value.Value:F2} {unit}";
     }
 }

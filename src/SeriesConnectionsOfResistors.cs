@@ -14,6 +14,9 @@ public class SeriesConnectionsOfResistors : MonoBehaviour
 
     private readonly List<GameObject> resistors = new List<GameObject>();
 
+    // The direction in which each new resistor is placed.
+    protected virtual Vector3 Axis => Vector3.right;
+
     // Adds one resistor for a positive delta and removes the last for a negative one, within
     // 0..maxResistors; returns how many there are now.
     public int AddDiscardCapacitors(int delta)
@@ -21,7 +24,7 @@ public class SeriesConnectionsOfResistors : MonoBehaviour
         if (delta > 0 && resistors.Count < maxResistors)
         {
             GameObject resistor = Instantiate(resistorPrefab, resistorHolder);
-            resistor.transform.localPosition = new Vector3(resistors.Count * spacing, 0f, 0f);
+            resistor.transform.localPosition = Axis * (resistors.Count * spacing);
             resistors.Add(resistor);
         }
         else if (delta < 0 && resistors.Count > 0)
