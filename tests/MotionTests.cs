@@ -12,32 +12,9 @@ using Xunit;
 
 namespace Tests
 {
-    public class MotionTests : EngineTest
+    public class MotionTests : LabTest
     {
-        /// <summary>A person clears the field and types the text key by key, then leaves it.</summary>
-        private static void Type(string field, string text)
-        {
-            var input = Find<TMP_InputField>(field);
-            input.ActivateInputField();
-            input.text = "";
-            foreach (char c in text) input.text += c;
-            input.onEndEdit.Invoke(input.text);
-            input.DeactivateInputField();
-        }
-
-        private static void Click(string button) => Find<Button>(button).onClick.Invoke();
-
-        private static string Text(string name) => Find<TextMeshProUGUI>(name).text;
-
-        private static string Tex(string name) => Find<TEXDraw>(name).text;
-
-        private static Vector3 At(string name) => Find<Transform>(name).position;
-
         private static Vector2 Dot => Find<RectTransform>("CurrentPoint").anchoredPosition;
-
-        private static void Near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual} is not {expected}");
-
-        private static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual} is not {expected}");
 
         private static string Field(string name) => Find<TMP_InputField>(name).text;
 
