@@ -31,7 +31,7 @@ public class AddressableSceneManager3DViewer : MonoBehaviour
         // Extract Asset Key form Path
         foreach (var arg in args)
         {
-            if (arg.StartsWith("wellalio3dv:"))
+            if (arg.StartsWith("wellalio3dv:", StringComparison.OrdinalIgnoreCase))
             {
                 Uri uri = new Uri(arg);
 

@@ -116,9 +116,14 @@ namespace Tests
             title.GetComponent<Button>().onClick.Invoke();
             Frames(0.5f);
             Assert.Empty(Labels());
+
+            // Back to a section with fewer sub-sections: hiding and showing them brings back only its own.
+            ButtonOf(TabButtons()[0]).onClick.Invoke();
             title.GetComponent<Button>().onClick.Invoke();
             Frames(0.5f);
-            Assert.Equal(3, Labels().Count);
+            title.GetComponent<Button>().onClick.Invoke();
+            Frames(0.5f);
+            Assert.Equal(new[] { "Rest", "Motion" }, Labels());
         }
 
         private static List<Transform> Children(Transform t) =>

@@ -2,6 +2,7 @@ using System.Linq;
 using Start;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -55,7 +56,7 @@ namespace Tests
             Assert.Equal("R = ρl/A", Label(model, "formulaText"));
             Assert.Equal("Av‡cwÿK †iva", Slider(0).GetComponentsInChildren<TMP_Text>()[0].text);
 
-            model.SetHeatsourceActive(true);
+            s.Sections[0].transform.Find("HeatSourceButton").GetComponent<Button>().onClick.Invoke();
             Slider(0).GetSlider().value = 6f;
             Assert.Equal("R = 12.12\\,\\Omega", Text(1));
             Assert.Contains("R_T =12.00(1+0.01)", Text(0));

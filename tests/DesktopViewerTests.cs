@@ -64,12 +64,12 @@ namespace Tests
         private static bool Waited(Func<bool> condition) => FrameLoop.RunUntil(condition, 5f, 1f / 30f, true);
 
         [Fact]
-        public void ALinkInAnotherCaseOpensTheViewerWhichLoadsNothing()
+        public void ALinkInAnotherCaseOpensItsScene()
         {
             string output = StartProgram.Run("WELLALIO3DV://open/Physics?scene=Demo");
             Assert.Contains("== Scene: MasterSab3DViewer ==", output);
-            Assert.Contains("Invalid Asset Key: Scene loading skipped!", output);
-            Assert.DoesNotContain("== Scene: Demo ==", output);
+            Assert.DoesNotContain("Invalid Asset Key", output);
+            Assert.Contains("== Scene: Demo ==", output);
         }
 
         [Fact]

@@ -95,7 +95,7 @@ namespace Tests
             Find<Button>("ProfileButton").onClick.Invoke();
             Frames(0.1f);
             Find<Button>("DeleteYesButton").onClick.Invoke();
-            Assert.True(Logged("Application.OpenURL: https://wellalio.com/account/delete"));
+            Assert.True(Logged("Application.OpenURL: https://learning-portal.example/account/delete"));
             Assert.True(Object("DeleteAccountPanel").activeSelf);
             Find<Button>("DeleteNoButton").onClick.Invoke();
             Assert.False(Object("DeleteAccountPanel").activeSelf);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Utilities;
 
 namespace Start
@@ -36,6 +37,7 @@ namespace Start
             var heat = Wire.Child(s[0], "HeatSource");
             heat.SetActive(false);
             Wire.Set(resistance, "heatSource", heat);
+            Wire.Add<Button>(s[0], "HeatSourceButton").onClick.AddListener(() => resistance.SetHeatsourceActive(true));
             Labels(resistance, "formulaText", "resistivityText", "resistanceText");
             Formulas(s[0], "R = \\rho\\frac{l}{A}", "R = \\rho\\frac{l}{\\pi r^2}", "A = \\frac{\\rho l}{R}", "r = \\sqrt{\\frac{\\rho l}{\\pi R}}", "l = \\frac{RA}{\\rho}", "\\rho = \\frac{RA}{l}");
 

@@ -52,7 +52,7 @@ namespace Start
             var delete = deletePanel.AddComponent<DeleteAccount>();
             Wire.Set(delete, "yesBtn", Wire.Add<Button>(deletePanel, "DeleteYesButton"));
             Wire.Set(delete, "noBtn", Wire.Add<Button>(deletePanel, "DeleteNoButton"));
-            Wire.Set(delete, "url", "https://wellalio.com/account/delete");
+            Wire.Set(delete, "url", "https://learning-portal.example/account/delete");
             Wire.Set(delete, "deletePanel", deletePanel);
             profilePanel.SetActive(false);
             var profileManage = profile.AddComponent<ProfileManage>();

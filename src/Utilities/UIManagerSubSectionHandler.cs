@@ -119,7 +119,8 @@ namespace Utilities
             StopAllCoroutines();
 
             int index = 0;
-            foreach (var btn in buttonPool)
+            // Only the current section's buttons; the pool's spare buttons stay hidden.
+            foreach (var btn in CurrentActiveSubSectionButtons.ConvertAll(b => b.transform))
             {
                 if (subSectionsVisible)
                 {
