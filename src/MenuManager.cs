@@ -19,13 +19,9 @@ public class MenuManager : MonoBehaviour
 
     private void HandleBackButtonPress()
     {
-        SceneManager.LoadScene(menuScene);
-        StartCoroutine(SetPortraitMode());
-    }
-    private IEnumerator SetPortraitMode()
-    {
-        yield return null;
+        // Portrait is set before loading: the load destroys this object, so nothing runs after it.
         Screen.orientation = ScreenOrientation.Portrait;
+        SceneManager.LoadScene(menuScene);
     }
 
 }

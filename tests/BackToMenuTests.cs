@@ -20,8 +20,9 @@ namespace Tests
             Screen.orientation = ScreenOrientation.LandscapeLeft;
             var root = Scenes.Root("BackHandler");
             var back = root.AddComponent<BackFromScene>();
-            Wire.Set(root.AddComponent<MenuManager>(), "menuScene", Scenes.Menu);
             Scenes.Wake(root);
+            // The screen's own back-key object, which the load destroys.
+            Wire.Set(Scenes.Wake(Scenes.Root("Back")).AddComponent<MenuManager>(), "menuScene", Scenes.Menu);
             Frames(0.1f);
             try
             {

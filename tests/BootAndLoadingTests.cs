@@ -101,14 +101,15 @@ namespace Tests
         [Fact]
         public void StartedWithADeepLinkTheProgramGoesToTheViewerScene()
         {
-            string output = StartProgram.Run("wellalio3dv://open/Physics?scene=Demo");
+            string output = StartProgram.Run("wellalio3dv://open/Physics?scene=EP_mgh_Calc");
             Assert.Contains("== Scene: BootScene ==", output);
             Assert.Contains("== Scene: MasterSab3DViewer ==", output);
             Assert.DoesNotContain("== Scene: LoadingScene ==", output);
             // The viewer builds the scene key from the link and loads that scene.
-            Assert.Contains("UrlDebugText: assetKey: Assets/Scenes/Physics/Demo.unity", output);
+            Assert.Contains("UrlDebugText: assetKey: Assets/Scenes/Physics/EP_mgh_Calc.unity", output);
             Assert.Contains("LoadingText: Loading... 100%", output);
-            Assert.Contains("== Scene: Demo ==", output);
+            Assert.Contains("== Scene: EP_mgh_Calc ==", output);
+            Assert.Contains("Result: E<sub>p</sub> = ?", output);
         }
     }
 

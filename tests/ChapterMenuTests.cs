@@ -30,13 +30,13 @@ namespace Tests
         public void TheMenuShowsOneCardPerChapterAndHandsTheirButtonsToTheSceneLoader()
         {
             Open(Scenes.PhysicsSubject);
-            Assert.Equal(3, Cards.childCount);
+            Assert.Equal(Scenes.Screens.Length, Cards.childCount);
             var card = Cards.GetChild(1).GetComponent<ChapterCardController>();
-            Assert.Equal("Chapter 2", card.name);
-            Assert.Equal("Chapter 2", card.chapterNumberText.text);
-            Assert.Equal("Motion", card.chapterName.text);
-            Assert.Equal("Chapter 2 Cover", card.chapterCoverImage.sprite.name);
-            Assert.Equal(Enumerable.Range(0, 3).Select(i => Cards.GetChild(i).GetComponent<Button>()), AddressableAndroidSceneManager.Instance.buttonList);
+            Assert.Equal("Magnetic Effects of Current and Magnetism", card.name);
+            Assert.Equal("Chapter", card.chapterNumberText.text);
+            Assert.Equal("Magnetic Effects of Current and Magnetism", card.chapterName.text);
+            Assert.Equal("Magnetic Effects of Current and Magnetism Cover", card.chapterCoverImage.sprite.name);
+            Assert.Equal(Enumerable.Range(0, Cards.childCount).Select(i => Cards.GetChild(i).GetComponent<Button>()), AddressableAndroidSceneManager.Instance.buttonList);
         }
 
         [Fact]
@@ -71,7 +71,7 @@ namespace Tests
             Assert.Contains(seen, t => Regex.IsMatch(t, @"^Loading scene\.\.\. \d+%$"));
             Assert.Contains("Loading complete 100%", seen);
             Assert.False(Overlay.activeSelf);
-            Assert.Equal("Chapter2", ActiveScene);
+            Assert.Equal(Scenes.MagnetismScene, ActiveScene);
             Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
         }
 
@@ -102,7 +102,7 @@ namespace Tests
             Application.OverrideReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             var seen = WatchOverlayUntilHidden();
             Assert.Contains(seen, t => Regex.IsMatch(t, @"^Downloading: \d\.\d\d / 5\.00 MB\n"));
-            Assert.Equal("Chapter3", ActiveScene);
+            Assert.Equal(nameof(OurProject._TALTANOR.Scripts.Physics.Chapter2.TigerDeerCatchUp), ActiveScene);
         }
 
         [Fact]
@@ -112,14 +112,15 @@ namespace Tests
             Frames(0.1f);
             var root = Scenes.Root("OtherChapterList");
             var holder = root.AddComponent<ChapterInfoHolder>();
-            holder.chapterInfo = Enumerable.Range(1, 4).Select(i => new ChapterInfo { chapterTitle = "Chapter " + i, chapterNumberText = "0" + i, chapterName = "Topic " + i }).ToList();
+            int more = Scenes.PhysicsChapters.Length + 1;
+            holder.chapterInfo = Enumerable.Range(1, more).Select(i => new ChapterInfo { chapterTitle = "Chapter " + i, chapterNumberText = "0" + i, chapterName = "Topic " + i }).ToList();
             Wire.Set(holder, "chapterCardPrefab", Scenes.ChapterCardPrefab().transform);
             Wire.Set(holder, "sceneManager", AddressableAndroidSceneManager.Instance);
             Scenes.Wake(root);
 
             Assert.True(Logged("Mismatch between buttons, scenes and chapter IDs."));
-            Assert.Equal(4, root.transform.childCount);
-            Assert.Equal("Topic 4", root.transform.GetChild(3).GetComponent<ChapterCardController>().chapterName.text);
+            Assert.Equal(more, root.transform.childCount);
+            Assert.Equal("Topic " + more, root.transform.GetChild(more - 1).GetComponent<ChapterCardController>().chapterName.text);
             root.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
             Assert.False(Overlay.activeSelf);
         }
@@ -146,7 +147,7 @@ namespace Tests
             FrameLoop.RunUntil(() => { seen.Add(LoadingText.text); return LoadingText.text == "Scene fully loaded!"; }, 2f);
             Assert.Contains(seen, t => Regex.IsMatch(t, @"^Progress: \d+%$"));
             Assert.Equal("Scene fully loaded!", LoadingText.text);
-            Assert.Equal("Chapter2", ActiveScene);
+            Assert.Equal(Scenes.MagnetismScene, ActiveScene);
         }
 
         [Fact]

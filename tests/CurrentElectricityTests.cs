@@ -14,8 +14,10 @@ namespace Tests
         private void Open(int section)
         {
             Formula.OnFormulaChanged = null;
-            s = Scenes.CurrentElectricity();
-            Scenes.Wake(s.Root);
+            // Begins behind the lock: every section is free.
+            Scenes.FreeSections = 6;
+            Open(Scenes.CurrentElectricityScene);
+            s = ChapterScreen<PhysTALTANORCh11UIDocManager>.Find();
             Frames(0.2f);
             if (section == 0) return;
             s.SelectSection(section);

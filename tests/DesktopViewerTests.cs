@@ -66,10 +66,10 @@ namespace Tests
         [Fact]
         public void ALinkInAnotherCaseOpensItsScene()
         {
-            string output = StartProgram.Run("WELLALIO3DV://open/Physics?scene=Demo");
+            string output = StartProgram.Run("WELLALIO3DV://open/Physics?scene=EP_mgh_Calc");
             Assert.Contains("== Scene: MasterSab3DViewer ==", output);
             Assert.DoesNotContain("Invalid Asset Key", output);
-            Assert.Contains("== Scene: Demo ==", output);
+            Assert.Contains("== Scene: EP_mgh_Calc ==", output);
         }
 
         [Fact]

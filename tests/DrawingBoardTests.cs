@@ -16,35 +16,13 @@ namespace Tests
 
         private void Build()
         {
-            var root = Scenes.Root("Board");
-            var surface = Wire.Add<RawImage>(root, "Surface");
-            surface.transform.position = new Vector3(540f, 960f, 0f);
-            ((RectTransform)surface.transform).sizeDelta = new Vector2(400f, 400f);
-            canvas = root.AddComponent<DrawingCanvas>();
-            canvas.textureSize = 64;
-            canvas.brushSize = 2;
-            canvas.drawSurface = surface;
-            canvas.penButton = pen = Wire.Add<Button>(root, "Pen");
-            canvas.clearButton = clear = Wire.Add<Button>(root, "Clear");
-            canvas.eraseButton = Wire.Add<Button>(root, "Erase");
-            canvas._penImage = pen.gameObject.AddComponent<Image>();
-            canvas._eraseImageColor = canvas.eraseButton.gameObject.AddComponent<Image>();
-            canvas._buttonImageColor = Wire.Add<Image>(root, "ColorIcon");
-            panels = new[] { Wire.Child(root, "ColorPanel"), Wire.Child(root, "SizePanel") };
-            canvas.panels = panels;
-            tools = new[] { Wire.Add<Button>(root, "ColorTool"), Wire.Add<Button>(root, "SizeTool") };
-            var toggles = root.AddComponent<ToggleSystem>();
-            toggles.buttons = tools;
-            toggles.gameObjects = panels;
-            var colors = root.AddComponent<ColorManager>();
-            colors.drawingCanvas = canvas;
-            colors.colorButtons = new[] { red = Wire.Add<Button>(panels[0], "Red") };
-            colors.buttonColors = new[] { Color.red };
-            var sizes = root.AddComponent<PenSizeController>();
-            sizes.drawingCanvas = canvas;
-            sizes.brashButtons = new[] { big = Wire.Add<Button>(panels[1], "Big") };
-            sizes.brashSizes = new[] { 4 };
-            Scenes.Wake(root);
+            canvas = Open<DrawingCanvas>(Scenes.DrawingBoardScene);
+            pen = Find<Button>("Pen");
+            clear = Find<Button>("Clear");
+            red = Find<Button>("Red");
+            big = Find<Button>("Big");
+            tools = new[] { Find<Button>("ColorTool"), Find<Button>("SizeTool") };
+            panels = canvas.panels;
             FrameLoop.Step(0.02f);
         }
 

@@ -1,3 +1,4 @@
+using OurProject._TALTANOR.Scripts.Physics.Chapter4;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ namespace Tests
         [Fact]
         public void PotentialEnergyIsMghAtThePointEachScenarioNamesAndTheBallRisesToIt()
         {
-            Scenes.PotentialEnergyLab();
+            Open(nameof(PotentialEnergyUpwards));
             Frames(0.1f);
             Assert.Equal(Boxed("1183.84"), Tex("eq2ResultTxt"));
             Assert.False(Find<Transform>("RowV").gameObject.activeSelf);
@@ -47,7 +48,7 @@ namespace Tests
         [Fact]
         public void AHeightAboveTheTopIsCappedAtTheTopAndWidensItsSlider()
         {
-            Scenes.PotentialEnergyLab();
+            Open(nameof(PotentialEnergyUpwards));
             Frames(0.1f);
             Choose("modeDropdown", 3);
             Type("inputH", "600");
@@ -62,7 +63,7 @@ namespace Tests
         [Fact]
         public void ATimePastThePeakStopsTheBallAtTheTop()
         {
-            Scenes.PotentialEnergyLab();
+            Open(nameof(PotentialEnergyUpwards));
             Frames(0.1f);
             Type("inputT", "10");
             Click("simulateButton");
@@ -76,7 +77,7 @@ namespace Tests
         [Fact]
         public void WorkIsWorkedOutForTheFourExamplesAndTheirModelsMove()
         {
-            Scenes.WorkLab();
+            Open(nameof(WorkEnergyPower));
             Frames(0.1f);
             Assert.Equal(@"\quad \Rightarrow \boxed{W = 2000.0\ \text{J}}", Tex("eq2ResultTxt"));
             Click("simulateButton");
@@ -121,7 +122,7 @@ namespace Tests
         [Fact]
         public void TheBoatCrossesAtTheResultantVelocityAndStopsOnTheFarBank()
         {
-            var boat = Scenes.RiverCrossing();
+            var boat = Open<BoatSimulation>(nameof(BoatSimulation));
             Frames(0.1f);
             Type("angleIf", "30");
             Type("boatSpeedIf", "4");
@@ -153,7 +154,7 @@ namespace Tests
         [Fact]
         public void AClearedFieldKeepsItsLastValue()
         {
-            Scenes.RiverCrossing();
+            Open(nameof(BoatSimulation));
             Frames(0.1f);
             Type("boatSpeedIf", "5");
             Type("boatSpeedIf", "");

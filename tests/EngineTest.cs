@@ -46,6 +46,13 @@ namespace Tests
             Scenes.Build(sceneName);
         }
 
+        /// <summary>Opens a scene and gives its object of type T.</summary>
+        protected static T Open<T>(string sceneName) where T : UnityEngine.Object
+        {
+            Open(sceneName);
+            return UnityEngine.Object.FindAnyObjectByType<T>();
+        }
+
         protected static string ActiveScene => SceneManager.GetActiveScene().name;
 
         protected static void Frames(float seconds) => FrameLoop.Run(seconds);

@@ -11,65 +11,46 @@ namespace Tests
 {
     public class FormulaCalculatorTests : EngineTest
     {
-        /// <summary>A calculator as its scene wires it: a slider (0..100) and a field per variable, a result text, Calc and Reset.</summary>
+        /// <summary>A calculator's screen: a slider and a field per variable, the result text, Calc and Reset.</summary>
         private sealed class Rig
         {
-            public readonly Dictionary<string, (TMP_InputField input, Slider slider)> Vars = new();
-            public TextMeshProUGUI Result;
-            public Button CalcButton, ResetButton;
+            public TextMeshProUGUI Result => Find<TextMeshProUGUI>("Result");
 
-            public string Text(string var) => Vars[var].input.text;
-            public float Value(string var) => Vars[var].slider.value;
-            public void Slide(string var, float x) => Vars[var].slider.value = x;
+            public string Text(string var) => Find<TMP_InputField>(var + "Input").text;
+            public float Value(string var) => Find<Slider>(var + "Slider").value;
+            public void Slide(string var, float x) => Find<Slider>(var + "Slider").value = x;
 
             public void Type(string var, string text)
             {
-                var input = Vars[var].input;
+                var input = Find<TMP_InputField>(var + "Input");
                 input.text = text;
                 input.onEndEdit.Invoke(input.text);
             }
 
             public string Calc()
             {
-                CalcButton.onClick.Invoke();
+                Find<Button>("Calc").onClick.Invoke();
                 return Result.text;
             }
 
             public string Reset()
             {
-                ResetButton.onClick.Invoke();
+                Find<Button>("Reset").onClick.Invoke();
                 return Result.text;
             }
         }
 
-        private static Rig Build<T>(params string[] vars) where T : MonoBehaviour
+        private static Rig OpenCalculator<T>() where T : MonoBehaviour
         {
-            var root = Scenes.Root(typeof(T).Name);
-            var calc = root.AddComponent<T>();
-            var rig = new Rig();
-            foreach (string name in vars)
-            {
-                var slider = Wire.Add<Slider>(root, name + "Slider");
-                slider.maxValue = 100f;
-                var input = Wire.Add<TMP_InputField>(root, name + "Input");
-                object v = Activator.CreateInstance(typeof(T).GetNestedType("Var"));
-                Wire.Set(v, "input", input);
-                Wire.Set(v, "slider", slider);
-                Wire.Set(calc, name, v);
-                rig.Vars[name] = (input, slider);
-            }
-            Wire.Set(calc, "result", rig.Result = Wire.Add<TextMeshProUGUI>(root, "Result"));
-            Wire.Set(calc, "calcButton", rig.CalcButton = Wire.Add<Button>(root, "Calc"));
-            Wire.Set(calc, "resetButton", rig.ResetButton = Wire.Add<Button>(root, "Reset"));
-            Scenes.Wake(root);
+            Open(typeof(T).Name);
             Frames(0.02f);
-            return rig;
+            return new Rig();
         }
 
         [Fact]
         public void AccelerationFromWorkMassAndDistance()
         {
-            var rig = Build<A_W_div_MS_Calc>("W", "m", "a", "s");
+            var rig = OpenCalculator<A_W_div_MS_Calc>();
             Assert.Equal("a = ?", rig.Result.text);
             rig.Type("W", "10");
             rig.Slide("m", 2f);
@@ -88,7 +69,7 @@ namespace Tests
         [Fact]
         public void PotentialEnergyMgh()
         {
-            var rig = Build<EP_mgh_Calc>("EP", "m", "g", "h");
+            var rig = OpenCalculator<EP_mgh_Calc>();
             Assert.Equal("EP = m·g·h = 9.800 J", rig.Calc());
             Assert.Equal("9.800", rig.Text("EP"));
             rig.Type("h", "2,5");
@@ -98,7 +79,7 @@ namespace Tests
         [Fact]
         public void ForceFromWorkDistanceAndAngle()
         {
-            var rig = Build<F_W_div_SCos_Calc>("W", "F", "S", "thetaDeg");
+            var rig = OpenCalculator<F_W_div_SCos_Calc>();
             rig.Type("W", "10");
             rig.Type("S", "2");
             rig.Type("thetaDeg", "60");
@@ -113,7 +94,7 @@ namespace Tests
         [Fact]
         public void ForceFromWorkAndDistance()
         {
-            var rig = Build<F_W_div_S_Calc>("W", "F", "S");
+            var rig = OpenCalculator<F_W_div_S_Calc>();
             rig.Type("W", "10");
             rig.Type("S", "4");
             Assert.Equal("F = W/S = 2.500 N", rig.Calc());
@@ -126,7 +107,7 @@ namespace Tests
         [Fact]
         public void MassFromWorkAccelerationAndDistance()
         {
-            var rig = Build<M_W_div_AS_Calc>("W", "m", "a", "s");
+            var rig = OpenCalculator<M_W_div_AS_Calc>();
             rig.Type("W", "12");
             rig.Type("a", "2");
             rig.Type("s", "3");
@@ -140,7 +121,7 @@ namespace Tests
         [Fact]
         public void DistanceFromWorkForceAndAngle()
         {
-            var rig = Build<S_W_div_FCos_Calc>("W", "F", "S", "thetaDeg");
+            var rig = OpenCalculator<S_W_div_FCos_Calc>();
             rig.Type("W", "10");
             rig.Type("F", "5");
             Assert.Equal("S = W/(F·cosθ) = 2.000", rig.Calc());
@@ -153,7 +134,7 @@ namespace Tests
         [Fact]
         public void DistanceFromWorkAndForce()
         {
-            var rig = Build<S_W_div_F_Calc>("W", "F", "S");
+            var rig = OpenCalculator<S_W_div_F_Calc>();
             rig.Type("W", "10");
             rig.Type("F", "4");
             Assert.Equal("S = W/F = 2.500 m", rig.Calc());
@@ -166,7 +147,7 @@ namespace Tests
         [Fact]
         public void DistanceFromWorkMassAndAcceleration()
         {
-            var rig = Build<S_W_div_MA_Calc>("W", "m", "a", "s");
+            var rig = OpenCalculator<S_W_div_MA_Calc>();
             rig.Type("W", "20");
             rig.Type("m", "2");
             rig.Type("a", "5");
@@ -179,7 +160,7 @@ namespace Tests
         [Fact]
         public void AngleFromWorkForceAndDistance()
         {
-            var rig = Build<Theta_Acos_Calc>("W", "F", "S", "thetaDeg");
+            var rig = OpenCalculator<Theta_Acos_Calc>();
             rig.Type("W", "5");
             rig.Type("F", "10");
             Assert.Equal("θ = arccos(W/(F·S)) = 60.000°", rig.Calc());
@@ -194,7 +175,7 @@ namespace Tests
         [Fact]
         public void WorkFromForceDistanceAndAngle()
         {
-            var rig = Build<W_FSCos_Calc>("W", "F", "S", "thetaDeg");
+            var rig = OpenCalculator<W_FSCos_Calc>();
             rig.Type("F", "10");
             rig.Type("S", "2");
             rig.Type("thetaDeg", "60");
@@ -205,7 +186,7 @@ namespace Tests
         [Fact]
         public void WorkFromForceAndDistanceReadsUnreadableTextAsZero()
         {
-            var rig = Build<W_FS_Calc>("W", "F", "S");
+            var rig = OpenCalculator<W_FS_Calc>();
             rig.Type("F", "2");
             rig.Type("S", "3.5");
             Assert.Equal("W = F·S = 7.000 J", rig.Calc());
@@ -218,7 +199,7 @@ namespace Tests
         [Fact]
         public void WorkFromMassAccelerationAndDistanceClampsTypedValuesToTheSlider()
         {
-            var rig = Build<W_MAS_Calc>("W", "m", "a", "s");
+            var rig = OpenCalculator<W_MAS_Calc>();
             Assert.Equal("W = m·a·s = 1.000 J", rig.Calc());
 
             rig.Type("m", "500");
@@ -233,7 +214,7 @@ namespace Tests
         [Fact]
         public void KineticEnergyAfterRisingHeightH()
         {
-            var rig = Build<EK_half_m_u2_2gh_Calc>("Ek", "m", "u", "g", "h");
+            var rig = OpenCalculator<EK_half_m_u2_2gh_Calc>();
             Assert.Equal("Ek = ½m(u² − 2gh) = 2.700", rig.Calc());
             rig.Type("h", "2");
             Assert.Equal("Ek = ½m(u² − 2gh) = -7.100", rig.Calc());
@@ -243,7 +224,7 @@ namespace Tests
         [Fact]
         public void KineticEnergyHalfMV2()
         {
-            var rig = Build<EK_half_m_v2_Calc>("Ek", "m", "v");
+            var rig = OpenCalculator<EK_half_m_v2_Calc>();
             Assert.Equal("Ek = ½ m v² = 0.000 J", rig.Calc());
             rig.Slide("v", 4f);
             Assert.Equal("Ek = ½ m v² = 8.000 J", rig.Calc());
@@ -252,7 +233,7 @@ namespace Tests
         [Fact]
         public void PotentialEnergyHalfMU2()
         {
-            var rig = Build<EP_half_m_u2_Calc>("EP", "m", "u");
+            var rig = OpenCalculator<EP_half_m_u2_Calc>();
             rig.Type("u", "4");
             rig.Type("m", "3");
             Assert.Equal("EP = ½ m u² = 24.000 J", rig.Calc());
@@ -262,7 +243,7 @@ namespace Tests
         [Fact]
         public void PotentialEnergyHalfMTimesU2MinusV2()
         {
-            var rig = Build<EP_m_u2v2_Calc>("EP", "m", "u", "v", "g");
+            var rig = OpenCalculator<EP_m_u2v2_Calc>();
             Assert.Equal("9.800", rig.Text("g"));
             rig.Type("u", "5");
             rig.Type("v", "3");
@@ -272,26 +253,15 @@ namespace Tests
         [Fact]
         public void PotentialEnergyMgUtMinusHalfGt2()
         {
-            var rig = Build<EP_mg_ut_halfgt2_Calc>("EP", "m", "g", "u", "t");
+            var rig = OpenCalculator<EP_mg_ut_halfgt2_Calc>();
             Assert.Equal("EP = mg(ut − ½gt²) = 0.980  J", rig.Calc());
         }
 
         [Fact]
         public void VelocityGraphLaysOutItsGridAndMovesTheLiveDot()
         {
-            var root = Scenes.Root("Graph");
-            var graph = root.AddComponent<VelocityGraphUI2>();
-            var container = (RectTransform)Wire.Child(root, "Container").transform;
-            container.sizeDelta = new Vector2(300f, 200f);
-            Wire.Set(graph, "graphContainer", container);
-            Wire.Set(graph, "labelTemplateX", Wire.Add<TextMeshProUGUI>(container.gameObject, "LabelX").gameObject);
-            Wire.Set(graph, "labelTemplateY", Wire.Add<TextMeshProUGUI>(container.gameObject, "LabelY").gameObject);
-            Wire.Set(graph, "horizontalLineTemplate", Wire.Child(container.gameObject, "HLine"));
-            Wire.Set(graph, "verticalTickTemplate", Wire.Child(container.gameObject, "Tick"));
-            foreach (string name in new[] { "mainLine", "currentPoint", "startPoint", "endPoint" })
-                Wire.Set(graph, name, Wire.Child(container.gameObject, name).transform);
-            Scenes.Wake(root);
-
+            var graph = Open<VelocityGraphUI2>(nameof(VelocityGraphUI2));
+            var container = (RectTransform)Find<Transform>("Container");
             graph.InitializeGraph(4f, 7f, 10f);
             graph.InitializeGraph(4f, 7f, 10f);
             Frames(0.02f);
@@ -312,42 +282,22 @@ namespace Tests
         [Fact]
         public void VectorTriangleLogsTheSumsLengthAndTheAngle()
         {
-            var root = Scenes.Root("Triangle");
-            root.AddComponent<VectorTriangularCalculators>();
-            Scenes.Wake(root);
+            Open(nameof(VectorTriangularCalculators));
             Frames(0.02f);
             Assert.True(Logged("|r1 + r2| = 3.61"));
             Assert.True(Logged("Angle θ = 98.13°"));
         }
 
-        private static LineRendererControllerr Line(GameObject root, string name, Vector3 end)
-        {
-            var line = Wire.Add<LineRendererControllerr>(root, name);
-            Wire.Set(line, "sphere1", Wire.Child(line.gameObject, "Start").transform);
-            Wire.Set(line, "sphere2", Wire.Child(line.gameObject, "End").transform);
-            foreach (string text in new[] { "coordinateTextA", "coordinateTextB", "startPosText", "endPosText" })
-                Wire.Set(line, text, Wire.Add<TextMeshProUGUI>(line.gameObject, text));
-            line.sphere2.position = end;
-            return line;
-        }
-
         [Fact]
         public void TripleProductShowsTheWorkingForTheLinesVectors()
         {
-            var root = Scenes.Root("Triple");
-            var calc = root.AddComponent<VectorTripleProductCalculators>();
-            var text = Wire.Add<TextMeshProUGUI>(root, "Result");
-            Wire.Set(calc, "vectorA", Line(root, "A", Vector3.right));
-            Wire.Set(calc, "vectorB", Line(root, "B", Vector3.up));
-            var c = Line(root, "C", Vector3.forward);
-            Wire.Set(calc, "vectorC", c);
-            Wire.Set(calc, "tripleProductText", text);
-            Scenes.Wake(root);
+            Open(nameof(VectorTripleProductCalculators));
             Frames(0.02f);
+            var text = Find<TextMeshProUGUI>("Result");
             Assert.StartsWith("Vector Triple Product: A · (B × C) =\nCross product (B × C) breakdown \n= (1.00, 0.00, 0.00) · \n  ( (1.00 * 1.00 - 0.00 * 0.00)", text.text);
             Assert.EndsWith("Final result of the triple product\n= 1.00", text.text);
 
-            c.SetVector(new Vector3(0f, 0f, 1f), new Vector3(1f, 0f, -2f));
+            Find<LineRendererControllerr>("C").SetVector(new Vector3(0f, 0f, 1f), new Vector3(1f, 0f, -2f));
             Frames(0.02f);
             Assert.EndsWith("= -3.00", text.text);
         }

@@ -15,7 +15,10 @@ namespace Tests
 
         public MagnetismChapterTests()
         {
-            s = Scenes.MagnetismChapter();
+            // Begins behind the lock: every section is free.
+            Scenes.FreeSections = Scenes.MagnetismSections.Count;
+            Open(Scenes.MagnetismScene);
+            s = ChapterScreen<PhysHSCPart2Ch4UIDocManager>.Find();
             Frames(0.1f);
         }
 

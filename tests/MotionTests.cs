@@ -23,7 +23,7 @@ namespace Tests
         [Fact]
         public void TigerCatchesTheDeerAtTheMeetingPoint()
         {
-            Scenes.Simulation<TigerDeerCatchUp>();
+            Open(nameof(TigerDeerCatchUp));
             Frames(0.1f);
             Type("deerInputV", "28");
             Type("tigerInputA", "4");
@@ -41,7 +41,7 @@ namespace Tests
         [Fact]
         public void TigerWithoutAccelerationIsRefused()
         {
-            Scenes.Simulation<TigerDeerCatchUp>();
+            Open(nameof(TigerDeerCatchUp));
             Frames(0.1f);
             Type("tigerInputA", "0");
             Click("simulateButton");
@@ -53,7 +53,7 @@ namespace Tests
         [Fact]
         public void DeerBehindTheTigerHasNoRealCatchUp()
         {
-            Scenes.Simulation<TigerDeerCatchUp>();
+            Open(nameof(TigerDeerCatchUp));
             Frames(0.1f);
             Type("deerInputD", "-100");
             Click("simulateButton");
@@ -63,7 +63,7 @@ namespace Tests
         [Fact]
         public void CarOvertakesTheTruckThenTheTruckOvertakesTheCar()
         {
-            Scenes.Simulation<CarTruckOvertake>();
+            Open(nameof(CarTruckOvertake));
             Frames(0.1f);
             Type("carInputV", "21");
             Type("truckInputA", "2");
@@ -82,7 +82,7 @@ namespace Tests
         [Fact]
         public void TruckWithoutAccelerationIsRefused()
         {
-            Scenes.Simulation<CarTruckOvertake>();
+            Open(nameof(CarTruckOvertake));
             Frames(0.1f);
             Type("truckInputA", "0");
             Click("simulateButton");
@@ -92,7 +92,7 @@ namespace Tests
         [Fact]
         public void CarTooSlowNeverCatchesTheTruck()
         {
-            Scenes.Simulation<CarTruckOvertake>();
+            Open(nameof(CarTruckOvertake));
             Frames(0.1f);
             Type("truckInputD", "200");
             Click("simulateButton");
@@ -102,7 +102,7 @@ namespace Tests
         [Fact]
         public void TrainCatchesTheBus()
         {
-            Scenes.Simulation<TrainBusCatchUp>();
+            Open(nameof(TrainBusCatchUp));
             Frames(0.1f);
             Type("busInputV", "100");
             Type("trainInputA", "10");
@@ -120,7 +120,7 @@ namespace Tests
         [Fact]
         public void TrainWithoutAccelerationIsRefused()
         {
-            Scenes.Simulation<TrainBusCatchUp>();
+            Open(nameof(TrainBusCatchUp));
             Frames(0.1f);
             Type("trainInputA", "0");
             Click("simulateButton");
@@ -130,7 +130,7 @@ namespace Tests
         [Fact]
         public void FasterAcceleratingBusCatchesTheOther()
         {
-            Scenes.Simulation<TwoBusesCatchUp>();
+            Open(nameof(TwoBusesCatchUp));
             Frames(0.1f);
             Type("bus1InputU", "5");
             Type("bus1InputA", "3");
@@ -148,7 +148,7 @@ namespace Tests
         [Fact]
         public void BusThatAcceleratesLessIsRefused()
         {
-            Scenes.Simulation<TwoBusesCatchUp>();
+            Open(nameof(TwoBusesCatchUp));
             Frames(0.1f);
             Type("bus1InputA", "2");
             Click("simulateButton");
@@ -158,7 +158,7 @@ namespace Tests
         [Fact]
         public void BusAlreadyAheadIsRefused()
         {
-            Scenes.Simulation<TwoBusesCatchUp>();
+            Open(nameof(TwoBusesCatchUp));
             Frames(0.1f);
             Type("bus1InputU", "10");
             Click("simulateButton");
@@ -168,7 +168,7 @@ namespace Tests
         [Fact]
         public void ThreePhaseJourneyCoversSixHundredMetres()
         {
-            Scenes.Simulation<ThreePhaseMotion>();
+            Open(nameof(ThreePhaseMotion));
             Frames(0.1f);
             Type("p1InputA", "4");
             Type("p1InputT", "10");
@@ -191,7 +191,7 @@ namespace Tests
         [Fact]
         public void ProjectileGivenItsFlightTimeRisesAndFallsBack()
         {
-            Scenes.Simulation<UpwardProjectile>(null, "Given u", "Given T", "Given H");
+            Open(nameof(UpwardProjectile));
             Frames(0.1f);
             Choose(1);
             Type("inputT", "10");
@@ -208,7 +208,7 @@ namespace Tests
         [Fact]
         public void UpwardThrowGivenTopAndHeightFindsSpeedAndTime()
         {
-            Scenes.Simulation<UpwardMoving>(null, "Find v, h", "Find t, h", "Find u, t", "Find u, v");
+            Open(nameof(UpwardMoving));
             Frames(0.1f);
             Choose(2);
             Type("inputV", "0");
@@ -226,7 +226,7 @@ namespace Tests
         [Fact]
         public void BodyFallsFromRestWithVEqualsUPlusGt()
         {
-            Scenes.Simulation<GravityMotionSimulator>(sim => sim.objectTransform.position = new Vector3(0f, 130f, 2f), "Find v", "Find u", "Find t");
+            Open(nameof(GravityMotionSimulator));
             Frames(0.1f);
             Type("inputU", "0");
             Type("inputT", "2.5");
@@ -241,7 +241,7 @@ namespace Tests
         [Fact]
         public void FreeFallSolvesGivenTimeHeightOrVelocity()
         {
-            Scenes.Simulation<GravityMotionSimulators>(null, "Given h", "Given t", "Given v");
+            Open(nameof(GravityMotionSimulators));
             Frames(0.1f);
             Choose(1);
             Type("inputT", "10");
@@ -264,7 +264,7 @@ namespace Tests
         [Fact]
         public void CarLessonFindsTheFinalSpeedDrivesAndResets()
         {
-            Scenes.CarLesson<EducationCarVelocitySquaredOptimized>();
+            Open(nameof(EducationCarVelocitySquaredOptimized));
             Frames(0.1f);
             Type("propU.input", "20");
             Type("propA.input", "1.5");
@@ -299,7 +299,7 @@ namespace Tests
         [Fact]
         public void CarLessonFindsTheAcceleration()
         {
-            Scenes.CarLesson<EducationCarMotionOptimized>();
+            Open(nameof(EducationCarMotionOptimized));
             Frames(0.1f);
             Choose(1);
             Type("propU.input", "10");
@@ -315,7 +315,7 @@ namespace Tests
         [Fact]
         public void CarLessonFindsTheTimeFromTheAverageSpeed()
         {
-            Scenes.CarLesson<EducationCarDistanceOptimized>();
+            Open(nameof(EducationCarDistanceOptimized));
             Frames(0.1f);
             Choose(3);
             Type("propS.input", "150");
@@ -328,7 +328,7 @@ namespace Tests
         [Fact]
         public void CarLessonFindsTheTimeToCoverADistance()
         {
-            Scenes.CarLesson<EducationCarDistanceTimeOptimized>();
+            Open(nameof(EducationCarDistanceTimeOptimized));
             Frames(0.1f);
             Choose(3);
             Type("propS.input", "150");
@@ -384,7 +384,7 @@ namespace Tests
         [Fact]
         public void CarLessonWithNoRealStartingSpeedShowsAnError()
         {
-            Scenes.CarLesson<EducationCarVelocitySquaredOptimized>();
+            Open(nameof(EducationCarVelocitySquaredOptimized));
             Frames(0.1f);
             Choose(1);
             Click("simulateButton");
@@ -395,7 +395,7 @@ namespace Tests
         [Fact]
         public void GravityChoiceSetsTheLabsGravity()
         {
-            var lab = Scenes.GravityChoice();
+            var lab = Open<PhysicsLabController>(Scenes.GravityChoiceScene);
             Frames(0.1f);
             Assert.Equal("g = 9.8 m/s²", Text("GravityInfo"));
             Find<TMP_Dropdown>("GravityDropdown").value = 1;

@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void PressureIsForceOverTheBaseAreaForEachShapeAndEachUnknown()
         {
-            var lab = Scenes.PressureLab<PressureSim>();
+            var lab = Open<PressureSim>(nameof(PressureSim));
             Frames(0.1f);
             Assert.Equal("A = d² = 1.00² = 1.00 m²\nP = F / A = 98.10 / 1.00 = 98.10 Pa", Text("formulaText"));
             Assert.Equal("98 Pa", Text("gaugeText"));
@@ -60,7 +60,7 @@ namespace Tests
         [Fact]
         public void NoPressureLeavesTheAreaUnknown()
         {
-            Scenes.PressureLab<PressureSim>();
+            Open(nameof(PressureSim));
             Frames(0.1f);
             Choose("calcModeDropdown", 2);
             Type("inputPressure", "0");
@@ -71,7 +71,7 @@ namespace Tests
         [Fact]
         public void TheSecondBlockLabShowsEachStepOfTheWorking()
         {
-            Scenes.PressureLab<PressureSim1>();
+            Open(nameof(PressureSim1));
             Frames(0.1f);
             Assert.Contains("<b>Find the Pressure</b>", Text("derivationFallback"));
             Assert.Contains("P  =  (98.1 N)/(1 m²)", Text("derivationFallback"));
@@ -92,7 +92,7 @@ namespace Tests
         [Fact]
         public void LiquidPressureIsRhoGHAndPouringOrDrainingMovesTheLevel()
         {
-            var lab = Scenes.LiquidLab();
+            var lab = Open<LiquidPressure>(nameof(LiquidPressure));
             Frames(0.1f);
             lab.OnPourPointerDown();
             Assert.True(lab.pourStream.enabled);
@@ -125,7 +125,7 @@ namespace Tests
         [Fact]
         public void TheLevelNeverRisesAboveTheJar()
         {
-            var lab = Scenes.LiquidLab();
+            var lab = Open<LiquidPressure>(nameof(LiquidPressure));
             Frames(0.1f);
             lab.OnPourPointerDown();
             Frames(5f);
@@ -139,7 +139,7 @@ namespace Tests
         [Fact]
         public void TheWeightIsDraggedWithTheMouseAndReportsTheDrop()
         {
-            var weight = Scenes.DragWeightLab();
+            var weight = Open<SimpleDragWeight>(nameof(SimpleDragWeight));
             int drops = 0;
             weight.onDragEnd += () => drops++;
             Frames(0.1f);
@@ -171,7 +171,7 @@ namespace Tests
         [Fact]
         public void TheDropdownSampleAsksForASelectionUntilOneIsMade()
         {
-            Scenes.DropdownSampleScreen();
+            Open(nameof(DropdownSample));
             Frames(0.1f);
             Click("SubmitButton");
             Assert.Equal("Error: Please make a selection", Text("text"));

@@ -25,7 +25,7 @@ namespace Tests
         [Fact]
         public void TheCalculatorAddsSubtractsAndMultipliesTheTypedVectors()
         {
-            var calc = Scenes.VectorCalculator();
+            var calc = Open<GraphSystems>(nameof(GraphSystems));
             Frames(0.1f);
             TypeIn("Vector1X", "2");
             TypeIn("Vector1Y", "3");
@@ -54,7 +54,7 @@ namespace Tests
         [Fact]
         public void AnEmptyComponentIsRefusedAndTheLastResultKept()
         {
-            Scenes.VectorCalculator();
+            Open(nameof(GraphSystems));
             Frames(0.1f);
             TypeIn("Vector1X", "2");
             TypeIn("Vector1Y", "3");
@@ -69,7 +69,7 @@ namespace Tests
         [Fact]
         public void AVectorIsDraggedByItsEndAndItsLabelsFollowTheDimension()
         {
-            Scenes.VectorLab();
+            Open(Scenes.VectorLabScene);
             Frames(0.1f);
             var a = Find<LineRendererControllerr>("VectorA");
             Assert.Equal("A", Text("VectorA.EndName"));
@@ -93,7 +93,7 @@ namespace Tests
         [Fact]
         public void LinesAndArrowHeadsFollowTheirPoints()
         {
-            Scenes.VectorLab();
+            Open(Scenes.VectorLabScene);
             Frames(0.1f);
             Find<Transform>("VectorA.End").position = new Vector3(0f, 3f, 0f);
             Frames(0.05f);
@@ -119,7 +119,7 @@ namespace Tests
         [Fact]
         public void TheVectorPointsTakeTheirColoursAndTheGridZooms()
         {
-            Scenes.VectorLab();
+            Open(Scenes.VectorLabScene);
             Frames(0.1f);
             var points = Find<Transform>("VectorPoints").GetComponentsInChildren<VectorPoint>();
             Assert.Equal(new[] { Color.red, Color.blue, Color.green }, points.Select(p => p.GetComponent<SpriteRenderer>().material.color).ToArray());

@@ -17,6 +17,8 @@ namespace Start
             root.AddComponent<BootRouter>();
             root.AddComponent<AlwaysAwakeScreen>();
             Wake(root);
+            // Made once, here, and kept across scenes.
+            Audio();
         }
 
         [Scene(Loading)]

@@ -26,6 +26,30 @@ namespace Start
         public BottomTabController Tabs;
         public UIManagerSubSectionHandler SubSections;
 
+        /// <summary>The chapter screen built under the root, read off its objects.</summary>
+        public static ChapterScreen<T> Of(GameObject root)
+        {
+            Transform t = root.transform;
+            return new ChapterScreen<T>
+            {
+                Root = root, Manager = root.GetComponent<T>(),
+                Title = t.Find("ChapterTitle").GetComponent<TextMeshProUGUI>(),
+                Definition = t.Find("DefinitionPanel/DefinitionText").GetComponent<TextMeshProUGUI>(),
+                DefinitionPanel = t.Find("DefinitionPanel").gameObject,
+                Interaction = root.GetComponent<UIInteractionController>(),
+                InfoPanel = t.Find("UISection").gameObject,
+                FormulaSelector = t.Find("FormulaSelector").GetComponent<FormulaSelectorInfoController>(),
+                FormulaDropdown = t.Find("FormulaSelector/FormulaDropdown").GetComponent<TMP_Dropdown>(),
+                Camera = t.Find("Main Camera").GetComponent<Camera>(),
+                Sections = root.GetComponent<T>().contentSections,
+                Tabs = root.GetComponentInChildren<BottomTabController>(true),
+                SubSections = root.GetComponentInChildren<UIManagerSubSectionHandler>(true)
+            };
+        }
+
+        /// <summary>The chapter screen of the loaded scene.</summary>
+        public static ChapterScreen<T> Find() => Of(Object.FindAnyObjectByType<T>().gameObject);
+
         /// <summary>Clicks the bottom tab of the section at index.</summary>
         public void SelectSection(int index)
         {
@@ -36,11 +60,24 @@ namespace Start
 
     public static partial class Scenes
     {
+        public const int ChapterFreeSections = 3;
+
+        /// <summary>
+        /// The sections that the chapter scenes leave free on their locked tab bar; the rest ask
+        /// for the purchase. The start never changes it; a test may, to begin behind the lock.
+        /// </summary>
+        public static int FreeSections = ChapterFreeSections;
+
+        static Scenes()
+        {
+            FrameLoop.Resetting += () => FreeSections = ChapterFreeSections;
+        }
+
         /// <summary>
         /// Builds a chapter screen's common scaffolding under an inactive root: the manager T with
         /// its title, definition panel and one content section per name, the right-hand info panel
         /// with the prefab of each pooled control, the shared formula dropdown, the main camera and
-        /// the chapter shell (bottom tabs, one per section name, and the sub-section list). The
+        /// the chapter shell (locked bottom tabs, one per section name, and the sub-section list). The
         /// caller adds the section models, wires the rest, then calls Wake(screen.Root).
         /// </summary>
         public static ChapterScreen<T> Chapter<T>(string chapterName, List<string> sectionNames, List<SubSectionInfo> subSections = null)
@@ -80,16 +117,8 @@ namespace Start
             Wire.Set(manager, "chapterTitleTextField", title);
             Wire.Set(manager, "definitionTextField", definition);
             // The manager is added before the tabs, so it is listening when they set the first section.
-            ChapterShell(root, sectionNames, subSections ?? new List<SubSectionInfo>());
-
-            return new ChapterScreen<T>
-            {
-                Root = root, Manager = manager, Title = title, Definition = definition,
-                DefinitionPanel = definitionPanel, Interaction = interaction, InfoPanel = infoPanel,
-                FormulaSelector = formulaSelector, FormulaDropdown = formulaDropdown, Camera = camera,
-                Sections = sections, Tabs = root.GetComponentInChildren<BottomTabController>(true),
-                SubSections = root.GetComponentInChildren<UIManagerSubSectionHandler>(true)
-            };
+            ChapterShell(root, sectionNames, subSections ?? new List<SubSectionInfo>(), FreeSections);
+            return ChapterScreen<T>.Of(root);
         }
 
         /// <summary>Gives a section its formula options: one name and one list of steps each.</summary>

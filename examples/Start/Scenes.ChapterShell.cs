@@ -12,7 +12,8 @@ namespace Start
 {
     /// <summary>
     /// The chapter screen's shell, as each chapter scene holds it: the bottom section tabs, the
-    /// sub-section list, the book's PDF view, the video panel and the chapter topics request.
+    /// sub-section list, the book's PDF view, the video panel, the chapter topics request, the menu
+    /// bar, the sound panel and the timeline.
     /// Built under a chapter scene's root before it wakes.
     /// </summary>
     public static partial class Scenes
@@ -56,12 +57,12 @@ namespace Start
             Wire.Set(api, "videoManager", video);
 
             // The bottom section tabs and their arrows.
-            var tabButton = new GameObject("SectionButton");
+            // A template, as a prefab asset is: its fields are set before any copy wakes.
+            var tabButton = FrameLoop.AsPrefab(new GameObject("SectionButton"));
             var panelButton = tabButton.AddComponent<BottomPanelButton>();
             Wire.Set(panelButton, "m_Button", tabButton.AddComponent<Button>());
             Wire.Set(panelButton, "m_Image", tabButton.AddComponent<Image>());
             Wire.Set(panelButton, "m_Text", Wire.Add<TextMeshProUGUI>(tabButton, "Label"));
-            FrameLoop.AsPrefab(tabButton);
 
             var tabsObject = Wire.Child(root, "BottomTabs");
             BottomTabController tabs = freeSections < 0
@@ -112,7 +113,11 @@ namespace Start
             Wire.Set(opinion, "URL", OpinionUrl);
 
             MenuBar(root, video);
+            SoundPanel(Wire.Child(root, "SoundPanel"));
+            Timeline(Wire.Child(root, "Timeline"), ChapterTimelineSeconds);
         }
+
+        public const double ChapterTimelineSeconds = 10.0;
 
         public const string OpinionUrl = "https://learning-portal.example/opinion";
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Servers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -14,13 +15,10 @@ namespace Start
 
         public const int PhysicsBookId = 11;
 
-        /// <summary>Number, name, id and scene of each chapter on the menu.</summary>
-        public static readonly (string number, string name, int id, string scene)[] PhysicsChapters =
-        {
-            ("Chapter 1", "Physical Quantities and Measurement", 101, "Assets/Scenes/Physics/Chapter1.unity"),
-            ("Chapter 2", "Motion", 102, "Assets/Scenes/Physics/Chapter2.unity"),
-            ("Chapter 3", "Force", 103, "Assets/Scenes/Physics/Chapter3.unity")
-        };
+        private static ChapterTopicsServer topics;
+
+        /// <summary>The book portal's chapter topics API: its loopback stand-in, started with the first chapter menu.</summary>
+        public static ChapterTopicsServer Topics => topics ??= new ChapterTopicsServer();
 
         /// <summary>The physics chapter menu, which the subject picker opens behind its purchase gate.</summary>
         [Scene(PhysicsSubject)]
@@ -36,6 +34,7 @@ namespace Start
             manager.sceneList = PhysicsChapters.Select(c => new AssetReference(c.scene)).ToList();
             manager.chapterIds = PhysicsChapters.Select(c => c.id).ToList();
             manager.bookId = PhysicsBookId;
+            Wire.Set(manager, "pdfApiEndpoint", Topics.EndPoint);
             Wake(loaderRoot);
 
             var root = Root("ChapterMenuCanvas");
@@ -47,11 +46,12 @@ namespace Start
             Wire.Set(topBarInfo, "subjectNameText", "Physics");
 
             var holder = root.AddComponent<MenuSceneChapterInfoHolder>();
-            holder.sceneManager = manager;
+            // The loader is kept across scenes: coming back, this copy destroys itself and the first one takes the cards.
+            holder.sceneManager = AddressableAndroidSceneManager.Instance;
             holder.chapterInfo = PhysicsChapters.Select(c => new MenuSceneChapterInfo
             {
-                chapterTitle = c.number,
-                chapterCoverImage = new Sprite { name = c.number + " Cover" },
+                chapterTitle = c.name,
+                chapterCoverImage = new Sprite { name = c.name + " Cover" },
                 chapterNumberText = c.number,
                 chapterName = c.name
             }).ToList();

@@ -9,8 +9,7 @@ namespace Start
 {
     /// <summary>
     /// The current-electricity chapter screen: the chapter scaffolding, the six section models
-    /// and each section's formula options and sub-sections. Not reachable from the start (no
-    /// scene loads it); tests build it here.
+    /// and each section's formula options and sub-sections.
     /// </summary>
     public static partial class Scenes
     {
@@ -77,6 +76,7 @@ namespace Start
             Wire.Set(combination, "seriesConnectionsOfResistors", series);
             Wire.Set(combination, "parallelConnectionsOfResistors", parallel);
             Wire.Set(combination, "parallelSeriesCombinationResistorController", combined);
+            Wake(screen.Root);
             return screen;
         }
 

@@ -10,8 +10,8 @@ using UnityEngine.UI;
 namespace Start
 {
     /// <summary>
-    /// The energy, pressure, river-crossing and vector labs (not reached from the start; tests
-    /// build them). As in the motion screens, each field gets an object named after it.
+    /// The energy, pressure, river-crossing and vector labs. As in the motion screens, each field
+    /// gets an object named after it.
     /// </summary>
     public static partial class Scenes
     {

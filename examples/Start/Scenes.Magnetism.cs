@@ -8,9 +8,9 @@ using Utilities;
 namespace Start
 {
     /// <summary>
-    /// The magnetism chapter screen (HSC Physics part 2, chapter 4; not reached from the start,
-    /// tests build it): the chapter scaffolding, one content section per section with its model,
-    /// and the sub-section buttons each section's configuration indexes.
+    /// The magnetism chapter screen (HSC Physics part 2, chapter 4): the chapter scaffolding, one
+    /// content section per section with its model, and the sub-section buttons each section's
+    /// configuration indexes.
     /// </summary>
     public static partial class Scenes
     {

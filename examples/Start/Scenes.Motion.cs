@@ -13,9 +13,8 @@ using UnityEngine.UI;
 namespace Start
 {
     /// <summary>
-    /// The motion chapter's simulation screens (not reached from the start; tests build them). Each
-    /// field of the simulation gets an object named after it, as the scene's panels give it; moving
-    /// bodies stand at z = 2 as authored.
+    /// The motion chapter's simulation screens. Each field of the simulation gets an object named
+    /// after it, as the scene's panels give it; moving bodies stand at z = 2 as authored.
     /// </summary>
     public static partial class Scenes
     {

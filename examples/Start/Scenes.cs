@@ -32,7 +32,7 @@ namespace Start
         /// <summary>Builds the named scene's objects; says whether the scene has any.</summary>
         public static bool Build(string sceneName)
         {
-            if (!builders.TryGetValue(sceneName, out var builder)) return false;
+            if (!builders.TryGetValue(sceneName, out var builder)) return BuildScreen(sceneName);
             builder.Invoke(null, null);
             return true;
         }
