@@ -77,8 +77,8 @@ namespace Start
         /// Builds a chapter screen's common scaffolding under an inactive root: the manager T with
         /// its title, definition panel and one content section per name, the right-hand info panel
         /// with the prefab of each pooled control, the shared formula dropdown, the main camera and
-        /// the chapter shell (locked bottom tabs, one per section name, and the sub-section list). The
-        /// caller adds the section models, wires the rest, then calls Wake(screen.Root).
+        /// the chapter shell (locked bottom tabs, one per section name, and the sub-section list).
+        /// The caller adds the section models, wires the rest, then calls Wake(screen.Root).
         /// </summary>
         public static ChapterScreen<T> Chapter<T>(string chapterName, List<string> sectionNames, List<SubSectionInfo> subSections = null)
             where T : PhysSSCHSCChapterManager
