@@ -1,5 +1,4 @@
 using AYellowpaper.SerializedCollections;
-using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

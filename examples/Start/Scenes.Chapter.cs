@@ -30,9 +30,10 @@ namespace Start
         public static ChapterScreen<T> Of(GameObject root)
         {
             Transform t = root.transform;
+            T manager = root.GetComponent<T>();
             return new ChapterScreen<T>
             {
-                Root = root, Manager = root.GetComponent<T>(),
+                Root = root, Manager = manager,
                 Title = t.Find("ChapterTitle").GetComponent<TextMeshProUGUI>(),
                 Definition = t.Find("DefinitionPanel/DefinitionText").GetComponent<TextMeshProUGUI>(),
                 DefinitionPanel = t.Find("DefinitionPanel").gameObject,
@@ -41,7 +42,7 @@ namespace Start
                 FormulaSelector = t.Find("FormulaSelector").GetComponent<FormulaSelectorInfoController>(),
                 FormulaDropdown = t.Find("FormulaSelector/FormulaDropdown").GetComponent<TMP_Dropdown>(),
                 Camera = t.Find("Main Camera").GetComponent<Camera>(),
-                Sections = root.GetComponent<T>().contentSections,
+                Sections = manager.contentSections,
                 Tabs = root.GetComponentInChildren<BottomTabController>(true),
                 SubSections = root.GetComponentInChildren<UIManagerSubSectionHandler>(true)
             };

@@ -26,11 +26,7 @@ namespace Start
         {
             var loaderRoot = Root("Addressable_SceneLoader_Menu");
             var manager = loaderRoot.AddComponent<AddressableAndroidSceneManager>();
-            var overlay = Wire.Child(loaderRoot, "LoadingUI");
-            overlay.SetActive(false);
-            manager.loadingUI = overlay;
-            manager.loadingImage = Wire.Add<Image>(overlay, "LoadingImage");
-            manager.loadingText = Wire.Add<TextMeshProUGUI>(overlay, "LoadingText");
+            LoadingOverlay(manager);
             manager.sceneList = PhysicsChapters.Select(c => new AssetReference(c.scene)).ToList();
             manager.chapterIds = PhysicsChapters.Select(c => c.id).ToList();
             manager.bookId = PhysicsBookId;
@@ -61,6 +57,16 @@ namespace Start
             Wake(root);
         }
 
+        /// <summary>A scene loader's overlay ("LoadingUI": a fill image and a text), hidden until a load shows it.</summary>
+        public static void LoadingOverlay(Component loader)
+        {
+            var overlay = Wire.Child(loader.gameObject, "LoadingUI");
+            overlay.SetActive(false);
+            Wire.Set(loader, "loadingUI", overlay);
+            Wire.Set(loader, "loadingImage", Wire.Add<Image>(overlay, "LoadingImage"));
+            Wire.Set(loader, "loadingText", Wire.Add<TextMeshProUGUI>(overlay, "LoadingText"));
+        }
+
         /// <summary>A chapter card: a button with its cover, number, name and status image.</summary>
         public static GameObject ChapterCardPrefab()
         {
@@ -82,11 +88,7 @@ namespace Start
             // The demo's loader object persists through the Single-mode loads it starts.
             Object.DontDestroyOnLoad(root);
             var demo = root.AddComponent<ExampleTest>();
-            var overlay = Wire.Child(root, "LoadingUI");
-            overlay.SetActive(false);
-            demo.loadingUI = overlay;
-            demo.loadingImage = Wire.Add<Image>(overlay, "LoadingImage");
-            demo.loadingText = Wire.Add<TextMeshProUGUI>(overlay, "LoadingText");
+            LoadingOverlay(demo);
             for (int i = 0; i < PhysicsChapters.Length; i++)
             {
                 demo.sceneList.Add(new AssetReference(PhysicsChapters[i].scene));

@@ -21,11 +21,7 @@ namespace Start
             // One persistent root: the viewer keeps it through the scene it loads, updater included.
             var root = Root("3DViewer");
             var viewer = root.AddComponent<AddressableSceneManager3DViewer>();
-            var overlay = Wire.Child(root, "LoadingUI");
-            overlay.SetActive(false);
-            viewer.loadingUI = overlay;
-            viewer.loadingImage = Wire.Add<Image>(overlay, "LoadingImage");
-            viewer.loadingText = Wire.Add<TextMeshProUGUI>(overlay, "LoadingText");
+            LoadingOverlay(viewer);
             viewer.urlDebugText = Wire.Add<TextMeshProUGUI>(root, "UrlDebugText");
 
             // --update-manifest=<url> names the update host; else one is started on the shipped Updates folder.
