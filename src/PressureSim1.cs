@@ -533,7 +533,8 @@ public class PressureSim1 : MonoBehaviour
 
     /// <summary>
     /// Only the rectangle (shape 1) uses the second dimension, so its group is interactable only
-    /// for that shape. Shapes 0 and 2 keep _d2 but ignore it in the area.
+    /// for that shape, and locked even then while mode 2 solves for the dimensions. Shapes 0 and 2
+    /// keep _d2 but ignore it in the area.
     /// </summary>
     void OnShapeChanged(int val) { bool isRect = (val == 1); SetGroupInteractable(groupDim2, isRect && calcModeDropdown.value != 2); if (val == 0) labelDim1.text = "Side Length, L (Meter)"; else if (val == 1) { labelDim1.text = "Length"; labelDim2.text = "Width"; } else labelDim1.text = "Radius"; RecalculateUnknown(); }
     /// <summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The chapter opened from the menu, kept in PlayerPrefs for the chapter scene to read.
+/// <summary>
+/// The chapter opened from the menu, kept in PlayerPrefs for the chapter scene to read.
+/// </summary>
 public static class UserPreferences
 {
     private const string ApiEndPointKey = "UserPrefs.ApiEndPoint";

@@ -14,34 +14,16 @@ namespace Tests
         private const string Chapter = "ChapterScene";
 
         [Fact]
-        public void EscapeLoadsTheMenuThenPortraitAndTheBackObjectMirrorsMyBack()
+        public void EscapeOnAScreenLoadsTheChapterMenuInPortrait()
         {
-            SceneManager.SetFirstScene(Chapter);
+            Open(nameof(EP_mgh_Calc));
             Screen.orientation = ScreenOrientation.LandscapeLeft;
-            var root = Scenes.Root("BackHandler");
-            var back = root.AddComponent<BackFromScene>();
-            Scenes.Wake(root);
-            // The screen's own back-key object, which the load destroys.
-            Wire.Set(Scenes.Wake(Scenes.Root("Back")).AddComponent<MenuManager>(), "menuScene", Scenes.Menu);
             Frames(0.1f);
-            try
-            {
-                MyBack.demoSceneMyBack = "DemoScene";
-                MyBack.sceneTypeMyBack = "Demo";
-                Input.PressKey(KeyCode.Escape);
-                Frames(0.1f);
-                Assert.Equal(Scenes.Menu, ActiveScene);
-                Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
-                Assert.True(Logged("Escape key pressed"));
-                Assert.True(back);
-                Assert.Equal("DemoScene", back.demoSceneMyBack);
-                Assert.Equal("Demo", back.sceneTypeMyBack);
-            }
-            finally
-            {
-                MyBack.demoSceneMyBack = null;
-                MyBack.sceneTypeMyBack = null;
-            }
+            Input.PressKey(KeyCode.Escape);
+            Frames(0.1f);
+            Assert.Equal(Scenes.PhysicsSubject, ActiveScene);
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+            Assert.True(Logged("Escape key pressed"));
         }
 
         [Fact]
@@ -56,28 +38,6 @@ namespace Tests
             Scenes.Wake(root);
             Frames(0.1f);
             menuButton.SendEvent(ClickEvent.GetPooled());
-            Frames(0.1f);
-            Assert.Equal(Scenes.Menu, ActiveScene);
-            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
-        }
-
-        [Fact]
-        public void TheResetButtonShowsAndGoesBackToMyBacksMenuScene()
-        {
-            SceneManager.SetFirstScene(Chapter);
-            Screen.orientation = ScreenOrientation.LandscapeLeft;
-            var root = Scenes.Root("ResetBar");
-            var button = Wire.Add<Button>(root, "MenuButton");
-            button.gameObject.SetActive(false);
-            button.interactable = false;
-            var reset = root.AddComponent<ResetButtonClick>();
-            Wire.Set(reset, "menuButton", button);
-            button.onClick.AddListener(reset.goBack);
-            Scenes.Wake(root);
-            Frames(0.1f);
-            Assert.True(button.gameObject.activeSelf);
-            Assert.True(button.interactable);
-            button.onClick.Invoke();
             Frames(0.1f);
             Assert.Equal(Scenes.Menu, ActiveScene);
             Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);

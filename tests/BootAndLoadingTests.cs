@@ -99,9 +99,9 @@ namespace Tests
         }
 
         [Fact]
-        public void StartedWithADeepLinkTheProgramGoesToTheViewerScene()
+        public void StartedWithADeepLinkInAnyCaseTheProgramGoesToTheViewerScene()
         {
-            string output = StartProgram.Run("wellalio3dv://open/Physics?scene=EP_mgh_Calc");
+            string output = StartProgram.Run("WELLALIO3DV://open/Physics?scene=EP_mgh_Calc");
             Assert.Contains("== Scene: BootScene ==", output);
             Assert.Contains("== Scene: MasterSab3DViewer ==", output);
             Assert.DoesNotContain("== Scene: LoadingScene ==", output);

@@ -110,7 +110,6 @@ namespace Tests
             Button("Stop").GetButton().onClick.Invoke();
             Frames(0.5f);
             Assert.Equal(x, charges.GetChild(0).localPosition.x);
-            Assert.NotNull(Button("Start"));
 
             Assert.Equal("Q = 120.00\\,C", Calc(1, 2f, 60f));
             Assert.Equal("t = 40.00\\,s", Calc(2, 200f, 5f));

@@ -64,15 +64,6 @@ namespace Tests
         private static bool Waited(Func<bool> condition) => FrameLoop.RunUntil(condition, 5f, 1f / 30f, true);
 
         [Fact]
-        public void ALinkInAnotherCaseOpensItsScene()
-        {
-            string output = StartProgram.Run("WELLALIO3DV://open/Physics?scene=EP_mgh_Calc");
-            Assert.Contains("== Scene: MasterSab3DViewer ==", output);
-            Assert.DoesNotContain("Invalid Asset Key", output);
-            Assert.Contains("== Scene: EP_mgh_Calc ==", output);
-        }
-
-        [Fact]
         public void ADesktopMenuRequestIsHandedOverOnce()
         {
             ViewerLaunchRequest.SetFromDesktopMenu(new AssetReference("Assets/Scenes/Physics/Chapter2.unity"), "http://127.0.0.1:9/topics", "token-7", 102, 24);

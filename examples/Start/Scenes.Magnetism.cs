@@ -69,7 +69,7 @@ namespace Start
             foreach (var (section, arrow, point) in new[] { (5, "fieldArrow", "calculationPoint"), (10, "fieldArrow", "calculationPoint"),
                          (11, "fieldArrow", "calculationPoint"), (15, "EarthMagneticFieldOnSphere/fieldArrow", "EarthMagneticFieldOnSphere/observationPoint") })
                 sections[section].transform.Find(arrow).SetParent(sections[section].transform.Find(point), false);
-            foreach (var (section, name) in new[] { (7, "magnet"), (17, "magnet"), (20, "fieldLines"), (20, "forceDirections") })
+            foreach (var (section, name) in new[] { (7, "magnet"), (17, "magnet"), (18, "vacuumLine"), (20, "fieldLines"), (20, "forceDirections") })
                 sections[section].transform.Find(name).gameObject.SetActive(false);
 
             Wake(screen.Root);

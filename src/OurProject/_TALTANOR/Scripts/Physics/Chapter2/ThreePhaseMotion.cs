@@ -91,7 +91,6 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
     void Start()
     {
-
         simulateButton.onClick.AddListener(RunSimulation);
         restartButton.onClick.AddListener(ResetSimulation);
 

@@ -93,8 +93,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
         void OnEnable()
         {
-            // OnEnable runs before Start on first activation, so this first reset uses whatever
-            // the fields hold before Start fills them in.
+            // OnEnable runs before Start on first activation, so this first reset uses _a, _V and
+            // _d before Start fills them in; the depth is already taken in Awake.
             ResetSimulation();
         }
 

@@ -92,7 +92,6 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
         void Start()
         {
-
             // 1. ผูก Event ปุ่ม
             simulateButton.onClick.AddListener(RunSimulation);
             restartButton.onClick.AddListener(ResetSimulation);

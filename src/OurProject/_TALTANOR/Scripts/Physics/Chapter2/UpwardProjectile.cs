@@ -91,7 +91,6 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
         private void Start()
         {
-
             // Listeners are added only in Start, so enabling the component again does not register
             // them twice.
             simulateButton.onClick.AddListener(RunSimulation);
