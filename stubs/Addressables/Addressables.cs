@@ -16,8 +16,6 @@ namespace UnityEngine.AddressableAssets
     {
         [SerializeField] private string m_AssetGUID = "";
 
-        public AssetReference() { }
-
         public AssetReference(string guid)
         {
             m_AssetGUID = guid;
@@ -203,8 +201,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status => op.status;
 
         public float PercentComplete => op.Percent;
-
-        public object Result => op.result;
 
         public Task<object> Task => op.TaskOf<object>();
 

@@ -33,8 +33,6 @@ namespace DG.Tweening
         internal Action onComplete;
         internal bool killed;
 
-        public bool IsActive() => !killed;
-
         public void Kill(bool complete = false)
         {
             if (killed) return;

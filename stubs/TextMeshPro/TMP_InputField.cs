@@ -2,7 +2,6 @@
 // onEndEdit only when invoked (as the host does when a person leaves the field), and the
 // *WithoutNotify setter fires nothing. Focus is taken and left with Activate/DeactivateInputField.
 using System;
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -22,8 +21,6 @@ namespace TMPro
 
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
-        public TMP_Text textComponent;
-
         public bool isFocused { get; private set; }
 
         public string text
@@ -39,7 +36,6 @@ namespace TMPro
             input ??= "";
             if (current == input) return;
             current = input;
-            if (textComponent != null) textComponent.text = input;
             if (notify) onValueChanged.Invoke(input);
         }
 

@@ -1,15 +1,12 @@
 // Stand-in for TextMesh Pro's text components (TMPro): a text holder that typesets nothing.
-using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
 {
     public enum TextAlignmentOptions
     {
-        Left,
         Center,
         Right
     }

@@ -10,19 +10,10 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
-    public enum RuntimePlatform
-    {
-        WindowsPlayer,
-        WindowsEditor,
-        OSXPlayer,
-        LinuxPlayer,
-        Android,
-        IPhonePlayer
-    }
+    public enum RuntimePlatform { }
 
     public static class Application
     {

@@ -8,8 +8,5 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public class Sprite : Object
-    {
-        public Texture texture { get; set; }
-    }
+    public class Sprite : Object { }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -27,11 +26,7 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message, null);
 
-        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
-
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
 
         public static void LogError(object message) => Write(LogType.Error, message, null);
 
@@ -39,12 +34,6 @@ namespace UnityEngine
 
         public static void LogException(Exception exception) => Write(LogType.Exception, exception, null);
 
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
                     done.Wait();
                 }
             }
-
-            public override SynchronizationContext CreateCopy() => this;
         }
 
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -186,11 +184,6 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.owner == (object)owner)) c.Stop();
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.stack.Contains(routine))) c.Stop();
-        }
-
         private static void RunCoroutines(bool endOfFrame)
         {
             foreach (var c in coroutines.ToArray())
@@ -220,11 +213,8 @@ namespace UnityEngine
 
         internal static void CancelInvokes(MonoBehaviour target, string method)
         {
-            invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
+            invokes.RemoveAll(e => e.target == (object)target && e.method == method);
         }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(e => e.target == (object)target && e.method == method);
 
         private static void RunInvokes()
         {

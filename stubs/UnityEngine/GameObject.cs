@@ -17,14 +17,7 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         internal Scene sceneOf;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         private GameObject(string name, bool attach)
         {
@@ -41,7 +34,6 @@ namespace UnityEngine
             var clone = new GameObject(source.name, false);
             clone.active = source.active;
             clone.tag = source.tag;
-            clone.layer = source.layer;
             map[source] = clone;
             map[source.transform] = clone.transform;
             foreach (var c in source.components)
@@ -87,8 +79,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
 
         public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         public Scene scene => transform.root.gameObject.dontDestroyOnLoad ? SceneManager.DontDestroyScene : transform.root.gameObject.sceneOf;
 
@@ -190,15 +180,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public static GameObject Find(string name)
-        {
-            return Live.FirstOrDefault(go => go && go.activeInHierarchy && go.name == name);
-        }
-
-        public static GameObject FindWithTag(string tag) => Live.FirstOrDefault(go => go && go.activeInHierarchy && go.tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Live.Where(go => go && go.activeInHierarchy && go.tag == tag).ToArray();
 
         internal override void DestroyNow()
         {

@@ -8,17 +8,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
-    }
-
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
     }
 
     public struct Touch
@@ -28,8 +18,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
 
         public Vector2 deltaPosition { get; set; }
-
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input

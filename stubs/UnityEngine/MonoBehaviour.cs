@@ -30,8 +30,6 @@ namespace UnityEngine
             });
         }
 
-        internal bool HasMessage(string name) => FindMessage(GetType(), name) != null;
-
         internal void SendMessageNow(string name)
         {
             var m = FindMessage(GetType(), name);
@@ -109,30 +107,16 @@ namespace UnityEngine
             return FrameLoop.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = FindMessage(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine) => FrameLoop.StopCoroutine(this, routine);
-
         public void StopAllCoroutines() => FrameLoop.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) => FrameLoop.AddInvoke(this, methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => FrameLoop.AddInvoke(this, methodName, time, repeatRate);
 
-        public void CancelInvoke() => FrameLoop.CancelInvokes(this, null);
-
         public void CancelInvoke(string methodName) => FrameLoop.CancelInvokes(this, methodName);
-
-        public bool IsInvoking(string methodName) => FrameLoop.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

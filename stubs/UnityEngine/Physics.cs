@@ -24,8 +24,6 @@ namespace UnityEngine
         public Transform transform => collider != null ? collider.transform : null;
 
         public Vector3 point { get; internal set; }
-
-        public float distance { get; internal set; }
     }
 
     public struct Plane
@@ -128,7 +126,7 @@ namespace UnityEngine
                 if (t < 0f || t > best) continue;
                 best = t;
                 found = true;
-                hitInfo = new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) };
+                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(t) };
             }
             return found;
         }

@@ -5,16 +5,6 @@ namespace UnityEngine
     {
         private static readonly System.Random s_Rng = new System.Random();
 
-        public static float value
-        {
-            get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); }
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (maxInclusive - minInclusive) * value;
-        }
-
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (minInclusive == maxExclusive)

@@ -10,43 +10,17 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial { get; set; }
-
         /// <summary>As in Unity, reading the material gives this renderer its own copy.</summary>
         public Material material
         {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
-                    sharedMaterial = instance;
-                }
-                return instance;
-            }
-            set
-            {
-                instance = value;
-                sharedMaterial = value;
-            }
+            get => instance ??= new Material((Shader)null);
+            set => instance = value;
         }
     }
 
     public class Material : Object
     {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            name = source.name;
-        }
-
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
 
         public Color color { get; set; } = Color.white;
     }
@@ -71,8 +45,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
-
         // Serialized, as in Unity, so a copy of a sprite keeps its tint.
         [SerializeField] private Color m_Color = Color.white;
 

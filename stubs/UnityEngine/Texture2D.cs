@@ -10,14 +10,11 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point,
-        Bilinear,
-        Trilinear
+        Bilinear
     }
 
     public enum TextureWrapMode
     {
-        Repeat,
         Clamp
     }
 

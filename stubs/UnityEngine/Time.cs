@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public static int frameCount { get; private set; }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
         public static float realtimeSinceStartup => unscaledTime;
 
         public static double realtimeSinceStartupAsDouble => unscaledTime;

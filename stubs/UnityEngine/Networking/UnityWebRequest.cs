@@ -14,8 +14,6 @@ namespace UnityEngine.Networking
     {
         internal MemoryStream buffer = new MemoryStream();
 
-        public byte[] data => buffer.ToArray();
-
         public string text => Encoding.UTF8.GetString(buffer.ToArray());
 
         internal virtual Stream Open() => buffer;
@@ -54,10 +52,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -66,8 +61,7 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
@@ -122,7 +116,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             var main = SynchronizationContext.Current;
             Task.Run(() => SendAsync()).ContinueWith(t =>
             {

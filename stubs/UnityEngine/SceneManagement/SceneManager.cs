@@ -9,28 +9,19 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
     {
         internal readonly string sceneName;
-        internal readonly int index;
 
-        internal Scene(string name, int index)
+        internal Scene(string name)
         {
             sceneName = name;
-            this.index = index;
         }
 
         public string name => sceneName;
-
-        public int buildIndex => index;
-
-        public bool isLoaded => sceneName != null && SceneManager.loaded.Contains(sceneName);
-
-        public bool IsValid() => sceneName != null;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -56,43 +47,29 @@ namespace UnityEngine.SceneManagement
             public AsyncOperation operation;
         }
 
-        private static readonly List<string> buildOrder = new List<string>();
-        internal static readonly List<string> loaded = new List<string>();
         private static readonly List<PendingLoad> pending = new List<PendingLoad>();
         private static Scene active;
 
-        internal static readonly Scene DontDestroyScene = new Scene("DontDestroyOnLoad", -1);
+        internal static readonly Scene DontDestroyScene = new Scene("DontDestroyOnLoad");
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static event Action<Scene> sceneUnloaded;
 
         static SceneManager()
         {
             FrameLoop.Resetting += () =>
             {
-                buildOrder.Clear();
-                loaded.Clear();
                 pending.Clear();
                 active = default;
                 sceneLoaded = null;
-                sceneUnloaded = null;
             };
         }
 
         internal static bool HasPending => pending.Count > 0;
 
-        private static Scene SceneNamed(string name)
-        {
-            if (!buildOrder.Contains(name)) buildOrder.Add(name);
-            return new Scene(name, buildOrder.IndexOf(name));
-        }
-
         /// <summary>Host control: makes a scene the active one without a load, as the first scene of a run is.</summary>
         public static void SetFirstScene(string name)
         {
-            active = SceneNamed(name);
-            if (!loaded.Contains(name)) loaded.Add(name);
+            active = new Scene(name);
         }
 
         public static Scene GetActiveScene() => active;
@@ -117,9 +94,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
-            foreach (var go in SceneNamed(sceneName).GetRootGameObjects()) go.DestroyNow();
-            loaded.Remove(sceneName);
-            sceneUnloaded?.Invoke(SceneNamed(sceneName));
+            foreach (var go in new Scene(sceneName).GetRootGameObjects()) go.DestroyNow();
             op.Complete();
             return op;
         }
@@ -134,20 +109,14 @@ namespace UnityEngine.SceneManagement
                     continue;
                 }
                 pending.Remove(load);
-                Scene scene = SceneNamed(load.name);
+                Scene scene = new Scene(load.name);
                 if (load.mode == LoadSceneMode.Single)
                 {
                     foreach (var go in GameObject.Live.ToArray())
                     {
                         if (go && !go.isPrefab && go.transform.parent == null && !go.dontDestroyOnLoad) go.DestroyNow();
                     }
-                    foreach (var name in loaded.ToArray())
-                    {
-                        loaded.Remove(name);
-                        sceneUnloaded?.Invoke(SceneNamed(name));
-                    }
                 }
-                loaded.Add(load.name);
                 if (load.mode == LoadSceneMode.Single) active = scene;
                 sceneLoaded?.Invoke(scene, load.mode);
                 load.operation.Complete();

@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
 
-        public bool raycastTarget { get; set; } = true;
-
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -19,10 +17,6 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
-
-        public Graphic targetGraphic;
-
-        public bool IsInteractable() => interactable && isActiveAndEnabled;
     }
 
     public class Button : Selectable
@@ -35,14 +29,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite { get; set; }
 
         public float fillAmount
@@ -52,7 +38,5 @@ namespace UnityEngine.UI
         }
 
         private float fill = 1f;
-
-        public Type type { get; set; }
     }
 }

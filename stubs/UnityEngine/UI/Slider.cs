@@ -41,11 +41,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(min, max) ? 0f : Mathf.InverseLerp(min, max, current);
-            set => this.value = Mathf.Lerp(min, max, value);
-        }
 
         public void SetValueWithoutNotify(float input) => Set(input, false);
 

@@ -6,8 +6,6 @@ namespace UnityEngine.UIElements
 {
     public abstract class EventBase : IDisposable
     {
-        public CallbackEventHandler target { get; set; }
-
         public void Dispose() { }
     }
 

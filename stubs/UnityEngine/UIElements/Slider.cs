@@ -4,8 +4,6 @@ namespace UnityEngine.UIElements
 {
     public class ChangeEvent<T> : EventBase<ChangeEvent<T>>
     {
-        public T previousValue { get; set; }
-
         public T newValue { get; set; }
     }
 
@@ -26,7 +24,6 @@ namespace UnityEngine.UIElements
                 float v = Mathf.Clamp(value, lowValue, highValue);
                 if (v == current) return;
                 var change = ChangeEvent<float>.GetPooled();
-                change.previousValue = current;
                 change.newValue = v;
                 current = v;
                 SendEvent(change);

@@ -25,7 +25,6 @@ namespace UnityEngine.UIElements
         /// <summary>Runs the callbacks registered for the event's type on this element.</summary>
         public void SendEvent(EventBase e)
         {
-            e.target = this;
             foreach (var c in callbacks.Where(c => c.type == e.GetType()).ToArray()) c.callback.DynamicInvoke(e);
         }
     }
