@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>As in Unity, reading the material gives this renderer its own copy.</summary>
+        /// <summary>Each renderer has its own material, made on first read unless one was set.</summary>
         public Material material
         {
             get => instance ??= new Material((Shader)null);
