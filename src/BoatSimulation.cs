@@ -217,11 +217,11 @@ public class BoatSimulation : MonoBehaviour
         isMoving = false;
         elapsedTime = 0;
         transform.position = startPosition;
-        transform.rotation = Quaternion.identity;
 
         // These values are written in code, not read from the serialized fields; the width becomes
         // 13 even where the Inspector starts at 20.
         angleDegrees = 45;
+        transform.rotation = Quaternion.Euler(0, angleDegrees, 0);
         riverWidth = 13;
         boatSpeed = 2;
         riverCurrentSpeed = 2;
@@ -230,7 +230,7 @@ public class BoatSimulation : MonoBehaviour
         angleIf.ReleaseSelection();
         // Values are set before the fields are cleared. Clearing raises onValueChanged when the
         // text actually changes. The listeners see empty text, keep the reset values and
-        // recalculate, and UpdateAngle turns the boat to 45 degrees.
+        // recalculate; the boat already faces 45 degrees, even where no field changes.
         angleIf.text = "";
         boatSpeedIf.text = "";
         currentSpeedIf.text = "";

@@ -160,5 +160,15 @@ namespace Tests
             Type("boatSpeedIf", "");
             Assert.Equal("Boat Speed: 5.00 units/s", Text("boatSpeedText"));
         }
+
+        [Fact]
+        public void ResetWithAnEmptyAngleFieldStillTurnsTheBoatToItsHeading()
+        {
+            var boat = Open<BoatSimulation>(nameof(BoatSimulation));
+            Frames(0.1f);
+            Click("resetButton");
+            Assert.Equal("Angle: 45.0°", Text("angleText"));
+            Near(45f, boat.transform.eulerAngles.y);
+        }
     }
 }
