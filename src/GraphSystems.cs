@@ -106,9 +106,9 @@ public class GraphSystems : MonoBehaviour
     {
         // A pinch needs exactly two touches; otherwise the delta is 0 but the clamp still runs.
         float zoomDelta = Input.touchCount == 2 ? GetTouchZoomDelta() : 0f;
-        // Spreading the fingers gives a negative delta, which raises orthographicSize. A 20 px
-        // spread with ZoomSpeed 1 adds 20 before the clamp.
-        MainCamera.orthographicSize -= zoomDelta * ZoomSpeed;
+        // Spreading the fingers gives a negative delta, which lowers orthographicSize (zooms in). A
+        // 20 px spread with ZoomSpeed 1 takes 20 off before the clamp.
+        MainCamera.orthographicSize += zoomDelta * ZoomSpeed;
         MainCamera.orthographicSize = Mathf.Clamp(MainCamera.orthographicSize, MinZoom, MaxZoom);
     }
 

@@ -48,6 +48,11 @@ namespace Tests
                 new Touch { fingerId = 0, position = new Vector2(300f, 960f), deltaPosition = new Vector2(-100f, 0f) },
                 new Touch { fingerId = 1, position = new Vector2(780f, 960f), deltaPosition = new Vector2(100f, 0f) });
             Frames(0.05f);
+            Assert.Equal(5f, calc.MainCamera.orthographicSize);
+            Input.SetTouches(
+                new Touch { fingerId = 0, position = new Vector2(400f, 960f), deltaPosition = new Vector2(100f, 0f) },
+                new Touch { fingerId = 1, position = new Vector2(680f, 960f), deltaPosition = new Vector2(-100f, 0f) });
+            Frames(0.05f);
             Assert.Equal(20f, calc.MainCamera.orthographicSize);
         }
 
