@@ -381,11 +381,11 @@ public class PressureSim : MonoBehaviour
         input.onValueChanged.AddListener((text) => {
             if (_isUpdatingUI) return;
             float val;
-            // Text that cannot be parsed is ignored. Setting slider.value clamps the value to the
-            // slider range and fires the slider listener, which runs the callback again.
+            // Text that cannot be parsed is ignored. The slider is moved without notifying, so a
+            // typed value outside its range is shown clamped but still used as typed.
             if (float.TryParse(text, out val)) {
                 onValueChange(val);
-                slider.value = val;
+                slider.SetValueWithoutNotify(val);
             }
         });
     }

@@ -560,8 +560,9 @@ public class PressureSim1 : MonoBehaviour
         // the user is typing.
         slider.onValueChanged.AddListener(val => { if (_isUpdatingUI) return; onValueChange(val); if (!input.isFocused) input.text = val.ToString("F2"); });
         // Unparseable text is ignored and the previous value kept. The parse uses the current
-        // culture, so the decimal separator depends on locale.
-        input.onValueChanged.AddListener(text => { if (_isUpdatingUI) return; if (float.TryParse(text, out float val)) { onValueChange(val); slider.value = val; } });
+        // culture, so the decimal separator depends on locale. The slider moves without notifying,
+        // so a typed value outside its range is used as typed.
+        input.onValueChanged.AddListener(text => { if (_isUpdatingUI) return; if (float.TryParse(text, out float val)) { onValueChange(val); slider.SetValueWithoutNotify(val); } });
     }
 
     // Plain text fallback (no rich TEX characters)

@@ -68,6 +68,18 @@ namespace Tests
             Assert.Equal("1.00", Find<TMP_InputField>("inputDim1").text);
         }
 
+        [Theory]
+        [InlineData(nameof(PressureSim), "inputMass", "300", "inputForce", "2943.00", "2943.00 Pa")]
+        [InlineData(nameof(PressureSim1), "inputForce", "3000", "inputMass", "305.81", "3000.00 Pa")]
+        public void AValueTypedBeyondItsSliderIsUsedAsTyped(string lab, string field, string typed, string other, string shown, string pressure)
+        {
+            Open(lab);
+            Frames(0.1f);
+            Type(field, typed);
+            Assert.Equal(shown, Find<TMP_InputField>(other).text);
+            Assert.Equal("Pressure (P) = " + pressure, Text("feedbackText"));
+        }
+
         [Fact]
         public void TheSecondBlockLabShowsEachStepOfTheWorking()
         {
