@@ -69,7 +69,7 @@ namespace Tests
         public void RiverPieceMovesAndWrapsFromTheLeftEdgeToTheRight()
         {
             var river = Awake<RiverTextureScrolls>("River");
-            river.riverSpeed = -4f;
+            river.riverSpeed = 4f;
             river.transform.position = new Vector3(-9f, 2f, 0f);
             Scenes.Wake(river.gameObject);
             Frames(0.2f);
