@@ -29,6 +29,8 @@ public class ConnectPointsWithLineRenderer : MonoBehaviour
         // Two positions per segment: point i goes in slot 2i and the target in slot 2i+1, so the
         // line also runs between consecutive pairs.
         lineRenderer.positionCount = pointsToConnect.Count * 2;
+        // The material is made once here; DrawLines runs every frame.
+        lineRenderer.material = new Material(Shader.Find("Sprites/Default"));
         DrawLines();
     }
 
@@ -39,8 +41,7 @@ public class ConnectPointsWithLineRenderer : MonoBehaviour
             lineRenderer.startWidth = 0.1f;
             lineRenderer.endWidth = 0.1f;
 
-            // Set the line renderer material and color
-            lineRenderer.material = new Material(Shader.Find("Sprites/Default"));
+            // Set the line renderer color
             lineRenderer.startColor = vectorColor;
             lineRenderer.endColor = vectorColor;
 

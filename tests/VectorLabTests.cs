@@ -114,6 +114,9 @@ namespace Tests
             Assert.Equal(new[] { Vector3.zero, new Vector3(0f, 3f, 0f), new Vector3(-1f, 3f, 0f), new Vector3(0f, 3f, 0f) },
                 Enumerable.Range(0, 4).Select(connector.GetPosition).ToArray());
             Assert.Equal(Color.green, connector.startColor);
+            var material = connector.material;
+            Frames(0.05f);
+            Assert.Same(material, connector.material);
 
             var line = Find<LineRenderer>("Line3D");
             Assert.Equal(new Vector3(-1f, 3f, 0f), line.GetPosition(1));
