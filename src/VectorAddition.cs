@@ -14,8 +14,8 @@ public class VectorAddition : MonoBehaviour
             return;
         }
 
-        // Places this object at A minus B, the point from B to A, not their sum.
-        Vector3 resultingPosition = vectorA.position - vectorB.position;
+        // Places this object at the sum of A and B.
+        Vector3 resultingPosition = vectorA.position + vectorB.position;
 
         transform.position = resultingPosition;
 
@@ -26,7 +26,7 @@ public class VectorAddition : MonoBehaviour
     {
         // Recomputed every frame so it follows the ends while they are dragged; it has no null
         // check, unlike Start.
-        Vector3 resultingPosition = vectorA.position - vectorB.position;
+        Vector3 resultingPosition = vectorA.position + vectorB.position;
         transform.position = resultingPosition;
     }
 }

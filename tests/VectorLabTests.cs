@@ -121,7 +121,7 @@ namespace Tests
             var line = Find<LineRenderer>("Line3D");
             Assert.Equal(new Vector3(-1f, 3f, 0f), line.GetPosition(1));
             Near(0.05f, line.startWidth);
-            Near(new Vector3(1f, 0f, 0f), At("AMinusB"));
+            Near(new Vector3(-1f, 6f, 0f), At("APlusB"));
         }
 
         [Fact]

@@ -164,9 +164,9 @@ namespace Start
             line3d.mainCamera.Lens.OrthographicSize = 5f;
             line3d.mainCamera.transform.position = new Vector3(0f, 0f, -10f);
 
-            var difference = Wire.Add<VectorAddition>(root, "AMinusB");
-            difference.vectorA = a.sphere2;
-            difference.vectorB = b.sphere2;
+            var sum = Wire.Add<VectorAddition>(root, "APlusB");
+            sum.vectorA = a.sphere2;
+            sum.vectorB = b.sphere2;
 
             var grid = Wire.Add<InfiniteZoomGrids>(root, "Grid");
             grid.zoomInButton = Wire.Add<Button>(root, "ZoomIn");
