@@ -24,8 +24,9 @@ public class VectorAddition : MonoBehaviour
 
     void Update()
     {
-        // Recomputed every frame so it follows the ends while they are dragged; it has no null
-        // check, unlike Start.
+        // Recomputed every frame so it follows the ends while they are dragged; like Start, it
+        // does nothing while a vector is unassigned.
+        if (vectorA == null || vectorB == null) return;
         Vector3 resultingPosition = vectorA.position + vectorB.position;
         transform.position = resultingPosition;
     }
