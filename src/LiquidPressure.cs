@@ -106,6 +106,9 @@ public class LiquidPressure : MonoBehaviour
         SetupSlider(sliderDensity, 500f, 2000f);
         SetupSlider(sliderLiquidHeight, 0f, 5f);
         SetupSlider(sliderPressure, 0f, 100000f);
+        sliderWidth.SetValueWithoutNotify(_dimWidth);
+        sliderHeight.SetValueWithoutNotify(_jarHeight);
+        UpdateInputSafe(inputDensity, sliderDensity, _density, "F0");
 
         if (pourStream) pourStream.enabled = false; 
         if (waterPourSpriteObj) waterPourSpriteObj.SetActive(false);
