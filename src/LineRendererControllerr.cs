@@ -71,6 +71,12 @@ public class LineRendererControllerr : MonoBehaviour
         UpdateCoordinateText();
     }
 
+    void OnDestroy()
+    {
+        // The material made in SetupVisuals belongs to this vector alone, so it goes with it.
+        if (lineRenderer != null) Destroy(lineRenderer.material);
+    }
+
     /// <summary>
     /// Sets the vector (position of spheres) in the main world space.
     /// </summary>
