@@ -20,6 +20,7 @@ public class InputFieldDataChangeController : MonoBehaviour
     }
 
     [SerializeField] private FieldBinding[] inputFieldBindings;
+    private UnityAction<string>[] listeners;
 
     void OnEnable()
     {
@@ -34,6 +35,7 @@ public class InputFieldDataChangeController : MonoBehaviour
     private void SubscribeAll()
     {
         if (inputFieldBindings == null) return;
+        listeners = new UnityAction<string>[inputFieldBindings.Length];
 
         for (var i = 0; i < inputFieldBindings.Length; i++)
         {
@@ -43,7 +45,8 @@ public class InputFieldDataChangeController : MonoBehaviour
             var b = inputFieldBindings[i];
             if (b?.field == null) continue;
 
-            b.field.onValueChanged.AddListener(newText => HandleChanged(index, newText));
+            listeners[i] = newText => HandleChanged(index, newText);
+            b.field.onValueChanged.AddListener(listeners[i]);
         }
     }
 
@@ -56,8 +59,8 @@ public class InputFieldDataChangeController : MonoBehaviour
             var b = inputFieldBindings[i];
             if (b?.field == null) continue;
 
-            // Removes every listener on the field, including ones added by other components.
-            b.field.onValueChanged.RemoveAllListeners();
+            // Removes only this component's listener; other components keep theirs.
+            b.field.onValueChanged.RemoveListener(listeners[i]);
         }
     }
 
