@@ -17,15 +17,10 @@ public class LineWithArrows : MonoBehaviour
 
     void Start()
     {
-        // Reads the SpriteRenderer from the prefab asset, so the colour is set on the prefab
-        // before the copy below is made from it.
-        arrowSprite = arrowPrefab.GetComponentInChildren<SpriteRenderer>();
         _vectorPoint = GetComponentInParent<LineRendererControllerr>();
 
         // Takes the colour from the parent vector, replacing any value set on this component.
         vectorColor = _vectorPoint.vectorColor;
-
-        arrowSprite.color = vectorColor;
  
 
         if (lineRenderer == null)
@@ -36,6 +31,9 @@ public class LineWithArrows : MonoBehaviour
         if (arrowPrefab != null)
         {
             arrowInstance = Instantiate(arrowPrefab, lineRenderer.gameObject.transform);
+            // The copy is coloured, not the prefab asset that every vector shares.
+            arrowSprite = arrowInstance.GetComponentInChildren<SpriteRenderer>();
+            arrowSprite.color = vectorColor;
             arrowInstance.SetActive(false);
         }
     }
