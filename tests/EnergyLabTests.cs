@@ -53,7 +53,7 @@ namespace Tests
             Choose("modeDropdown", 3);
             Type("inputH", "600");
             Assert.Equal(600f, Find<UnityEngine.UI.Slider>("sliderH").maxValue);
-            Assert.Equal(Boxed("17640"), Tex("eq1ResultTxt"));
+            Assert.Equal(Boxed("3601.5"), Tex("eq1ResultTxt"));
             Click("simulateButton");
             Frames(2.6f);
             Assert.Equal("E_p = 3601.5 J", Text("epLabel"));

@@ -84,6 +84,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
         private float _physicsMaxH;   // H_max = u²/2g
         private float _physicsMeasureH; // where the user asked to measure P.E.
         private float _physicsTimeToMeasure; // time to reach _physicsMeasureH going up
+        private float _physicsU; // launch speed the running animation was computed for
 
         // Animation
         private float _simDuration;
@@ -239,6 +240,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
         {
             // Compute physics truth
             _physicsMaxH = (_u * _u) / (2f * G);
+            _physicsU = _u;
 
             switch (_activeMode)
             {
@@ -276,9 +278,9 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
                     // the ground, and the cap here holds it at H_max. Example: u = 49, v = 19.6
                     // gives (2401 - 384.16) / 19.6 ≈ 102.9 m, so E_p for m = 3 is about 3025 J.
                     _physicsMeasureH = Mathf.Min(hForV, _physicsMaxH);
-                    // This assumes the ball is still rising, so v ≤ u. If v > u the time comes out
-                    // negative while the height is floored at zero.
-                    _physicsTimeToMeasure = (_u - _v) / G;
+                    // This assumes the ball is still rising, so v ≤ u. If v > u the time is
+                    // floored at zero, as the height is.
+                    _physicsTimeToMeasure = Mathf.Max((_u - _v) / G, 0f);
                     break;
             }
 
@@ -370,10 +372,11 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
         float GetPhysicsHeightAt(float ratio)
         {
             // At near-zero launch speed the ball stays on the ground, which also avoids tiny time
-            // values.
-            if (_u <= 0.01f) return 0f;
+            // values. The speed is the one the run was computed for, so a slider moved mid-run
+            // does not bend the path.
+            if (_physicsU <= 0.01f) return 0f;
             float t = ratio * _physicsTimeToMeasure;
-            return Mathf.Min(Mathf.Max(_u * t - 4.9f * t * t, 0f), _physicsMeasureH);
+            return Mathf.Min(Mathf.Max(_physicsU * t - 4.9f * t * t, 0f), _physicsMeasureH);
         }
 
         // ──────────────────────────────────────────────────────────────────────
@@ -480,12 +483,13 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
             switch (_activeMode)
             {
                 case 0:
-                    // This at-rest equation uses _t without the u/g cap that the simulation
-                    // applies, so a t past the peak makes this result differ from the animated end
-                    // state.
-                    float physH_0 = Mathf.Max(_u * _t - 4.9f * _t * _t, 0f);
+                    // This at-rest equation caps _t at u/g as the simulation does, so a t past the
+                    // peak gives the animated end state.
+                    float ct_0 = Mathf.Min(_t, _u / G);
+                    float physH_0 = Mathf.Max(_u * ct_0 - 4.9f * ct_0 * ct_0, 0f);
                     float ep_0 = _m * G * physH_0;
-                    eq1ExplanationTxt.text = $"\\quad \\mathbf{{h = ut - \\frac{{1}}{{2}}gt^2}} \\\\" + $"\\quad h = {uVal} \\times {tVal} - \\tfrac{{1}}{{2}} \\times 9.8 \\times {tVal}^2";
+                    string ctVal = Var(ColT, ct_0);
+                    eq1ExplanationTxt.text = $"\\quad \\mathbf{{h = ut - \\frac{{1}}{{2}}gt^2}} \\\\" + $"\\quad h = {uVal} \\times {ctVal} - \\tfrac{{1}}{{2}} \\times 9.8 \\times {ctVal}^2";
                     eq1ResultTxt.text = $"\\quad h = {Num(physH_0)}\\ \\text{{m}}";
                     eq2ExplanationTxt.text = $"\\quad \\mathbf{{E_p = mgh}} \\\\" + $"\\quad E_p = {mVal} \\times 9.8 \\times {Var(ColResult, physH_0)}";
                     eq2ResultTxt.text = $"\\quad \\boxed{{E_p = {Num(ep_0)}\\ \\text{{J}}}}";
@@ -510,11 +514,12 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
                     break;
 
                 case 3:
-                    // E_p here uses _h as entered, but the simulation caps the height at H_max, so
-                    // the panel and the final epLabel disagree when h exceeds u²/2g. Example: m =
-                    // 3, u = 49, h = 80 is under H_max = 122.5 m, so both give 2352 J.
-                    float ep_3 = _m * G * _h;
-                    eq1ExplanationTxt.text = $"\\quad \\mathbf{{E_p = mgh}} \\\\" + $"\\quad E_p = {mVal} \\times 9.8 \\times {hVal}";
+                    // E_p here caps _h at H_max as the simulation does, so the panel and the final
+                    // epLabel agree when h exceeds u²/2g. Example: m = 3, u = 49, h = 80 is under
+                    // H_max = 122.5 m, so both give 2352 J.
+                    float h_3 = Mathf.Min(_h, _u * _u / (2 * G));
+                    float ep_3 = _m * G * h_3;
+                    eq1ExplanationTxt.text = $"\\quad \\mathbf{{E_p = mgh}} \\\\" + $"\\quad E_p = {mVal} \\times 9.8 \\times {Var(ColH, h_3)}";
                     eq1ResultTxt.text = $"\\quad \\boxed{{E_p = {Num(ep_3)}\\ \\text{{J}}}}";
                     eq2ExplanationTxt.text = string.Empty; eq2ResultTxt.text = string.Empty;
                     break;
