@@ -104,15 +104,15 @@ namespace Drawing
                     if (distSquared <= rSquared)
                     {
                         // Alpha falls linearly from opacity at the centre to 0 at the rim; at r =
-                        // 10 and distance 5 with opacity 0.7 it is 0.35.
-                        float alpha = Mathf.Clamp01(1.0f - (Mathf.Sqrt(distSquared) / r)) * opacity;
+                        // 10 and distance 5 with opacity 0.7 it is 0.35. brushSize 0 gives a single
+                        // pixel at full opacity; the divisor is at least 1, so it is never 0/0.
+                        float alpha = Mathf.Clamp01(1.0f - (Mathf.Sqrt(distSquared) / Mathf.Max(r, 1))) * opacity;
 
                         _brushPixels[pixelIndex] = new Color(drawColor.r, drawColor.g, drawColor.b, alpha);
                     }
                     else
                     {
-                        // brushSize 0 gives a single pixel; r is 0 so distance over r is 0/0, NaN,
-                        // clamped by Clamp01 to 0 alpha.
+                        // Outside the circle the stamp is clear.
                         _brushPixels[pixelIndex] = Color.clear;
                     }
                 }
