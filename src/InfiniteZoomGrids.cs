@@ -158,11 +158,11 @@ public class InfiniteZoomGrids: MonoBehaviour
 
     public void ZoomIn()
     {
-        // The limit is checked before stepping, so zoom can end one step past maxZoom; float steps
-        // of 0.1 also collect small rounding errors.
+        // The limit is checked before stepping and the step is clamped to it, so float steps of 0.1
+        // with their small rounding errors never carry zoom past maxZoom.
         if (currentZoom < maxZoom)
         {
-            currentZoom += zoomStep;
+            currentZoom = Mathf.Min(currentZoom + zoomStep, maxZoom);
             UpdateCameraZoom();
         }
     }
@@ -171,7 +171,7 @@ public class InfiniteZoomGrids: MonoBehaviour
     {
         if (currentZoom > minZoom)
         {
-            currentZoom -= zoomStep;
+            currentZoom = Mathf.Max(currentZoom - zoomStep, minZoom);
             UpdateCameraZoom();
         }
     }
