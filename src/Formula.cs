@@ -31,6 +31,8 @@ public class Formula : MonoBehaviour
         formulaSelectionDropdown = formulaSelector.GetFormulaSelectionDropdown();
 
         SetFormulaSelectionDropdown();
+        // The shared dropdown may still hold another section's choice.
+        formulaSelectionDropdown.value = 0;
     }
 
     void OnEnable()

@@ -250,6 +250,7 @@ public class PhysSSCHSCChapterManager : MonoBehaviour
         return ActivateRequested(pooledUISliders, currentActiveUISliders, count,
             s =>
             {
+                s.GetSlider().onValueChanged.RemoveAllListeners();
                 s.GetSlider().interactable = true;
                 // Each reuse resets the slider to the 0..1 range; the false argument is passed to
                 // SetSliderMinMaxValueNumType and does not change the range.
@@ -355,9 +356,9 @@ public class PhysSSCHSCChapterManager : MonoBehaviour
         currentActiveUIDropdowns.Clear();
         currentActiveUITogglers.Clear();
 
-        // Unlike the controller on the next line, formulaSelector is not null-checked, so it must
-        // exist before this runs.
-        formulaSelector.SetFormulaSteps(null);
+        // A scene without a formula selector has no steps to clear.
+        if (formulaSelector != null)
+            formulaSelector.SetFormulaSteps(null);
 
         // Deactivate the UI section panel
         uIInteractionController?.SetUISectionActiveStatus(false);

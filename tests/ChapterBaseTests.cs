@@ -65,9 +65,10 @@ namespace Tests
             var s = Screen();
             s.Manager.ResetPanel();
             Assert.False(s.InfoPanel.activeSelf);
-            int clicks = 0;
+            int clicks = 0, moves = 0;
             s.Manager.Buttons(2)[0].GetButton().onClick.AddListener(() => clicks++);
             s.Manager.Sliders(2)[0].SetSliderMinMaxValueNumType(2f, 10f);
+            s.Manager.Sliders(2)[0].GetSlider().onValueChanged.AddListener(v => moves++);
             var slider = s.Manager.Sliders(1)[0];
             Assert.Equal(new[] { "UISlider_Pooled_0" }, Active<UISliders>(s));
             Assert.Equal(1f, slider.GetSlider().maxValue);
@@ -75,7 +76,9 @@ namespace Tests
             Assert.True(s.InfoPanel.activeSelf);
 
             s.Manager.Buttons(1)[0].GetButton().onClick.Invoke();
+            slider.GetSlider().value = 0.5f;
             Assert.Equal(0, clicks);
+            Assert.Equal(0, moves);
             Assert.Equal(7, s.Manager.Buttons(7).Count);
             Assert.Equal(7, Active<UIButtons>(s).Length);
         }
@@ -105,6 +108,12 @@ namespace Tests
             s.Manager.ResetPanel();
             Assert.False(s.InfoPanel.activeSelf);
             Assert.DoesNotContain(Active<Component>(s), n => n.Contains("_Pooled_"));
+
+            // As in a scene without a formula selector: the panel is still hidden.
+            Wire.Set(s.Manager, "formulaSelector", null);
+            s.Manager.Sliders(1);
+            s.Manager.ResetPanel();
+            Assert.False(s.InfoPanel.activeSelf);
         }
 
         [Fact]
@@ -137,6 +146,13 @@ namespace Tests
             s.SelectSection(0);
             Assert.False(s.FormulaDropdown.gameObject.activeSelf);
             Assert.All(slots, t => Assert.False(t.gameObject.activeSelf));
+
+            // A section shown for the first time starts at its first formula, whatever the last one chose.
+            Scenes.AddFormulas(s.Sections[2], new[] { "R = V/I", "V = IR" }, new[] { "R = V/I" }, new[] { "V = IR" });
+            s.SelectSection(2);
+            Frames(0.05f);
+            Assert.Equal("R = V/I", s.FormulaDropdown.captionText.text);
+            Assert.Equal("R = V/I", slots[0].text);
         }
 
         [Fact]
