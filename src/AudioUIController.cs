@@ -50,9 +50,6 @@ public class AudioUIController : MonoBehaviour
         
          _isSelected = !_isSelected;
         soundButtonImage.sprite = _isSelected ? onImage : offImage;
-        // Setting the value fires onValueChanged, so the master volume jumps to 1 or 0 along with
-        // the icon.
-        slider.value  = _isSelected ? 1 : 0;
         audioManager.MuteUnmuteSfx();
         
     }

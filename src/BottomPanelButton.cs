@@ -11,10 +11,9 @@ public class BottomPanelButton : MonoBehaviour
   
   public event Action<BottomPanelButton> OnButtonClicked;
   /// <summary>
-  /// A fresh lambda is added on every enable and never removed, so after each re-enable one click
-  /// raises the event once more.
+  /// The click is wired once, so a button hidden and shown again still raises the event once.
   /// </summary>
-  private void OnEnable()
+  private void Awake()
   {
     m_Button.onClick.AddListener(() =>
     {

@@ -69,6 +69,8 @@ public class BottomTabController : MonoBehaviour
     public void SetFirstSection()
     {
         // Assumes m_SectionList is non-empty; with no sections this index throws.
+        if (_currentButton != null)
+            _currentButton.SetActiveState(true, m_InteractableColor);
         m_ButtonList[0].SetActiveState(true,m_ActiveColor);
         _currentButton = m_ButtonList[0];
 
@@ -108,8 +110,8 @@ public class BottomTabController : MonoBehaviour
 
         OnSectionSet?.Invoke(i);
 
-        // All buttons are shown inactive during the transition and restored after
-        // m_TransitionDelay seconds, e.g. 2 seconds by default.
+        // All buttons but the locked ones are shown inactive during the transition and restored
+        // after m_TransitionDelay seconds, e.g. 2 seconds by default.
         SetAllButtonStatus(false);
 
         DOVirtual.DelayedCall(m_TransitionDelay, () =>
@@ -131,6 +133,9 @@ public class BottomTabController : MonoBehaviour
         Color targetColor = state ? m_InteractableColor : m_InactiveColor;
         foreach (var button in m_ButtonList)
         {
+            // Locked buttons keep the state and color their LockedButtonHandler gave them.
+            if (button.GetComponent<LockedButtonHandler>() != null)
+                continue;
             button.SetActiveState(state, targetColor);
         }
     }

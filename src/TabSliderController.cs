@@ -22,15 +22,16 @@ public class TabSliderController : MonoBehaviour
         float horizontalPos = scrollRect.horizontalNormalizedPosition;
 
         // Thresholds of 0.95 and 0.05 treat positions within 5% of either end as that end.
+        // Each arrow shows while content remains on its side.
         if (horizontalPos >= 0.95f) // Right end
-        {
-            leftArrow.SetActive(false);
-            rightArrow.SetActive(true);
-        }
-        else if (horizontalPos <= 0.05f) // Left end
         {
             leftArrow.SetActive(true);
             rightArrow.SetActive(false);
+        }
+        else if (horizontalPos <= 0.05f) // Left end
+        {
+            leftArrow.SetActive(false);
+            rightArrow.SetActive(true);
         }
         else // Middle
         {

@@ -86,6 +86,12 @@ namespace Tests
 
             ButtonOf(buttons[1]).onClick.Invoke();
             Assert.Equal(new[] { 0, 1 }, sectionsSet);
+
+            // After the free section's transition the locked one still looks locked and only asks.
+            Frames(2.1f);
+            Assert.Equal(Color.gray, buttons[2].GetComponent<Image>().color);
+            ButtonOf(buttons[2]).onClick.Invoke();
+            Assert.Equal(new[] { 0, 1 }, sectionsSet);
         }
 
         [Fact]
@@ -124,6 +130,12 @@ namespace Tests
             title.GetComponent<Button>().onClick.Invoke();
             Frames(0.5f);
             Assert.Equal(new[] { "Rest", "Motion" }, Labels());
+
+            // A section chosen while the hiding fade still runs keeps all its sub-sections.
+            title.GetComponent<Button>().onClick.Invoke();
+            ButtonOf(TabButtons()[1]).onClick.Invoke();
+            Frames(0.5f);
+            Assert.Equal(new[] { "Average", "Instant", "Units" }, Labels());
         }
 
         private static List<Transform> Children(Transform t) =>
@@ -285,12 +297,14 @@ namespace Tests
             slider.value = 0f;
             Assert.Equal("SoundOff", icon.sprite.name);
 
+            // The effects button mutes the effects alone; the master keeps the slider's volume.
+            slider.value = 0.4f;
             Find<Button>("SfxButton").onClick.Invoke();
             Assert.Equal("SoundOn", icon.sprite.name);
-            Assert.Equal(1f, AudioListener.volume);
+            Assert.Equal(0.4f, AudioListener.volume);
             Assert.True(sfx.mute);
             Find<Button>("SfxButton").onClick.Invoke();
-            Assert.Equal(0f, slider.value);
+            Assert.Equal(0.4f, slider.value);
             Assert.False(sfx.mute);
 
             Find<Button>("BgmButton").onClick.Invoke();
@@ -438,14 +452,15 @@ namespace Tests
             scroll.horizontalNormalizedPosition = 0.5f;
             Frames(0.05f);
             Assert.True(left.activeSelf && right.activeSelf);
+            // Each arrow shows only while there is more to see on its side.
             scroll.horizontalNormalizedPosition = 1f;
-            Frames(0.05f);
-            Assert.False(left.activeSelf);
-            Assert.True(right.activeSelf);
-            scroll.horizontalNormalizedPosition = 0f;
             Frames(0.05f);
             Assert.True(left.activeSelf);
             Assert.False(right.activeSelf);
+            scroll.horizontalNormalizedPosition = 0f;
+            Frames(0.05f);
+            Assert.False(left.activeSelf);
+            Assert.True(right.activeSelf);
         }
     }
 }

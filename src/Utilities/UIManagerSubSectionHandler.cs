@@ -208,8 +208,9 @@ namespace Utilities
                 return;
 
             // Showing a section always makes its subsections visible, so the next title click
-            // hides them.
+            // hides them. Fades still running from a toggle or an earlier section are stopped first.
             subSectionsVisible = true;
+            StopAllCoroutines();
             var info = subSectionInfos[sectionIndex];
             CurrentSectionIndex = sectionIndex;
 
