@@ -15,6 +15,10 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
     /// as its index into contentSections.
     /// </summary>
     private int currentSectionIndex;
+    /// <summary>
+    /// Set once Start has subscribed, so that OnEnable restores only what OnDisable removed.
+    /// </summary>
+    private bool hasStarted;
 
     List<Button> subButtons = new List<Button>();
     List<GameObject> subPanels = new List<GameObject>();
@@ -57,12 +61,19 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         // This subscribes after the first AssignSubSectionFunctions call. On that first call the
         // lists are still empty, so nothing is bound until the handler delivers sub buttons.
         uiManagerSubSectionHandler.OnSubSectionAdded += UiManagerSubSectionHandler_OnSubSectionAdded;
+        hasStarted = true;
     }
 
+    private void OnEnable()
+    {
+        if (hasStarted)
+            uiManagerSubSectionHandler.OnSubSectionAdded += UiManagerSubSectionHandler_OnSubSectionAdded;
+    }
 
     private void OnDisable()
     {
-        uiManagerSubSectionHandler.OnSubSectionAdded -= UiManagerSubSectionHandler_OnSubSectionAdded;
+        if (uiManagerSubSectionHandler != null)
+            uiManagerSubSectionHandler.OnSubSectionAdded -= UiManagerSubSectionHandler_OnSubSectionAdded;
     }
 
     /// <summary>
@@ -245,18 +256,18 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         // The charge range includes negatives (-2 to 2), so the sign can reverse the force
         // direction in the particle simulation.
         chargeSlider.SetSliderMinMaxValueNumType(-2f, 2, false);
-        chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} I(A)");
+        chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} C");
 
         velocitySlider.SetSliderMinMaxValueNumType(0, 5, false);
-        velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} r(m) ");
+        velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} m/s");
 
         magneticFieldSlider.SetSliderMinMaxValueNumType(0f, 3f, false);
-        magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} I(A)");
+        magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} T");
 
         // The angle is limited to 0–180, which covers every relative orientation between velocity
         // and field.
         angleSlider.SetSliderMinMaxValueNumType(0f, 180f, false);
-        angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0} r(m) ");
+        angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
 
         float chargeVal = GetSliderValue(chargeSlider);
         float velocityVal = GetSliderValue(velocitySlider);
@@ -268,26 +279,26 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
             // SetValues takes nullable positional arguments: charge, velocity, field, angle. Each
             // listener fills only its own position and passes null for the ones before it.
             sec2MagneticFieldController.LorentzParticle.SetValues(GetSliderValue(chargeSlider));
-            chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} I(A)");
+            chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} C");
         });
 
         velocitySlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             // The leading null leaves the charge argument empty so that only velocity is supplied.
             sec2MagneticFieldController.LorentzParticle.SetValues(null, GetSliderValue(velocitySlider));
-            velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} r(m) ");
+            velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} m/s");
         });
 
         magneticFieldSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             sec2MagneticFieldController.LorentzParticle.SetValues(null, null, GetSliderValue(magneticFieldSlider));
-            magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} I(A)");
+            magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} T");
         });
 
         angleSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             sec2MagneticFieldController.LorentzParticle.SetValues(null, null, null, GetSliderValue(angleSlider));
-            angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0} r(m) ");
+            angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
         });
 
         UIButtons resetButton = btns[0];

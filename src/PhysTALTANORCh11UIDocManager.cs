@@ -11,6 +11,8 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
     [SerializeField]
     private UIManagerSubSectionHandler uiManagerSubSectionHandler;
     private int currentSectionIndex;
+    // Set once Start has subscribed, so that OnEnable restores only what OnDisable removed.
+    private bool hasStarted;
     private Sec1EffectofTemperatureonResistanceController sec1EffectofTemperatureonResistanceController;
     private Sec3ElectricCurrentController sec3ElectricCurrentController;
     private Sec4CircuitElectricCurrentController sec4CircuitElectricCurrentController;
@@ -37,10 +39,19 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
         // it only records the section index.
         AssignSubSectionFunctions(CurrentSectionIndex());
         uiManagerSubSectionHandler.OnSubSectionAdded += UiManagerSubSectionHandler_OnSubSectionAdded;
+        hasStarted = true;
+    }
+    private void OnEnable()
+    {
+        if (!hasStarted)
+            return;
+        uiManagerSubSectionHandler.OnSubSectionAdded += UiManagerSubSectionHandler_OnSubSectionAdded;
+        Formula.OnFormulaChanged += FormulaChangedHandler;
     }
     private void OnDisable()
     {
-        uiManagerSubSectionHandler.OnSubSectionAdded -= UiManagerSubSectionHandler_OnSubSectionAdded;
+        if (uiManagerSubSectionHandler != null)
+            uiManagerSubSectionHandler.OnSubSectionAdded -= UiManagerSubSectionHandler_OnSubSectionAdded;
         // The handler may belong to any section; removing the current delegate unhooks whichever
         // Config method subscribed last.
         Formula.OnFormulaChanged -= FormulaChangedHandler;
@@ -1909,14 +1920,14 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             RefreshDisplay(seriesResistorValues.ToArray());
             void AddCapacitor()
             {
+                string input = addFarad.GetInputField().text;
+                // An empty field adds a 0 Ω entry. Convert.ToDecimal parses with the current
+                // culture and throws on text it cannot parse, before the model is changed.
+                decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 // The controller returns its new count. When that count does not match the list
                 // after the new value is added, the value is dropped, so the list and the model
                 // always hold the same number of resistors.
                 numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
-                string input = addFarad.GetInputField().text;
-                // An empty field adds a 0 Ω entry. Convert.ToDecimal parses with the current
-                // culture and throws on text it cannot parse.
-                decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 seriesResistorValues.Add(val);
 
                 if (seriesResistorValues.Count != numberOfCapacitors)
@@ -2000,9 +2011,9 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             RefreshDisplay(parallelResistorValues.ToArray());
             void AddCapacitor()
             {
-                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
                 string input = addFarad.GetInputField().text;
                 decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
+                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
                 parallelResistorValues.Add(val);
 
                 if (parallelResistorValues.Count != numberOfCapacitors)
@@ -2099,12 +2110,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedSeriesResistorValues.Count >= 3)
                     return;
 
+                string input = addFarad.GetInputField().text;
+                decimal value = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
+
                 // The bool picks the branch in the combined model: true for series, false for
                 // parallel.
                 numberOfCapacitorsSeries = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, true);
-
-                string input = addFarad.GetInputField().text;
-                decimal value = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 combinedSeriesResistorValues.Add(value);
 
                 RefreshDisplay();
@@ -2126,10 +2137,10 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedParallelResistorValues.Count >= 3)
                     return;
 
-                numberOfCapacitorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, false);
-
                 string input = addFarad.GetInputField().text;
                 decimal value = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
+
+                numberOfCapacitorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, false);
                 combinedParallelResistorValues.Add(value);
 
                 RefreshDisplay();

@@ -99,13 +99,16 @@ namespace Tests
         [Fact]
         public void MagneticFieldSlidersSetTheParticleWhichCirclesAboutTheFieldAndResets()
         {
+            // A manager disabled and enabled again still sets up the sections.
+            s.Manager.enabled = false;
+            s.Manager.enabled = true;
             Open(2);
             Ranges(-2, 2, 0, 5, 0, 3, 0, 180);
             Assert.Equal("Zwor cÖevn", Text(Shown<UISliders>()[0], "Label"));
-            Slide(0, 1f, "1.0 I(A)");
-            Slide(1, 2f, "2.0 r(m) ");
-            Slide(2, 1f, "1.0 I(A)");
-            Slide(3, 90f, "90.0 r(m) ");
+            Slide(0, 1f, "1.0 C");
+            Slide(1, 2f, "2.0 m/s");
+            Slide(2, 1f, "1.0 T");
+            Slide(3, 90f, "90.0°");
             var particle = Part(2, "LorentzParticle");
             // r = m v / (q B) = 2: half a turn later the particle is a diameter away, across the field.
             Frames(Mathf.PI);
