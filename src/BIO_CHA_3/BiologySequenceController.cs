@@ -63,6 +63,9 @@ namespace BIO_CHA_3
 
         private void FadeInSection(BiologySectionData biologySectionData)
         {
+            // A fade-out of this section still pending would hide it again after it fades in.
+            DOTween.Kill(biologySectionData);
+
             foreach (SectionLabelController labelController in biologySectionData.LabelControllers)
             {
                 labelController.ActivateAllLabels();
@@ -108,7 +111,7 @@ namespace BIO_CHA_3
                     transform.gameObject.SetActive(false);
                 }
                 biologySectionData.cameraPanner.ResetCamera();
-            });
+            }).SetId(biologySectionData);
         }
     }
 }

@@ -124,6 +124,8 @@ namespace MathMetics.UI
         {
             if (!formulaSelectionDropdown || !formulaSelector) return;
 
+            // The dropdown is shared, so a disabled picker stops listening to it.
+            formulaSelectionDropdown.onValueChanged.RemoveListener(OnFormulaSelected);
             formulaSelector.SetFormulaSteps(null);
             formulaSelectionDropdown.gameObject.SetActive(false);
         }
