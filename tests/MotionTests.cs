@@ -165,6 +165,22 @@ namespace Tests
             Assert.Equal(" Bus 2 initial velocity must be > Bus 1!", Text("catchUpLabel"));
         }
 
+        [Theory]
+        [InlineData(nameof(CarTruckOvertake), "carSliderV", "carVelocityLabel", "Car    v = 21.0 m/s  (constant)")]
+        [InlineData(nameof(TigerDeerCatchUp), "deerSliderV", "deerVelocityLabel", "Deer   v = 28.0 m/s  (constant)")]
+        [InlineData(nameof(TrainBusCatchUp), "busSliderV", "busVelocityLabel", "Bus    v = 100.0 m/s  (constant)")]
+        [InlineData(nameof(TwoBusesCatchUp), "bus2SliderU", "bus2VelocityLabel", "Bus 2  v = 30.0 m/s")]
+        public void SliderMovedDuringARunLeavesTheRunItsValues(string screen, string slider, string label, string shown)
+        {
+            Open(screen);
+            Frames(0.1f);
+            Click("simulateButton");
+            Frames(1f);
+            Find<Slider>(slider).value = 50f;
+            Frames(20f);
+            Assert.Equal(shown, Text(label));
+        }
+
         [Fact]
         public void ThreePhaseJourneyCoversSixHundredMetres()
         {

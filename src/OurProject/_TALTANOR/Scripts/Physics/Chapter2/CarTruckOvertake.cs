@@ -63,6 +63,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
     // ── internal state ─────────────────────────────────
     float _v, _a, _d;
+    float _runV, _runA, _runD; // the values the playing run was solved with
     float _t1, _t2;
     float _s1, _s2;          // displacement at first / second overtake
 
@@ -83,8 +84,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         SetupSliderRange(truckSliderA, 0, 20);
         SetupSliderRange(truckSliderD, 0, 200);
 
-        // Live edits only refresh the panel and starting positions while idle. During a run,
-        // values change only through the next RunSimulation.
+        // Live edits only refresh the panel and starting positions while idle. During a run, the
+        // motion keeps the values it was solved with until the next RunSimulation.
         SetupBidirectional(carInputV, carSliderV,
             (val) => { _v = val; if (!_isSimulating) { UpdateResultText(); PlaceBothAtStart(); } });
         SetupBidirectional(truckInputA, truckSliderA,
@@ -119,7 +120,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         // Solve quadratic: at² - 2Vt + 2d = 0
         float disc = _v * _v - 2f * _a * _d;
         // A negative discriminant means the truck pulls away before the car reaches it. The run is
-        // then refused and the previous roots stay unused, because _isSimulating is not set.
+        // then refused; a run already playing goes on with its own values and roots.
         if (disc < 0f)
         {
             if (eventLabel) eventLabel.text = "Car never catches Truck! (disc < 0)";
@@ -149,6 +150,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         // to its scaled head start. The first Update frame then moves it to the scaled position.
         PlaceBothAtStart();
 
+        _runV = _v; _runA = _a; _runD = _d;
         _currentTime = 0f;
         _firstEventDone = false;
         _isSimulating = true;
@@ -163,9 +165,9 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         _currentTime += Time.deltaTime;
         float t = _currentTime;
 
-        float carS   = _v * t;
+        float carS   = _runV * t;
         // The truck starts d metres ahead, from rest. The car starts at 0 with constant speed.
-        float truckS = _d + 0.5f * _a * t * t;
+        float truckS = _runD + 0.5f * _runA * t * t;
 
         // --- Visual ---
         if (carTransform)
@@ -174,8 +176,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             truckTransform.position = new Vector3(SimPhysToVisX(truckS), truckVisualY, truckTransform.position.z);
 
         // --- Labels ---
-        float carVel   = _v;
-        float truckVel = _a * t;
+        float carVel   = _runV;
+        float truckVel = _runA * t;
 
         if (carVelocityLabel)
             carVelocityLabel.text = $"Car    v = {carVel:F1} m/s  (constant)";

@@ -81,6 +81,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
         // --- Private state ---
         private float _a, _V, _d;
+        private float _runA, _runV, _runD; // the values the playing run was solved with
         private float _catchTime;
         private float _catchDist;
         private float _currentTime;
@@ -210,6 +211,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 velocityGraph.InitializeGraph(0f, _a * _catchTime, _catchTime);
 
             PlaceBothAtStart();
+            _runA = _a; _runV = _V; _runD = _d;
             _currentTime = 0f;
             _isSimulating = true;
 
@@ -236,10 +238,10 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 if (deerTransform)
                     deerTransform.position = new Vector3(visualEndX, deerVisualY, _startZ);
 
-                float tigerFinalV = _a * _catchTime;
+                float tigerFinalV = _runA * _catchTime;
                 if (velocityGraph) velocityGraph.UpdateLivePoint(_catchTime, tigerFinalV);
                 if (tigerVelocityLabel) tigerVelocityLabel.text = $"Tiger  v = {tigerFinalV:F1} m/s";
-                if (deerVelocityLabel) deerVelocityLabel.text = $"Deer   v = {_V:F1} m/s  (constant)";
+                if (deerVelocityLabel) deerVelocityLabel.text = $"Deer   v = {_runV:F1} m/s  (constant)";
                 if (timeLabel) timeLabel.text = $"t = {_catchTime:F2} s";
                 if (catchUpLabel)
                     catchUpLabel.text =
@@ -253,8 +255,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             float t = _currentTime;
             // The positions are recomputed from elapsed time rather than accumulated, so frame
             // rate does not make them drift.
-            float tigerS = 0.5f * _a * t * t;
-            float deerS = _d + _V * t;
+            float tigerS = 0.5f * _runA * t * t;
+            float deerS = _runD + _runV * t;
 
             if (tigerTransform)
                 tigerTransform.position = new Vector3(PhysToVisX(tigerS), tigerVisualY, _startZ);
@@ -262,11 +264,11 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             if (deerTransform)
                 deerTransform.position = new Vector3(PhysToVisX(deerS), deerVisualY, _startZ);
 
-            float tigerV = _a * t;
+            float tigerV = _runA * t;
 
             if (velocityGraph) velocityGraph.UpdateLivePoint(t, tigerV);
             if (tigerVelocityLabel) tigerVelocityLabel.text = $"Tiger  v = {tigerV:F1} m/s";
-            if (deerVelocityLabel) deerVelocityLabel.text = $"Deer   v = {_V:F1} m/s  (constant)";
+            if (deerVelocityLabel) deerVelocityLabel.text = $"Deer   v = {_runV:F1} m/s  (constant)";
             if (timeLabel) timeLabel.text = $"t = {t:F1} s";
         }
 

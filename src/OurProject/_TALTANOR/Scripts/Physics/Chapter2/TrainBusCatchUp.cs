@@ -68,6 +68,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         // --- Private state ---
         private float _V;
         private float _a;
+        private float _runV, _runA; // the values the playing run was solved with
         private float _catchTime;
         private float _catchDist;
         private float _currentTime;
@@ -149,6 +150,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 velocityGraph.InitializeGraph(0f, _a * _catchTime, _catchTime);
 
             PlaceBothAtStart();
+            _runV = _V; _runA = _a;
             _currentTime  = 0f;
             _isSimulating = true;
 
@@ -174,10 +176,10 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 if (busTransform)
                     busTransform.position   = new Vector3(finalVisX, busVisualY,   busTransform.position.z);
 
-                float finalTrainV = _a * _catchTime;
+                float finalTrainV = _runA * _catchTime;
                 if (velocityGraph) velocityGraph.UpdateLivePoint(_catchTime, finalTrainV);
                 if (trainVelocityLabel) trainVelocityLabel.text = $"Train  v = {finalTrainV:F1} m/s";
-                if (busVelocityLabel)   busVelocityLabel.text   = $"Bus    v = {_V:F1} m/s  (constant)";
+                if (busVelocityLabel)   busVelocityLabel.text   = $"Bus    v = {_runV:F1} m/s  (constant)";
                 if (timeLabel)          timeLabel.text          = $"t = {_catchTime:F2} s";
                 if (catchUpLabel)
                     catchUpLabel.text =
@@ -188,19 +190,19 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             }
 
             float t          = _currentTime;
-            float trainS     = 0.5f * _a * t * t;
-            float busS       = _V * t;
+            float trainS     = 0.5f * _runA * t * t;
+            float busS       = _runV * t;
 
             if (trainTransform)
                 trainTransform.position = new Vector3(PhysicalToVisualX(trainS), trainVisualY, trainTransform.position.z);
             if (busTransform)
                 busTransform.position   = new Vector3(PhysicalToVisualX(busS),   busVisualY,   busTransform.position.z);
 
-            float trainV = _a * t;
+            float trainV = _runA * t;
 
             if (velocityGraph) velocityGraph.UpdateLivePoint(t, trainV);
             if (trainVelocityLabel) trainVelocityLabel.text = $"Train  v = {trainV:F1} m/s";
-            if (busVelocityLabel)   busVelocityLabel.text   = $"Bus    v = {_V:F1} m/s  (constant)";
+            if (busVelocityLabel)   busVelocityLabel.text   = $"Bus    v = {_runV:F1} m/s  (constant)";
             if (timeLabel)          timeLabel.text           = $"t = {t:F1} s";
         }
 

@@ -106,6 +106,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
          * --------------------------------------------------------------------- */
         private float _u1, _a1;
         private float _u2, _a2;
+        private float _runU1, _runA1, _runU2, _runA2; // the values the playing run was solved with
         private float _catchTime;
         private float _catchDist;
         private float _currentTime;
@@ -200,6 +201,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
 
             // _catchDist must be set before this point, because later positions are scaled by it.
             PlaceBothAtStart();
+            _runU1 = _u1; _runA1 = _a1; _runU2 = _u2; _runA2 = _a2;
             _currentTime  = 0f;
             _isSimulating = true;
 
@@ -228,8 +230,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 if (bus2Transform)
                     bus2Transform.position = new Vector3(finalVisualX, bus2VisualY, bus2Transform.position.z);
 
-                float finalV1 = _u1 + _a1 * _catchTime;
-                float finalV2 = _u2 + _a2 * _catchTime;
+                float finalV1 = _runU1 + _runA1 * _catchTime;
+                float finalV2 = _runU2 + _runA2 * _catchTime;
 
                 if (velocityGraph) velocityGraph.UpdateLivePoint(_catchTime, finalV1);
 
@@ -248,8 +250,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             // Bus 2 starts faster, so s2 exceeds s1 until the catch time. Its frac can therefore
             // go above 1, and Mathf.Lerp clamps it to visualEndX, so bus 2 can sit at the end of
             // the track before bus 1 arrives.
-            float s1 = _u1 * t + 0.5f * _a1 * t * t;
-            float s2 = _u2 * t + 0.5f * _a2 * t * t;
+            float s1 = _runU1 * t + 0.5f * _runA1 * t * t;
+            float s2 = _runU2 * t + 0.5f * _runA2 * t * t;
 
             // Map physical positions to visual positions (scaled to fit screen).
             if (bus1Transform)
@@ -258,8 +260,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 bus2Transform.position = new Vector3(PhysicalToVisualX(s2), bus2VisualY, bus2Transform.position.z);
 
             // Velocity readouts and graph update (every frame).
-            float v1 = _u1 + _a1 * t;
-            float v2 = _u2 + _a2 * t;
+            float v1 = _runU1 + _runA1 * t;
+            float v2 = _runU2 + _runA2 * t;
             if (velocityGraph)      velocityGraph.UpdateLivePoint(t, v1);
             if (bus1VelocityLabel)  bus1VelocityLabel.text = $"Bus 1  v = {v1:F1} m/s";
             if (bus2VelocityLabel)  bus2VelocityLabel.text = $"Bus 2  v = {v2:F1} m/s";
