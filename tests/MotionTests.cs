@@ -239,6 +239,20 @@ namespace Tests
             Assert.Equal("v = 0.00 m/s", Text("velocity"));
         }
 
+        [Theory]
+        [InlineData(nameof(UpwardMoving), 2, "inputU", "49.00")]
+        [InlineData(nameof(UpwardProjectile), 1, "inputU", "49.00")]
+        [InlineData(nameof(GravityMotionSimulator), 1, "inputU", "-98.00")]
+        [InlineData(nameof(GravityMotionSimulators), 1, "inputH", "122.50")]
+        public void GivenFieldStillMarkedFromTheLastModeKeepsItsValue(string screen, int mode, string result, string shown)
+        {
+            Open(screen);
+            Frames(0.1f);
+            Choose(mode);
+            Click("simulateButton");
+            Assert.Equal(shown, Field(result));
+        }
+
         [Fact]
         public void BodyFallsFromRestWithVEqualsUPlusGt()
         {

@@ -139,11 +139,11 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
         private void RunSimulation()
         {
             // 1. Read inputs (Compatible with older Unity 2020)
-            if (inputU.interactable) float.TryParse(inputU.text, out _u);
-            // TryParse writes 0 when it fails, so an empty or non-numeric known field counts as 0,
-            // not as the previous value.
-            if (inputV.interactable) float.TryParse(inputV.text, out _v);
-            if (inputT.interactable) float.TryParse(inputT.text, out _t);
+            if (inputU.interactable && float.TryParse(inputU.text, out var u)) _u = u;
+            // An empty or non-numeric known field, such as a "?" left by the previous mode, keeps
+            // the previous value.
+            if (inputV.interactable && float.TryParse(inputV.text, out var v)) _v = v;
+            if (inputT.interactable && float.TryParse(inputT.text, out var t)) _t = t;
 
             // 2. Apply Physics Logic
             switch (problemMode.value)

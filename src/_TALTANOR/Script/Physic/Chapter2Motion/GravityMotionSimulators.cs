@@ -197,10 +197,11 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
 
         private void RunSimulation()
         {
-            // TryParse writes 0 when it fails, so a blank or bad entry in a known field becomes 0.
-            if (inputH.interactable) float.TryParse(inputH.text, out _h);
-            if (inputV.interactable) float.TryParse(inputV.text, out _v);
-            if (inputT.interactable) float.TryParse(inputT.text, out _t);
+            // A blank or bad entry in a known field, such as a "?" left by the previous mode, keeps
+            // the previous value.
+            if (inputH.interactable && float.TryParse(inputH.text, out var h)) _h = h;
+            if (inputV.interactable && float.TryParse(inputV.text, out var v)) _v = v;
+            if (inputT.interactable && float.TryParse(inputT.text, out var t)) _t = t;
 
             switch (problemMode.value)
             {

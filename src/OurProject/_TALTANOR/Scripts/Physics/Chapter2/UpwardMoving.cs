@@ -221,10 +221,10 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             int mode = problemMode.value;
 
             // 1. ดึงค่า 'ความรู้' จาก Input Field ที่ปลดล็อค
-            if (inputU.interactable) float.TryParse(inputU.text, out _u);
-            if (inputH.interactable) float.TryParse(inputH.text, out _h);
-            if (inputV.interactable) float.TryParse(inputV.text, out _v);
-            if (inputT.interactable) float.TryParse(inputT.text, out _t);
+            if (inputU.interactable && float.TryParse(inputU.text, out float u)) _u = u;
+            if (inputH.interactable && float.TryParse(inputH.text, out float h)) _h = h;
+            if (inputV.interactable && float.TryParse(inputV.text, out float v)) _v = v;
+            if (inputT.interactable && float.TryParse(inputT.text, out float t)) _t = t;
 
 
             // 2. คำนวณค่าที่เหลือ

@@ -170,11 +170,11 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
         {
             var mode = problemMode.value;
 
-            // Only the unlocked field is read back. A failed parse sets that value to 0, which
-            // gives a zero-height, zero-length flight.
-            if (inputU.interactable) float.TryParse(inputU.text, out _u);
-            if (inputH.interactable) float.TryParse(inputH.text, out _H);
-            if (inputT.interactable) float.TryParse(inputT.text, out _T);
+            // Only the unlocked field is read back. Text that does not parse, such as a "?" left
+            // by the previous mode, keeps the stored value.
+            if (inputU.interactable && float.TryParse(inputU.text, out var u)) _u = u;
+            if (inputH.interactable && float.TryParse(inputH.text, out var h)) _H = h;
+            if (inputT.interactable && float.TryParse(inputT.text, out var t)) _T = t;
 
             switch (mode)
             {
