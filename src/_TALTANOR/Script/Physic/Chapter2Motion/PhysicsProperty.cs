@@ -67,6 +67,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
                     // Notify solvers to calculate
                     onValueChanged?.Invoke(result);
                 }
+                else input.text = value.ToString("F2"); // bad text: show the kept value
                 // Update the input text to the correct format 
                 if (float.TryParse(text, out float finalResult)) input.text = finalResult.ToString("F2");
             });
