@@ -105,7 +105,7 @@ namespace Drawing
                     {
                         // Alpha falls linearly from opacity at the centre to 0 at the rim; at r =
                         // 10 and distance 5 with opacity 0.7 it is 0.35. brushSize 0 gives a single
-                        // pixel at full opacity; the divisor is at least 1, so it is never 0/0.
+                        // pixel at the brush's opacity; the divisor is at least 1, so it is never 0/0.
                         float alpha = Mathf.Clamp01(1.0f - (Mathf.Sqrt(distSquared) / Mathf.Max(r, 1))) * opacity;
 
                         _brushPixels[pixelIndex] = new Color(drawColor.r, drawColor.g, drawColor.b, alpha);
