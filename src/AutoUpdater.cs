@@ -200,6 +200,7 @@ public class AutoUpdater : MonoBehaviour
     private void OnCloseProgressButtonClicked()
     {
         if (progressPanel != null) progressPanel.SetActive(false);
+        clickBlocker.SetActive(false);
     }
 
     private IEnumerator DownloadInstaller()
@@ -311,7 +312,7 @@ public class AutoUpdater : MonoBehaviour
 
     private bool VerifyChecksum(string filePath, string expectedSha256)
     {
-        if (string.IsNullOrWhiteSpace(expectedSha256)) return true;
+        if (string.IsNullOrWhiteSpace(expectedSha256)) return false;
 
         using (SHA256 sha256 = SHA256.Create())
         using (FileStream stream = File.OpenRead(filePath))

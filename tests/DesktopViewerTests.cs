@@ -138,11 +138,25 @@ namespace Tests
         }
 
         [Fact]
-        public void AVerifiedInstallerIsStartedAndTheViewerQuits()
+        public void ClosingAFailedDownloadGivesTheUiBack()
         {
-            Manifest("1.2.0", mandatory: true, sha256: Convert.ToHexString(SHA256.HashData(installer)));
-            // The desktop's file opener, which starts the downloaded installer: it notes what it opened.
-            string opener = Directory.CreateTempSubdirectory("opener").FullName;
+            Manifest("1.2.0", sha256: Convert.ToHexString(SHA256.HashData(installer)));
+            File.Delete(Path.Combine(folder, "setup.exe"));
+            OpenUpdater(host.ManifestUrl);
+            Assert.True(Waited(() => Panel.activeSelf));
+            Find<Button>("DownloadButton").onClick.Invoke();
+            var close = Find<Button>("CloseProgressButton");
+            Assert.True(Waited(() => close.gameObject.activeSelf));
+            Assert.StartsWith("Download failed:", Find<TextMeshProUGUI>("ProgressText").text);
+            close.onClick.Invoke();
+            Assert.False(Find<Transform>("ClickBlocker").gameObject.activeSelf);
+        }
+
+        /// <summary>Runs the viewer with an update host; the desktop's file opener, which starts the
+        /// downloaded installer, notes what it opened in the folder it gives back.</summary>
+        private string RunViewer(out string opener)
+        {
+            opener = Directory.CreateTempSubdirectory("opener").FullName;
             File.WriteAllText(Path.Combine(opener, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"$(dirname \"$0\")/opened.txt\"\n");
             File.SetUnixFileMode(Path.Combine(opener, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             var environment = new Dictionary<string, string>
@@ -150,13 +164,30 @@ namespace Tests
                 ["PATH"] = opener + ":" + Environment.GetEnvironmentVariable("PATH"),
                 ["TMPDIR"] = opener
             };
+            return StartProgram.RunWith(environment, "wellalio3dv://open/Physics?scene=Demo", "--update-manifest=" + host.ManifestUrl);
+        }
 
-            string output = StartProgram.RunWith(environment, "wellalio3dv://open/Physics?scene=Demo", "--update-manifest=" + host.ManifestUrl);
+        [Fact]
+        public void AVerifiedInstallerIsStartedAndTheViewerQuits()
+        {
+            Manifest("1.2.0", mandatory: true, sha256: Convert.ToHexString(SHA256.HashData(installer)));
+            string output = RunViewer(out string opener);
             Assert.Contains("ReleaseNotesText: Required Update - Version 1.2.0", output);
             Assert.Contains("(clicks Download)", output);
             Assert.Contains("Application.Quit", output);
             Assert.DoesNotContain("== Stopped at", output);
             Assert.Equal(Path.Combine(opener, "WellaLio3DVUpdate", "setup.exe"), File.ReadAllText(Path.Combine(opener, "opened.txt")).Trim());
+        }
+
+        [Fact]
+        public void AnInstallerWithoutAChecksumIsNotStarted()
+        {
+            Manifest("1.2.0", mandatory: true);
+            string output = RunViewer(out string opener);
+            Assert.Contains("(clicks Download)", output);
+            Assert.Contains("ProgressText: File verification failed. The download may be corrupt. Please retry.", output);
+            Assert.DoesNotContain("Application.Quit", output);
+            Assert.False(File.Exists(Path.Combine(opener, "opened.txt")));
         }
     }
 }
