@@ -51,8 +51,8 @@ public class ExampleTest : MonoBehaviour
             _currentSceneHandle = null;
         }
 
-        // Core scene
-        var coreHandle = Addressables.DownloadDependenciesAsync(sceneAsset, true);
+        // Core scene; not auto-released, so its status can be read once done (released after).
+        var coreHandle = Addressables.DownloadDependenciesAsync(sceneAsset, false);
         while (!coreHandle.IsDone)
         {
             UpdateProgress(coreHandle.PercentComplete);
@@ -61,9 +61,11 @@ public class ExampleTest : MonoBehaviour
 
         if (coreHandle.Status != AsyncOperationStatus.Succeeded)
         {
+            Addressables.Release(coreHandle);
             loadingText.text = "Core scene download failed!";
             yield break;
         }
+        Addressables.Release(coreHandle);
 
         var sceneHandle = Addressables.LoadSceneAsync(
             sceneAsset, LoadSceneMode.Single, true);
@@ -93,7 +95,7 @@ public class ExampleTest : MonoBehaviour
             {
                 var handle =
                     Addressables.DownloadDependenciesAsync(
-                        chunkAssets[i + j], true);
+                        chunkAssets[i + j], false);
                 batchHandles.Add(handle);
             }
 
@@ -124,10 +126,12 @@ public class ExampleTest : MonoBehaviour
             {
                 if (h.Status != AsyncOperationStatus.Succeeded)
                 {
+                    batchHandles.ForEach(b => Addressables.Release(b));
                     loadingText.text = "Chunk download failed!";
                     yield break;
                 }
             }
+            batchHandles.ForEach(h => Addressables.Release(h));
         }
 
         loadingImage.fillAmount = 1f;

@@ -4,6 +4,8 @@
 // through SceneManager, so the host's sceneLoaded handler builds it. Operations finish on the
 // frame loop, not at once. Content is cached unless the host gives a key a download size; that
 // download then runs over one second of frames and fails while the network is unreachable.
+// An auto-released handle is released when its operation finishes: it then reads as done, and
+// its status and progress throw, as Addressables' invalid handles do.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine.ResourceManagement.AsyncOperations;
@@ -67,9 +69,11 @@ namespace UnityEngine.AddressableAssets
             }
         }
 
-        public static AsyncOperationHandle InitializeAsync()
+        public static AsyncOperationHandle InitializeAsync(bool autoReleaseHandle = true)
         {
-            return new AsyncOperationHandle(Start(op => op.Finish(AsyncOperationStatus.Succeeded, null)));
+            var handle = new AsyncOperationHandle(Start(op => op.Finish(AsyncOperationStatus.Succeeded, null)));
+            handle.op.autoRelease = autoReleaseHandle;
+            return handle;
         }
 
         public static AsyncOperationHandle<long> GetDownloadSizeAsync(object key)
@@ -83,7 +87,7 @@ namespace UnityEngine.AddressableAssets
             string k = KeyOf(key) ?? "";
             long size = RemoteSize(key);
             float start = Time.unscaledTime;
-            return new AsyncOperationHandle(Start(op =>
+            var handle = new AsyncOperationHandle(Start(op =>
             {
                 op.totalBytes = size;
                 if (size > 0 && Application.internetReachability == NetworkReachability.NotReachable)
@@ -95,6 +99,8 @@ namespace UnityEngine.AddressableAssets
                 remoteSizes.Remove(k);
                 return op.Finish(AsyncOperationStatus.Succeeded, null);
             }));
+            handle.op.autoRelease = autoReleaseHandle;
+            return handle;
         }
 
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single, bool activateOnLoad = true, int priority = 100)
@@ -158,6 +164,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperation progressOf;
         public object result;
         public bool released;
+        public bool autoRelease;
         public long totalBytes;
         public long downloadedBytes;
         private readonly List<System.Action> waiting = new List<System.Action>();
@@ -170,6 +177,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         {
             status = outcome;
             result = value;
+            released |= autoRelease;
             foreach (var complete in waiting) complete();
             waiting.Clear();
             return true;
@@ -196,11 +204,13 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsValid() => op != null && !op.released;
 
-        public bool IsDone => op == null || op.IsDone;
+        public bool IsDone => !IsValid() || op.IsDone;
 
-        public AsyncOperationStatus Status => op.status;
+        public AsyncOperationStatus Status => Valid().status;
 
-        public float PercentComplete => op.Percent;
+        public float PercentComplete => Valid().Percent;
+
+        private Operation Valid() => IsValid() ? op : throw new System.Exception("Attempting to use an invalid operation handle");
 
         public Task<object> Task => op.TaskOf<object>();
 
