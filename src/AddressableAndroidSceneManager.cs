@@ -167,7 +167,9 @@ public class AddressableAndroidSceneManager : MonoBehaviour
         if (_initialized)
             return;
 
-        var initializeHandle = Addressables.InitializeAsync();
+        // Not auto-released, so its status can be read after the await; OnDestroy releases it.
+        var initializeHandle = Addressables.InitializeAsync(false);
+        _initializeHandle = initializeHandle;
 
         try
         {
