@@ -433,7 +433,8 @@ public class AddressableAndroidSceneManager : MonoBehaviour
     {
         // The bar never drops when scene loading starts, even after a cached skip that left it at
         // 0.2.
-        ShowLoadingUI("Loading scene...", Mathf.Max(_visualProgress, 0.8f));
+        _visualProgress = Mathf.Max(_visualProgress, 0.8f);
+        ShowLoadingUI("Loading scene...", _visualProgress);
 
         var sceneHandle = Addressables.LoadSceneAsync(sceneReference, LoadSceneMode.Single);
 
