@@ -7,7 +7,7 @@ public class LocalBackButton : MonoBehaviour
     [SerializeField] private MenuBarHandler menuBarHandler;
     [SerializeField] private Button localBackButton;
 
-    void Start()
+    void OnEnable()
     {
         if(menuBarHandler == null)
         {

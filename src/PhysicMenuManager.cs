@@ -8,7 +8,7 @@ public class PhysicMenuManager : MonoBehaviour
     [SerializeField] private string menuScene;
     private Button _button;
     
-    private void Awake() 
+    private void OnEnable() 
     {
         document = GetComponent<UIDocument>();
         _button = document.rootVisualElement.Q("MenuBtn") as Button;

@@ -37,6 +37,9 @@ namespace Tests
             Wire.Set(root.AddComponent<PhysicMenuManager>(), "menuScene", Scenes.Menu);
             Scenes.Wake(root);
             Frames(0.1f);
+            // The menu bar is hidden and shown again before the click, as its panel can be.
+            root.SetActive(false);
+            root.SetActive(true);
             menuButton.SendEvent(ClickEvent.GetPooled());
             Frames(0.1f);
             Assert.Equal(Scenes.Menu, ActiveScene);
@@ -71,6 +74,12 @@ namespace Tests
             Assert.True(bar.activeSelf);
             Assert.False(content.activeSelf);
             Assert.False(backBar.activeSelf);
+
+            // Hidden and shown again, the chapter's back button still comes with a content panel.
+            root.SetActive(false);
+            root.SetActive(true);
+            open.onClick.Invoke();
+            Assert.True(backBar.activeSelf);
         }
 
         [Fact]
