@@ -57,6 +57,14 @@ public class SesionManager : MonoBehaviour
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         _isSceneLoading = false;
+
+        // A sign-in saved after Start found none, or after a failed check ended the loop, is
+        // checked from the next scene on.
+        if (_authToken != null && scene.name != loginSceneName && PlayerPrefs.GetString("SavedAuthToken", "") != _authToken)
+        {
+            _isChecking = false;
+            Start();
+        }
     }
 
     private IEnumerator CheckSessionValidity()

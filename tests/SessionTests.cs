@@ -99,6 +99,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ASignInMadeInTheLoginSceneIsCheckedToo()
+        {
+            FollowScenes();
+            Open(Scenes.Menu);
+            Frames(0.1f);
+            Assert.Equal(Scenes.Login, ActiveScene);
+
+            // A sign-in the service then refuses is checked, and goes back to login.
+            SaveSession("token-refused", "rahim", InAnHour);
+            SceneManager.LoadScene(Scenes.Menu);
+            Assert.True(Until(() => Logged("Session invalid: HTTP/1.1 401") && ActiveScene == Scenes.Login, 10f));
+
+            // The next sign-in is checked as well, and kept.
+            Scenes.SignIn.AddUser("token-again", "rahim");
+            SaveSession("token-again", "rahim", InAnHour);
+            int before = Scenes.SignIn.Requests;
+            SceneManager.LoadScene(Scenes.Menu);
+            Assert.True(Until(() => Scenes.SignIn.Requests > before, 10f));
+            Assert.False(Until(() => ActiveScene != Scenes.Menu, 1f));
+        }
+
+        [Fact]
         public void TheSessionManagerStaysOneAcrossScenes()
         {
             FollowScenes();
