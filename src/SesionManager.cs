@@ -103,7 +103,6 @@ public class SesionManager : MonoBehaviour
                             Debug.LogWarning("Max retries reached, keeping session active to avoid premature logout");
                             // Don't clear session or redirect; assume network issue
                             _isChecking = false;
-                            yield return new WaitForSeconds(checkInterval);
                             break;
                         }
                         yield return new WaitForSeconds(5f);
