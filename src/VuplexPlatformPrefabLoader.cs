@@ -39,9 +39,9 @@ public class VuplexPlatformPrefabLoader : MonoBehaviour
     {
         if (instantiatedPrefab != null)
         {
-            // Destroys the component alone, so its GameObject stays in the scene and _isSpawned
-            // and the reference are not reset.
-            Destroy(instantiatedPrefab);
+            // Destroys the spawned object with its view; the reference then reads as null, so the
+            // next OnEnable spawns a fresh one.
+            Destroy(instantiatedPrefab.gameObject);
             DisableObject.gameObject.SetActive(false);
         }
     }
