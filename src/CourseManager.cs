@@ -105,6 +105,6 @@ public class CourseManager : UIPanelBase {
 
     private void OnDestroy()
     {
-        DOTween.KillAll();
+        if (purchaseGameObject) purchaseGameObject.transform.DOKill();
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens that advance with the frame loop, with duration,
-// delay, the eases used, OnUpdate, OnComplete, Kill, KillAll and DelayedCall. A tween whose
-// target is destroyed is dropped, as DOTween's safe mode does.
+// delay, the eases used, OnUpdate, OnComplete, Kill, KillAll, DOKill and DelayedCall. A tween
+// whose target is destroyed is dropped, as DOTween's safe mode does.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -158,6 +158,14 @@ namespace DG.Tweening
             tweens.Clear();
             return count;
         }
+
+        internal static int KillTarget(UnityEngine.Object target, bool complete)
+        {
+            var hit = tweens.FindAll(t => t.hasTarget && ReferenceEquals(t.target, target));
+            foreach (var t in hit) t.Kill(complete);
+            tweens.RemoveAll(hit.Contains);
+            return hit.Count;
+        }
     }
 
     public static class DOVirtual
@@ -172,6 +180,8 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target, bool complete = false) => DOTween.KillTarget(target, complete);
+
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             Vector3 start = Vector3.zero;
