@@ -59,9 +59,10 @@ public class SesionManager : MonoBehaviour
         _isSceneLoading = false;
 
         // A sign-in saved after Start found none, or after a failed check ended the loop, is
-        // checked from the next scene on.
+        // checked from the next scene on, by one check loop: a loop still waiting is stopped first.
         if (_authToken != null && scene.name != loginSceneName && PlayerPrefs.GetString("SavedAuthToken", "") != _authToken)
         {
+            StopAllCoroutines();
             _isChecking = false;
             Start();
         }
