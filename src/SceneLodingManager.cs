@@ -30,8 +30,8 @@ public class SceneLodingManager : MonoBehaviour
         }
 
         // In the scene reached after loading, hides the UI after a short delay and clears the
-        // flag.
-        if (isLoading)
+        // flag. The loading scene's own instance keeps its UI up until the switch.
+        if (isLoading && SceneManager.GetActiveScene().name != "LoadingScene")
         {
             StartCoroutine(WaitToHideLoading());
         }
