@@ -513,16 +513,16 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         UISliders angleSlider = sliders[3];
 
         chargeSlider.SetSliderMinMaxValueNumType(-2f, 2, false);
-        chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} I(A)");
+        chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} C");
 
         velocitySlider.SetSliderMinMaxValueNumType(0, 5, false);
-        velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} r(m) ");
+        velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} m/s");
 
         magneticFieldSlider.SetSliderMinMaxValueNumType(0f, 3f, false);
-        magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} I(A)");
+        magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} T");
 
         angleSlider.SetSliderMinMaxValueNumType(0f, 180f, false);
-        angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0} r(m) ");
+        angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
 
         float chargeVal = GetSliderValue(chargeSlider);
         float velocityVal = GetSliderValue(velocitySlider);
@@ -534,25 +534,25 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
             // These are the same positional nullable arguments as section 2: charge, velocity,
             // field, angle.
             sec7LorentzForceController.LorentzParticle.SetValues(GetSliderValue(chargeSlider));
-            chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} I(A)");
+            chargeSlider.SetSliderTexts(chargeText, $"{GetSliderValue(chargeSlider):0.0} C");
         });
 
         velocitySlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             sec7LorentzForceController.LorentzParticle.SetValues(null, GetSliderValue(velocitySlider));
-            velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} r(m) ");
+            velocitySlider.SetSliderTexts(velocityText, $"{GetSliderValue(velocitySlider):0.0} m/s");
         });
 
         magneticFieldSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             sec7LorentzForceController.LorentzParticle.SetValues(null, null, GetSliderValue(magneticFieldSlider));
-            magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} I(A)");
+            magneticFieldSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(magneticFieldSlider):0.0} T");
         });
 
         angleSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             sec7LorentzForceController.LorentzParticle.SetValues(null, null, null, GetSliderValue(angleSlider));
-            angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0} r(m) ");
+            angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
         });
 
         UIButtons resetButton = btns[0];

@@ -186,8 +186,8 @@ namespace Tests
             Open(7);
             Ranges(-2, 2, 0, 5, 0, 3, 0, 180);
             // The speed set stays when the angle is set: along the field the particle runs straight.
-            Slide(1, 3f, "3.0 r(m) ");
-            Slide(3, 180f, "180.0 r(m) ");
+            Slide(1, 3f, "3.0 m/s");
+            Slide(3, 180f, "180.0°");
             var particle = Part(7, "LorentzParticle");
             Frames(1f);
             Assert.InRange((particle.localPosition - new Vector3(-3f, 0f, 0f)).magnitude, 0f, 0.1f);
