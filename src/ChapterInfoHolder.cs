@@ -60,11 +60,11 @@ public class ChapterInfoHolder : MonoBehaviour
         chapterCardButtons.Clear();
         for (int i = 0; i < chapterInfo.Count; i++)
         {
-            var temp = Instantiate(chapterCardPrefab, transform);
+            var chapterCard = Instantiate(chapterCardPrefab, transform);
 
-            temp.name = chapterInfo[i].chapterTitle;
+            chapterCard.name = chapterInfo[i].chapterTitle;
 
-            var chapterCardHolder = temp.GetComponent<ChapterCardController>();
+            var chapterCardHolder = chapterCard.GetComponent<ChapterCardController>();
 
             chapterCardHolder.chapterCoverImage.sprite = chapterInfo[i].chapterCoverImage;
             chapterCardHolder.chapterNumberText.text = chapterInfo[i].chapterNumberText;
@@ -72,7 +72,7 @@ public class ChapterInfoHolder : MonoBehaviour
 
             chapterCardHolder.chapterStatusIndicatorImage.sprite = chapterInfo[i].chapterStatusIndicatorImage;
 
-            chapterCardButtons.Add(temp.GetComponent<Button>());
+            chapterCardButtons.Add(chapterCard.GetComponent<Button>());
         }
 
         chapterCardsInitialized = true;
