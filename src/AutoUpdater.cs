@@ -292,7 +292,7 @@ public class AutoUpdater : MonoBehaviour
     private void UpdateProgressUI(float progress, ulong downloadedBytes)
     {
         float p = Mathf.Clamp01(progress);
-        float mbDone = (float)downloadedBytes / (1024f * 1024f);
+        float mbDone = downloadedBytes / (1024f * 1024f);
 
         if (_manifest != null && _manifest.fileSizeBytes > 0)
         {
