@@ -35,14 +35,14 @@ public class BootRouter : MonoBehaviour
             // On Windows the protocol URL is usually passed as one of the args
             for (int i = 0; i < args.Length; i++)
             {
-                string a = args[i];
-                if (string.IsNullOrEmpty(a)) continue;
+                string arg = args[i];
+                if (string.IsNullOrEmpty(arg)) continue;
 
                 // Trim quotes
-                a = a.Trim().Trim('"');
+                arg = arg.Trim().Trim('"');
 
                 // The prefix match ignores case, so "WELLALIO3DV:" matches too.
-                if (a.StartsWith(deepLinkPrefix, StringComparison.OrdinalIgnoreCase))
+                if (arg.StartsWith(deepLinkPrefix, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
         }
