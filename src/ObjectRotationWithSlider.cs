@@ -8,12 +8,11 @@ public class ObjectRotationWithSlider : MonoBehaviour
 
     void Update()
     {
-        // The X slider drives the rotation about X, despite the variable name.
-        float zRotation = xRotationSlider.value;
+        float xRotation = xRotationSlider.value;
         float yRotation = yRotationSlider.value;
 
        // Euler angles are in degrees and this replaces the whole rotation every frame, so other
        // rotations of the object are lost.
-       transform.rotation = Quaternion.Euler(zRotation, yRotation,0);
+       transform.rotation = Quaternion.Euler(xRotation, yRotation,0);
     }
 }
