@@ -13,14 +13,14 @@ public class LineWithArrows : MonoBehaviour
     public GameObject _canvas;
     private GameObject arrowInstance;
     private SpriteRenderer arrowSprite;
-    private LineRendererControllerr _vectorPoint;
+    private LineRendererControllerr _vectorController;
 
     void Start()
     {
-        _vectorPoint = GetComponentInParent<LineRendererControllerr>();
+        _vectorController = GetComponentInParent<LineRendererControllerr>();
 
         // Takes the colour from the parent vector, replacing any value set on this component.
-        vectorColor = _vectorPoint.vectorColor;
+        vectorColor = _vectorController.vectorColor;
  
 
         if (lineRenderer == null)
