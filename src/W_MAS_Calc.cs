@@ -39,9 +39,9 @@ public class W_MAS_Calc : MonoBehaviour
 
     void Calc()
     {
-        float f = Val(m), acc = Val(a), d = Val(s);
+        float mass = Val(m), acc = Val(a), d = Val(s);
         // Example with defaults: 1 kg · 1 m/s² · 1 m = 1 J.
-        float ans = f * acc * d;            // W = m·a·s
+        float ans = mass * acc * d;            // W = m·a·s
         Set(W, ans);
         SetResult("W = m·a·s = " + Format(ans) + " J");
     }
