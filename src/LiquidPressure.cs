@@ -224,10 +224,10 @@ public class LiquidPressure : MonoBehaviour
         float waterVisualW = _dimWidth * 0.9f;
         // Liquid is centred half its depth above the glass base so its bottom rests on the base
         // and its top is at the true surface.
-        float visualA = GLASS_THICKNESS + (_liquidH / 2f);
+        float liquidCenterHeight = GLASS_THICKNESS + (_liquidH / 2f);
         
         Vector3 liquidBasePos = spawnAnchor.position;
-        liquidBasePos.y += visualA; 
+        liquidBasePos.y += liquidCenterHeight; 
 
         if (_currentShape == 0) liquidVisual.localScale = new Vector3(waterVisualW, _liquidH, waterVisualW);
         else liquidVisual.localScale = new Vector3(waterVisualW, _liquidH / 2f, waterVisualW);
