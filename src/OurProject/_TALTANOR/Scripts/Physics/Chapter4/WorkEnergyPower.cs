@@ -518,10 +518,10 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
                 {
                     // This is the product a·s, (v² − u²)/2, taken from v² = u² + 2as. For u = 5
                     // and v = 25 it is 300, so W = 1 × 300 = 300 J.
-                    float dKE  = (_v * _v - _u * _u) / 2f;
-                    float workA = _m * dKE;
+                    float aTimesS = (_v * _v - _u * _u) / 2f;
+                    float workA = _m * aTimesS;
 
-                    string dKEVal    = Val(ColResult, dKE);
+                    string aTimesSVal = Val(ColResult, aTimesS);
 
                     eq1ExplanationTxt.text =
                         "\\quad \\mathbf{v^2 = u^2 + 2as} \\\\ " +
@@ -529,11 +529,11 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
                         "\\quad \\Rightarrow as = \\dfrac{v^2 - u^2}{2} \\\\ " +
                         "\\quad \\Rightarrow as = \\dfrac{" + vVal + "^2 - " + uVal + "^2}{2}";
                     eq1ResultTxt.text =
-                        "\\quad as = " + dKE.ToString("F1");
+                        "\\quad as = " + aTimesS.ToString("F1");
 
                     eq2ExplanationTxt.text =
                         "\\quad \\Rightarrow \\mathbf{W = mas} \\\\ " +
-                        "\\quad \\Rightarrow W = " + mVal + " \\times " + dKEVal;
+                        "\\quad \\Rightarrow W = " + mVal + " \\times " + aTimesSVal;
                     eq2ResultTxt.text =
                         "\\quad \\boxed{W = " + workA.ToString("F1") + "\\ \\text{J}}";
                     break;
