@@ -388,8 +388,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
                     // Sway is driven by elapsed time, not by ratio, so its rate does not depend on
                     // the run length. The sway is an offset from the depth recorded when the mode
                     // was chosen.
-                    float tilt = trainSwayAmount * Mathf.Sin(_currentTime * trainSwaySpeed);
-                    _activeTransform.position = new Vector3(x2, objectVisualY, _startZ + tilt);
+                    float sway = trainSwayAmount * Mathf.Sin(_currentTime * trainSwaySpeed);
+                    _activeTransform.position = new Vector3(x2, objectVisualY, _startZ + sway);
                     break;
 
                 case 3:
