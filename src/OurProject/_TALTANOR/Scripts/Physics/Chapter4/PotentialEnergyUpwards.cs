@@ -245,15 +245,15 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
             switch (_activeMode)
             {
                 case 0: // t-time scenario
-                    float t = _u / G; // time to max height
+                    float tTop = _u / G; // time to max height
                     // Time is capped at u/g so the ball never animates past the peak and back
                     // down. Example: u = 40, t = 2 gives t_top ≈ 4.08, so t stays 2 and h = 80 -
                     // 19.6 = 60.4 m.
-                    float ClampedT = Mathf.Min(_t, t);
+                    float clampedT = Mathf.Min(_t, tTop);
                     // The zero floor keeps a negative height out of the animation and the E_p
                     // result.
-                    _physicsMeasureH = Mathf.Max(_u * ClampedT - 4.9f * ClampedT * ClampedT, 0f);
-                    _physicsTimeToMeasure = ClampedT;
+                    _physicsMeasureH = Mathf.Max(_u * clampedT - 4.9f * clampedT * clampedT, 0f);
+                    _physicsTimeToMeasure = clampedT;
                     break;
 
                 case 1: // Max height
@@ -348,8 +348,8 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter4
             switch (_activeMode)
             {
                 case 0:
-                    float t = _u / G;
-                    float ct = Mathf.Min(_t, t);
+                    float tTop = _u / G;
+                    float ct = Mathf.Min(_t, tTop);
                     return Mathf.Max(_u * ct - 4.9f * ct * ct, 0f);
                 case 1:
                     return physH;
