@@ -77,10 +77,10 @@ namespace Drawing
             PrecomputeBrush(); 
             
             clearButton.onClick.AddListener(ClearTexture);
-            eraseButton.onClick.AddListener(EraseDrawing);
+            eraseButton.onClick.AddListener(ToggleEraser);
             penButton.onClick.AddListener(TogglePen);
         }
-        private void EraseDrawing()
+        private void ToggleEraser()
         {
             erasing = !erasing;
             _eraseImageColor.color = erasing ? Color.green : Color.white;
