@@ -242,12 +242,11 @@ namespace Drawing
 
         private void ClearTexture()
         {
-            Color clear = new Color(0f, 0f, 0f, 0f);
             Color[] clearPixels = new Color[_drawTexture.width * _drawTexture.height];
 
             for (int i = 0; i < clearPixels.Length; i++)
             {
-                clearPixels[i] = clear;
+                clearPixels[i] = Color.clear;
             }
 
             _drawTexture.SetPixels(clearPixels);
