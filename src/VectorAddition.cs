@@ -27,7 +27,6 @@ public class VectorAddition : MonoBehaviour
         // Recomputed every frame so it follows the ends while they are dragged; like Start, it
         // does nothing while a vector is unassigned.
         if (vectorA == null || vectorB == null) return;
-        Vector3 resultingPosition = vectorA.position + vectorB.position;
-        transform.position = resultingPosition;
+        transform.position = vectorA.position + vectorB.position;
     }
 }
