@@ -136,7 +136,7 @@ public class BoatSimulation : MonoBehaviour
         Debug.Log($"Current speed updated to: {riverCurrentSpeed} units/s");
     }
     #region Current River
-    public void UpdateCurrentRiver(float newSpeed)
+    public void UpdateCurrentRiver(float newWidth)
     {
         if (currentRiverIf.text != "")
         {
