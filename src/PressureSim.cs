@@ -340,7 +340,7 @@ public class PressureSim : MonoBehaviour
         cg.alpha = state ? 1.0f : 0.5f;
     }
 
-    // Safer Version: Handles NaN/Infinity and auto-expands slider range
+    // Handles NaN/Infinity and auto-expands slider range
     void UpdateInputSafe(TMP_InputField input, Slider slider, float value)
     {
         _isUpdatingUI = true;
