@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using TMPro;
 
 // ==========================================
-// 1. SCRIPT GRAFU
+// SCRIPT GRAFU
 // ==========================================
 public class VelocityGraphUI2 : MonoBehaviour
 {
@@ -190,7 +190,7 @@ public class VelocityGraphUI2 : MonoBehaviour
 }
 
 // ==========================================
-// 2. Ek = ½ m u² − m g h
+// Ek = ½ m u² − m g h
 // ==========================================
 public class EK_half_m_u2_2gh_Calc : MonoBehaviour
 {
@@ -317,7 +317,7 @@ public class EK_half_m_u2_2gh_Calc : MonoBehaviour
     void R(string s) { if (result) result.text = s; }
 }
 // ==========================================
-// 3. Ek = ½ m v²
+// Ek = ½ m v²
 // ==========================================
 public class EK_half_m_v2_Calc : MonoBehaviour
 {
@@ -409,7 +409,7 @@ public class EK_half_m_v2_Calc : MonoBehaviour
     void R(string s) { if (result) result.text = s; }
 }
 // ==========================================
-// 4. Ep = ½ m u²
+// Ep = ½ m u²
 // ==========================================
 public class EP_half_m_u2_Calc : MonoBehaviour
 {
@@ -499,7 +499,7 @@ public class EP_half_m_u2_Calc : MonoBehaviour
     void R(string s) { if (result) result.text = s; }
 }
 // ==========================================
-// 5. EP = (m/2)(u²−v²)
+// EP = (m/2)(u²−v²)
 // ==========================================
 public class EP_m_u2v2_Calc : MonoBehaviour
 {
