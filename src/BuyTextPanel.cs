@@ -17,7 +17,7 @@ public class BuyTextPanel : MonoBehaviour
 
     }
 
-    private void DeletePanel()
+    private void ShowPanel()
     {
         panel?.SetActive(true);
         
