@@ -40,11 +40,11 @@ public class AudioUIController : MonoBehaviour
         if (sfxButton) sfxButton.onClick.RemoveAllListeners();
         if (bgmButton) bgmButton.onClick.RemoveAllListeners();
         
-        if (sfxButton) sfxButton.onClick.AddListener(OnButtonImageChanged);
-        if (bgmButton) bgmButton.onClick.AddListener(BgButtonController);
+        if (sfxButton) sfxButton.onClick.AddListener(OnSfxButtonClicked);
+        if (bgmButton) bgmButton.onClick.AddListener(OnBgmButtonClicked);
         
     }
-    private void OnButtonImageChanged()
+    private void OnSfxButtonClicked()
     {
         if(!soundButtonImage) return;
         
@@ -64,7 +64,7 @@ public class AudioUIController : MonoBehaviour
         
     }
     
-    private void BgButtonController()
+    private void OnBgmButtonClicked()
     {
         audioManager.MuteUnmuteBGM();
         buttonColorControll.OnButtonColorChanged();
