@@ -14,7 +14,7 @@ public class SubMenuBottomController : MonoBehaviour
     [SerializeField] private UnityEngine.UI.Button subMenuIconButton;
     void Start()
     {
-        subMenuIconButton.onClick.AddListener(OnLavelCanvasControllerClicked);
+        subMenuIconButton.onClick.AddListener(OnSubMenuIconClicked);
     }
 
     void Update()
@@ -27,7 +27,7 @@ public class SubMenuBottomController : MonoBehaviour
         subMenuIcon.SetActive(true);
     }
 
-    private void OnLavelCanvasControllerClicked()
+    private void OnSubMenuIconClicked()
     {
         if (subMenu == null) return;
 
@@ -37,10 +37,10 @@ public class SubMenuBottomController : MonoBehaviour
 
     bool IsPointerOverUIElement()
     {
-        var panelEventHandler = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        var selectedObject = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
         // When the selected object carries a PanelEventHandler, the pointer is treated as not over
         // UI, so the submenu closes.
-        if (panelEventHandler != null && panelEventHandler.TryGetComponent<PanelEventHandler>(out _))
+        if (selectedObject != null && selectedObject.TryGetComponent<PanelEventHandler>(out _))
         {
             return false;
         }
