@@ -45,6 +45,6 @@ public class SubMenuBottomController : MonoBehaviour
             return false;
         }
 
-        return (bool)EventSystem.current && EventSystem.current.IsPointerOverGameObject();
+        return EventSystem.current && EventSystem.current.IsPointerOverGameObject();
     }
 }
