@@ -156,9 +156,9 @@ public class MenuBarController : MonoBehaviour
         btn.clicked += action;
     }
 
-    private void VideoManager_OnVideoAvailablilityCheck(bool obj)
+    private void VideoManager_OnVideoAvailablilityCheck(bool isAvailable)
     {
-        bookVideoBtn.style.visibility = obj ? Visibility.Visible : Visibility.Hidden;
+        bookVideoBtn.style.visibility = isAvailable ? Visibility.Visible : Visibility.Hidden;
     }
 
     private void OnMenuSceneClick()

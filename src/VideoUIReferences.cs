@@ -38,9 +38,9 @@ public class VideoUIReferences : MonoBehaviour
         SetButtonColor(VideoManager.VideoActiveStatus() ? activeColor : inactiveColor);
     }
 
-    private void VideoManager_OnVideoAvailablilityCheck(bool obj)
+    private void VideoManager_OnVideoAvailablilityCheck(bool isAvailable)
     {
-        videoBtn.gameObject.SetActive(obj);
+        videoBtn.gameObject.SetActive(isAvailable);
     }
 
     private void SetButtonColor(Color color)
