@@ -136,8 +136,8 @@ public class MenuBarController : MonoBehaviour
     {
         // Only the menu-bar buttons are detached here; the sound callbacks added in the coroutine
         // are not stored in this dictionary.
-        foreach (var btn in buttonCallbacks)
-            btn.Key.clicked -= btn.Value;
+        foreach (var entry in buttonCallbacks)
+            entry.Key.clicked -= entry.Value;
 
         buttonCallbacks.Clear();
     }
