@@ -199,10 +199,10 @@ public class PhysSSCHSCChapterManager : MonoBehaviour
         {
             // Pooled items are parented under the controller's UI section, so they appear only
             // while that panel is active.
-            var go = Instantiate(prefab, uIInteractionController.GetUISection().transform);
-            go.name = $"{prefab.name}_Pooled_{pool.Count}";
-            go.gameObject.SetActive(false);
-            pool.Add(go);
+            var pooledItem = Instantiate(prefab, uIInteractionController.GetUISection().transform);
+            pooledItem.name = $"{prefab.name}_Pooled_{pool.Count}";
+            pooledItem.gameObject.SetActive(false);
+            pool.Add(pooledItem);
         }
     }
 
