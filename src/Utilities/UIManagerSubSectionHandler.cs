@@ -219,7 +219,7 @@ namespace Utilities
                 sectionTitleOnSubSection.text = info.sectionName;
             }
 
-            // 1) Hide all currently active buttons in the pool
+            // Hide all currently active buttons in the pool
             foreach (var btn in buttonPool)
             {
                 // Deactivating every pooled button first marks them free, so GetPooledButton
@@ -227,11 +227,11 @@ namespace Utilities
                 btn.gameObject.SetActive(false);
             }
 
-            // 2) Clear out any previously active subsection references
+            // Clear out any previously active subsection references
             CurrentActiveSubSectionButtons.Clear();
             CurrentActiveSubSectionPanels.Clear();
 
-            // 3) Generate exactly the right number of subsection buttons from the pool
+            // Generate exactly the right number of subsection buttons from the pool
             for (int i = 0; i < info.subSectionNames.Count; i++)
             {
                 Transform btn = GetPooledButton();
@@ -258,13 +258,13 @@ namespace Utilities
                 StartCoroutine(AnimateButtonIn(btn, i * staggerDelay));
             }
 
-            // 4) Update the active panels list
+            // Update the active panels list
             foreach (var panel in info.subSectionPanels)
             {
                 CurrentActiveSubSectionPanels.Add(panel);
             }
 
-            // 5) Notify subscribers that the new subsection is ready
+            // Notify subscribers that the new subsection is ready
             OnSubSectionAdded?.Invoke(CurrentActiveSubSectionButtons, CurrentActiveSubSectionPanels);
         }
         /// <summary>
