@@ -76,9 +76,9 @@ namespace Utilities.UI
         {
             if (!target) return;
             // Blank or whitespace-only text counts as empty and hides the field.
-            bool has = !string.IsNullOrWhiteSpace(txt);
-            target.gameObject.SetActive(has);   // hides empties without touching template
-            target.text = has ? txt : "";
+            bool hasText = !string.IsNullOrWhiteSpace(txt);
+            target.gameObject.SetActive(hasText);   // hides empties without touching template
+            target.text = hasText ? txt : "";
         }
     }
 }
