@@ -37,7 +37,7 @@ namespace MathMetics.UI
         private void OnEnable()
         {
             _isInitialized = true;
-            Initialized();
+            Initialize();
         }
 
         private void OnDisable()
@@ -49,7 +49,7 @@ namespace MathMetics.UI
             }
         }
 
-        private void Initialized()
+        private void Initialize()
         {
             // The dropdown is fetched only together with the singleton. Once formulaSelector is
             // set, a missing dropdown is not looked up again.
