@@ -17,7 +17,7 @@ public class BottomTabController : MonoBehaviour
 
     BottomPanelButton _currentButton;
 
-    [ReadOnlyAttribute]
+    [ReadOnly]
     [SerializeField] protected List<BottomPanelButton> m_ButtonList = new();
     [SerializeField] protected List<string> m_SectionList;
     [SerializeField] protected BottomPanelButton m_BottomPanelButtonPrefab;
