@@ -1873,9 +1873,9 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             SetPanelsOff();
             subPanels[0].gameObject.SetActive(true);
             SetDefinition(sec10CombinationofResistorsController.defSeriesResistor);
-            // This sub-page runs SetupForParallelResistor, which builds the plain-sum display R_s
+            // This sub-page runs SetupForSeriesResistor, which builds the plain-sum display R_s
             // = R1 + R2 + ….
-            SetupForParallelResistor();
+            SetupForSeriesResistor();
         });
 
         subButtons[2].onClick.AddListener(() =>
@@ -1883,9 +1883,9 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             SetPanelsOff();
             SetDefinition(sec10CombinationofResistorsController.defParallelResistor);
             subPanels[1].gameObject.SetActive(true);
-            // This sub-page runs SetupForSeriesResistor, which builds the reciprocal display 1/R_p
+            // This sub-page runs SetupForParallelResistor, which builds the reciprocal display 1/R_p
             // = 1/R1 + ….
-            SetupForSeriesResistor();
+            SetupForParallelResistor();
         });
         subButtons[3].onClick.AddListener(() =>
         {
@@ -1894,7 +1894,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             subPanels[2].gameObject.SetActive(true);
             SetupForCombinedResistor();
         });
-        void SetupForSeriesResistor()
+        void SetupForParallelResistor()
         {
             List<UIInputFields> UIInputFields = GetCurrentSectionUIInputFields(1);
             List<UIButtons> UIButtons = GetCurrentSectionUIButtons(2);
@@ -1911,13 +1911,13 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
             // The count is seeded from the list and then replaced by the controller's own count on
             // every add or remove.
-            float numberOfCapacitors = seriesResistorValues.Count;
+            float numberOfCapacitors = parallelResistorValues.Count;
             addFarad.SetTitle("Add Resistor");
             addButton.SetButtonText("Add");
             removeButton.SetButtonText("Remove");
             addButton.GetButton().onClick.AddListener(AddCapacitor);
             removeButton.GetButton().onClick.AddListener(RemoveCapacitor);
-            RefreshDisplay(seriesResistorValues.ToArray());
+            RefreshDisplay(parallelResistorValues.ToArray());
             void AddCapacitor()
             {
                 string input = addFarad.GetInputField().text;
@@ -1928,23 +1928,23 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 // after the new value is added, the value is dropped, so the list and the model
                 // always hold the same number of resistors.
                 numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
-                seriesResistorValues.Add(val);
+                parallelResistorValues.Add(val);
 
-                if (seriesResistorValues.Count != numberOfCapacitors)
+                if (parallelResistorValues.Count != numberOfCapacitors)
                 {
-                    seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
+                    parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
                     return;
                 }
-                RefreshDisplay(seriesResistorValues.ToArray());
+                RefreshDisplay(parallelResistorValues.ToArray());
             }
             void RemoveCapacitor()
             {
                 // The model is asked to remove one first, and the list is trimmed only if it has
                 // an entry, so an empty list is never indexed.
                 numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(-1);
-                if (seriesResistorValues.Count > 0)
-                    seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
-                RefreshDisplay(seriesResistorValues.ToArray());
+                if (parallelResistorValues.Count > 0)
+                    parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
+                RefreshDisplay(parallelResistorValues.ToArray());
             }
             void RefreshDisplay(decimal[] values)
             {
@@ -1987,7 +1987,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 result.SetTexts($"R_{{p}} = {FormatValue(equivalent)}\\,\\Omega");
             }
         }
-        void SetupForParallelResistor()
+        void SetupForSeriesResistor()
         {
             List<UIButtons> UIButtons = GetCurrentSectionUIButtons(2);
             List<UIInputFields> UIInputFields = GetCurrentSectionUIInputFields(1);
@@ -2002,33 +2002,33 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             UITMPTextGUIs calculations = UITMPTextGUIs[1];
             UITMPTextGUIs result = UITMPTextGUIs[2];
 
-            float numberOfCapacitors = parallelResistorValues.Count;
+            float numberOfCapacitors = seriesResistorValues.Count;
             addFarad.SetTitle("Add Resistance");
             addButton.SetButtonText("Add");
             removeButton.SetButtonText("Remove");
             addButton.GetButton().onClick.AddListener(AddCapacitor);
             removeButton.GetButton().onClick.AddListener(RemoveCapacitor);
-            RefreshDisplay(parallelResistorValues.ToArray());
+            RefreshDisplay(seriesResistorValues.ToArray());
             void AddCapacitor()
             {
                 string input = addFarad.GetInputField().text;
                 decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
-                parallelResistorValues.Add(val);
+                seriesResistorValues.Add(val);
 
-                if (parallelResistorValues.Count != numberOfCapacitors)
+                if (seriesResistorValues.Count != numberOfCapacitors)
                 {
-                    parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
+                    seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
                     return;
                 }
-                RefreshDisplay(parallelResistorValues.ToArray());
+                RefreshDisplay(seriesResistorValues.ToArray());
             }
             void RemoveCapacitor()
             {
                 numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(-1);
-                if (parallelResistorValues.Count > 0)
-                    parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
-                RefreshDisplay(parallelResistorValues.ToArray());
+                if (seriesResistorValues.Count > 0)
+                    seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
+                RefreshDisplay(seriesResistorValues.ToArray());
             }
             void RefreshDisplay(decimal[] values)
             {
