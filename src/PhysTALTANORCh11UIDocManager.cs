@@ -1900,7 +1900,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             List<UIButtons> UIButtons = GetCurrentSectionUIButtons(2);
             List<UITMPTextGUIs> UITMPTextGUIs = GetCurrentSectionInfoUITextFields(3);
 
-            UIInputFields addFarad = UIInputFields[0];
+            UIInputFields resistanceInput = UIInputFields[0];
 
             UIButtons addButton = UIButtons[0];
             UIButtons removeButton = UIButtons[1];
@@ -1911,37 +1911,37 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
             // The count is seeded from the list and then replaced by the controller's own count on
             // every add or remove.
-            float numberOfCapacitors = parallelResistorValues.Count;
-            addFarad.SetTitle("Add Resistor");
+            float numberOfResistors = parallelResistorValues.Count;
+            resistanceInput.SetTitle("Add Resistor");
             addButton.SetButtonText("Add");
             removeButton.SetButtonText("Remove");
-            addButton.GetButton().onClick.AddListener(AddCapacitor);
-            removeButton.GetButton().onClick.AddListener(RemoveCapacitor);
+            addButton.GetButton().onClick.AddListener(AddResistor);
+            removeButton.GetButton().onClick.AddListener(RemoveResistor);
             RefreshDisplay(parallelResistorValues.ToArray());
-            void AddCapacitor()
+            void AddResistor()
             {
-                string input = addFarad.GetInputField().text;
+                string input = resistanceInput.GetInputField().text;
                 // An empty field adds a 0 Ω entry. Convert.ToDecimal parses with the current
                 // culture and throws on text it cannot parse, before the model is changed.
                 decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
                 // The controller returns its new count. When that count does not match the list
                 // after the new value is added, the value is dropped, so the list and the model
                 // always hold the same number of resistors.
-                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
+                numberOfResistors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(1);
                 parallelResistorValues.Add(val);
 
-                if (parallelResistorValues.Count != numberOfCapacitors)
+                if (parallelResistorValues.Count != numberOfResistors)
                 {
                     parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
                     return;
                 }
                 RefreshDisplay(parallelResistorValues.ToArray());
             }
-            void RemoveCapacitor()
+            void RemoveResistor()
             {
                 // The model is asked to remove one first, and the list is trimmed only if it has
                 // an entry, so an empty list is never indexed.
-                numberOfCapacitors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(-1);
+                numberOfResistors = sec10CombinationofResistorsController.ParallelConnectionsOfResistors.AddDiscardCapacitors(-1);
                 if (parallelResistorValues.Count > 0)
                     parallelResistorValues.RemoveAt(parallelResistorValues.Count - 1);
                 RefreshDisplay(parallelResistorValues.ToArray());
@@ -1996,36 +1996,36 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             UIButtons addButton = UIButtons[0];
             UIButtons removeButton = UIButtons[1];
 
-            UIInputFields addFarad = UIInputFields[0];
+            UIInputFields resistanceInput = UIInputFields[0];
 
             UITMPTextGUIs formula = UITMPTextGUIs[0];
             UITMPTextGUIs calculations = UITMPTextGUIs[1];
             UITMPTextGUIs result = UITMPTextGUIs[2];
 
-            float numberOfCapacitors = seriesResistorValues.Count;
-            addFarad.SetTitle("Add Resistance");
+            float numberOfResistors = seriesResistorValues.Count;
+            resistanceInput.SetTitle("Add Resistance");
             addButton.SetButtonText("Add");
             removeButton.SetButtonText("Remove");
-            addButton.GetButton().onClick.AddListener(AddCapacitor);
-            removeButton.GetButton().onClick.AddListener(RemoveCapacitor);
+            addButton.GetButton().onClick.AddListener(AddResistor);
+            removeButton.GetButton().onClick.AddListener(RemoveResistor);
             RefreshDisplay(seriesResistorValues.ToArray());
-            void AddCapacitor()
+            void AddResistor()
             {
-                string input = addFarad.GetInputField().text;
+                string input = resistanceInput.GetInputField().text;
                 decimal val = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
-                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
+                numberOfResistors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(1);
                 seriesResistorValues.Add(val);
 
-                if (seriesResistorValues.Count != numberOfCapacitors)
+                if (seriesResistorValues.Count != numberOfResistors)
                 {
                     seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
                     return;
                 }
                 RefreshDisplay(seriesResistorValues.ToArray());
             }
-            void RemoveCapacitor()
+            void RemoveResistor()
             {
-                numberOfCapacitors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(-1);
+                numberOfResistors = sec10CombinationofResistorsController.SeriesConnectionsOfResistors.AddDiscardCapacitors(-1);
                 if (seriesResistorValues.Count > 0)
                     seriesResistorValues.RemoveAt(seriesResistorValues.Count - 1);
                 RefreshDisplay(seriesResistorValues.ToArray());
@@ -2079,21 +2079,21 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             UIButtons removeButtonSeries = UIButtons[2];
             UIButtons removeButtonParallel = UIButtons[3];
 
-            UIInputFields addFarad = UIInputFields[0];
+            UIInputFields resistanceInput = UIInputFields[0];
 
 
             UITMPTextGUIs formula = UITMPTextGUIs[0];
             UITMPTextGUIs calculation = UITMPTextGUIs[1];
             UITMPTextGUIs result = UITMPTextGUIs[2];
 
-            addFarad.SetTitle("Add Resistance");
+            resistanceInput.SetTitle("Add Resistance");
             addButtonSeries.SetButtonText("Add Series");
             addButtonParallel.SetButtonText("Add Parallel");
             removeButtonSeries.SetButtonText("Remove Series");
             removeButtonParallel.SetButtonText("Remove Parallel");
 
-            float numberOfCapacitorsSeries = combinedSeriesResistorValues.Count;
-            float numberOfCapacitorsParallel = combinedParallelResistorValues.Count;
+            float numberOfResistorsSeries = combinedSeriesResistorValues.Count;
+            float numberOfResistorsParallel = combinedParallelResistorValues.Count;
             decimal currentEquivalent = 0;
 
             addButtonSeries.GetButton().onClick.AddListener(AddSeries);
@@ -2110,12 +2110,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedSeriesResistorValues.Count >= 3)
                     return;
 
-                string input = addFarad.GetInputField().text;
+                string input = resistanceInput.GetInputField().text;
                 decimal value = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
 
                 // The bool picks the branch in the combined model: true for series, false for
                 // parallel.
-                numberOfCapacitorsSeries = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, true);
+                numberOfResistorsSeries = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, true);
                 combinedSeriesResistorValues.Add(value);
 
                 RefreshDisplay();
@@ -2127,7 +2127,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedSeriesResistorValues.Count <= 0)
                     return;
 
-                numberOfCapacitorsSeries = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(-1, true);
+                numberOfResistorsSeries = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(-1, true);
 
                 combinedSeriesResistorValues.RemoveAt(combinedSeriesResistorValues.Count - 1);
                 RefreshDisplay();
@@ -2137,10 +2137,10 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedParallelResistorValues.Count >= 3)
                     return;
 
-                string input = addFarad.GetInputField().text;
+                string input = resistanceInput.GetInputField().text;
                 decimal value = string.IsNullOrEmpty(input) ? 0 : System.Convert.ToDecimal(input);
 
-                numberOfCapacitorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, false);
+                numberOfResistorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(1, false);
                 combinedParallelResistorValues.Add(value);
 
                 RefreshDisplay();
@@ -2150,7 +2150,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                 if (combinedParallelResistorValues.Count <= 0)
                     return;
 
-                numberOfCapacitorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(-1, false);
+                numberOfResistorsParallel = sec10CombinationofResistorsController.ParallelSeriesCombinationResistorController.AddDiscardCapacitors(-1, false);
                 combinedParallelResistorValues.RemoveAt(combinedParallelResistorValues.Count - 1);
                 RefreshDisplay();
             }
@@ -2196,8 +2196,8 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     parallelEquivalent = 1/parallelSum;
 
                 // Total resistance = Series + Parallel
-                decimal totalCapacitance = seriesSum + parallelEquivalent;
-                currentEquivalent = totalCapacitance;
+                decimal totalResistance = seriesSum + parallelEquivalent;
+                currentEquivalent = totalResistance;
 
                 // === Build formula text ===
                 string formulaStr = "";
@@ -2268,7 +2268,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
                 formula.SetTexts(formulaStr);
                 calculation.SetTexts(calcStr);
-                result.SetTexts($@"R_{{eq}} = {FormatValue(totalCapacitance)}\,\Omega");
+                result.SetTexts($@"R_{{eq}} = {FormatValue(totalResistance)}\,\Omega");
             }
         }
         // Resistor values are shown with three decimals, while the slider sections use two.
