@@ -333,11 +333,11 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
             CalculateAndSetValue();
         }
 
-        // Each case sends its inputs to the 3D controller and then computes the output. The
-        // variable is named outputResistance, but it holds A, r, L or ρ depending on the case.
+        // Each case sends its inputs to the 3D controller and then computes the output, which is
+        // R, A, r, L or ρ depending on the case.
         void CalculateAndSetValue()
         {
-            float outputResistance = 0f;
+            float output = 0f;
             string calculationText = "";
             string resultText = "";
 
@@ -357,7 +357,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     // R = ρ * l / A
                     float R = (xx * yy) / zz;
                     // Apply temperature effect or not
-                    outputResistance = sec1EffectofTemperatureonResistanceController.IsHeatActive()
+                    output = sec1EffectofTemperatureonResistanceController.IsHeatActive()
                         ? R * (1f + alpha)
                         : R;
 
@@ -370,7 +370,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                         calculationText += $"\r\n                                            R_T ={Format(R)}(1+{Format(alpha)})\r\n                                            \\,\\Omega";
                     }
 
-                    resultText = $"R = {Format(outputResistance)}\\,\\Omega";
+                    resultText = $"R = {Format(output)}\\,\\Omega";
 
                     break;
 
@@ -387,7 +387,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     float base_R = (aa * bb) / (Mathf.PI * cc * cc);
 
                     // Apply temperature effect or not
-                    outputResistance = sec1EffectofTemperatureonResistanceController.IsHeatActive()
+                    output = sec1EffectofTemperatureonResistanceController.IsHeatActive()
                         ? base_R * (1f + alpha)
                         : base_R;
 
@@ -400,7 +400,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                         calculationText += $"\r\n                                            R_T =  {Format(base_R)}(1+{Format(alpha)})\r\n                                            \\,\\Omega";
                     }
 
-                    resultText = $"R = {Format(outputResistance)}\\,\\Omega";
+                    resultText = $"R = {Format(output)}\\,\\Omega";
 
                     break;
 
@@ -413,11 +413,11 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec1EffectofTemperatureonResistanceController.SetCableLength(value2);
                     sec1EffectofTemperatureonResistanceController.SetResistance(value3);
                     // Area(A) = ρ * l / R
-                    outputResistance = (ww1 * ww2) / ww3;
+                    output = (ww1 * ww2) / ww3;
 
                     calculationText = $"A= \\frac{{{Format(ww1)} \\times {Format(ww2)}}}{{{Format(ww3)}}} \\,m^2";
 
-                    resultText = $"A = {Format(outputResistance)}\\,m^2";
+                    resultText = $"A = {Format(output)}\\,m^2";
 
                     break;
 
@@ -431,11 +431,11 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec1EffectofTemperatureonResistanceController.SetResistance(value3);
                     // A = π * r²
                     // => r = √(A/π) = √(ρ * l / (R × π))
-                    outputResistance = Mathf.Sqrt((uu1 * uu2) / (Mathf.PI * uu3));
+                    output = Mathf.Sqrt((uu1 * uu2) / (Mathf.PI * uu3));
 
                     calculationText = $"r= \\sqrt{{\\frac{{{Format(uu1)} \\times {Format(uu2)}}}{{\\pi \\times {Format(uu3)}}}}} \\,m";
 
-                    resultText = $"r = {Format(outputResistance)}\\,m";
+                    resultText = $"r = {Format(output)}\\,m";
 
                     break;
 
@@ -448,11 +448,11 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec1EffectofTemperatureonResistanceController.SetResistivity(value3);
 
                     // l = (R × A) / ρ
-                    outputResistance = (vv1 * vv2) / vv3;
+                    output = (vv1 * vv2) / vv3;
 
                     calculationText = $"L= \\frac{{{Format(vv1)} \\times {Format(vv2)}}}{{{Format(vv3)}}} \\,m";
 
-                    resultText = $"L = {Format(outputResistance)}\\,m";
+                    resultText = $"L = {Format(output)}\\,m";
 
                     break;
 
@@ -465,11 +465,11 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec1EffectofTemperatureonResistanceController.SetCableArea(value2);
                     sec1EffectofTemperatureonResistanceController.SetCableLength(value3);
                     // ρ = (R × A) / l
-                    outputResistance = (xxx * yyy) / zzz;
+                    output = (xxx * yyy) / zzz;
 
                     calculationText = $"\\rho= \\frac{{{Format(xxx)} \\times {Format(yyy)}}}{{{Format(zzz)}}} \\,\\Omega m";
 
-                    resultText = $"\\rho = {Format(outputResistance)}\\,\\Omega m";
+                    resultText = $"\\rho = {Format(output)}\\,\\Omega m";
 
                     break;
             }
@@ -856,7 +856,7 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
         void CalculateAndSetValue()
         {
-            float outputCurrent = 0f;
+            float output = 0f;
             string calculationText = "";
             string resultText = "";
 
@@ -872,12 +872,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
 
                     // Example: 600 C over 300 s gives I = 2 A. The time slider's minimum of 0.1 s
                     // keeps the divisor above zero.
-                    outputCurrent = xx / yy;
+                    output = xx / yy;
 
                     // --- Latex Display ---
                     calculationText = $"I= \\frac{{{Format(xx)}}}{{{Format(yy)}}} \\,A";
 
-                    resultText = $"I = {Format(outputCurrent)}\\,A";
+                    resultText = $"I = {Format(output)}\\,A";
 
                     break;
 
@@ -889,12 +889,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec3ElectricCurrentController.SetTimeOfAnimationPlay(aaa2);
 
                     // Example: 2 A for 60 s gives Q = 120 C.
-                    outputCurrent = aaa1 * aaa2;
+                    output = aaa1 * aaa2;
 
                     // --- Latex Display ---
                     calculationText = $"Q= {Format(aaa1)} \\times {Format(aaa2)}\\,C";
 
-                    resultText = $"Q = {Format(outputCurrent)}\\,C";
+                    resultText = $"Q = {Format(output)}\\,C";
 
                     break;
 
@@ -905,12 +905,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     sec3ElectricCurrentController.SetCharge(bbb1);
                     sec3ElectricCurrentController.SetCurrentFlow(bbb2);
 
-                    outputCurrent = bbb1 / bbb2;
+                    output = bbb1 / bbb2;
 
                     // --- Latex Display ---
                     calculationText = $"t= \\frac{{{Format(bbb1)}}}{{{Format(bbb2)}}} \\,s";
 
-                    resultText = $"t = {Format(outputCurrent)}\\,s";
+                    resultText = $"t = {Format(output)}\\,s";
 
                     break;
                 case ElectricCurrent.Charge_Electron:
@@ -919,12 +919,12 @@ public class PhysTALTANORCh11UIDocManager : PhysSSCHSCChapterManager
                     float ccc1 = value1 * 1e20f;
                     // Example: 50 on the slider means 5e21 electrons, so Q = 1.6e-19 × 5e21 = 800
                     // C.
-                    outputCurrent = electronCharge * ccc1;
+                    output = electronCharge * ccc1;
 
                     // --- Latex Display ---
                     calculationText = $"Q= ({FormatScientific(electronCharge)}) \\times ({Format(value1)}\\times 10^{{20}})\\,C";
 
-                    resultText = $"Q = {Format(outputCurrent)}\\,C";
+                    resultText = $"Q = {Format(output)}\\,C";
 
                     break;
             }
