@@ -269,11 +269,6 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         angleSlider.SetSliderMinMaxValueNumType(0f, 180f, false);
         angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
 
-        float chargeVal = GetSliderValue(chargeSlider);
-        float velocityVal = GetSliderValue(velocitySlider);
-        float magneticFieldVal = GetSliderValue(chargeSlider);
-        float angleVal = GetSliderValue(velocitySlider);
-
         chargeSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
             // SetValues takes nullable positional arguments: charge, velocity, field, angle. Each
@@ -523,11 +518,6 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
 
         angleSlider.SetSliderMinMaxValueNumType(0f, 180f, false);
         angleSlider.SetSliderTexts(angleText, $"{GetSliderValue(angleSlider):0.0}°");
-
-        float chargeVal = GetSliderValue(chargeSlider);
-        float velocityVal = GetSliderValue(velocitySlider);
-        float magneticFieldVal = GetSliderValue(chargeSlider);
-        float angleVal = GetSliderValue(velocitySlider);
 
         chargeSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
@@ -821,13 +811,6 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
 
         mfSlider.SetSliderMinMaxValueNumType(20f, 100f, false);
         mfSlider.SetSliderTexts(magneticFieldText, $"{GetSliderValue(mfSlider):0.0} μT");
-
-        float latitdeVal = GetSliderValue(latitdeSlider);
-        float longitudeVal = GetSliderValue(longitudeSlider);
-        float declinationVal = GetSliderValue(declinationSlider);
-
-        float inclinationVal = GetSliderValue(inclinationSlider);
-        float mfVal = GetSliderValue(mfSlider);
 
         (float h, float z, float b) results = sec16ElementsOfEarthsMagneticFieldController.EarthMagneticFieldOnSphere.SetSliderValues(GetSliderValue(latitdeSlider));
         UpdateText();
