@@ -634,20 +634,15 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         magneticFieldSlider.SetSliderMinMaxValueNumType(0f, 10f, false);
         magneticFieldSlider.SetSliderTexts(radiusText, $"{GetSliderValue(magneticFieldSlider):0.0} r(m) ");
 
-        float currentVal = GetSliderValue(currentFlowSlider);
-        float radiusVal = GetSliderValue(magneticFieldSlider);
-
         currentFlowSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            // The captured locals are updated by assignment, but nothing in this section reads
-            // them back.
-            sec10TorqueonSmallCurrentLoopinMFController.SetCurrentFlow(currentVal = GetSliderValue(currentFlowSlider));
+            sec10TorqueonSmallCurrentLoopinMFController.SetCurrentFlow(GetSliderValue(currentFlowSlider));
             currentFlowSlider.SetSliderTexts(currentText, $"{GetSliderValue(currentFlowSlider):0.0} I(A)");
         });
 
         magneticFieldSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            sec10TorqueonSmallCurrentLoopinMFController.SetMagneticFieldStrength(radiusVal = GetSliderValue(magneticFieldSlider));
+            sec10TorqueonSmallCurrentLoopinMFController.SetMagneticFieldStrength(GetSliderValue(magneticFieldSlider));
             magneticFieldSlider.SetSliderTexts(radiusText, $"{GetSliderValue(magneticFieldSlider):0.0} r(m) ");
         });
 
@@ -677,18 +672,15 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         radiusSlider.SetSliderMinMaxValueNumType(0f, 10f, false);
         radiusSlider.SetSliderTexts(radiusText, $"{GetSliderValue(radiusSlider):0.0} r(m) ");
 
-        float currentVal = GetSliderValue(currentFlowSlider);
-        float radiusVal = GetSliderValue(radiusSlider);
-
         currentFlowSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            sec11MagneticFieldOrbitalMotionElectronController.SetElectronSpeed(currentVal = GetSliderValue(currentFlowSlider));
+            sec11MagneticFieldOrbitalMotionElectronController.SetElectronSpeed(GetSliderValue(currentFlowSlider));
             currentFlowSlider.SetSliderTexts(currentText, $"{GetSliderValue(currentFlowSlider):0.0} I(A)");
         });
 
         radiusSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            sec11MagneticFieldOrbitalMotionElectronController.SetMagneticpointCalculationPoint(radiusVal = GetSliderValue(radiusSlider));
+            sec11MagneticFieldOrbitalMotionElectronController.SetMagneticpointCalculationPoint(GetSliderValue(radiusSlider));
             radiusSlider.SetSliderTexts(radiusText, $"{GetSliderValue(radiusSlider):0.0} r(m) ");
         });
 
@@ -717,18 +709,15 @@ public class PhysHSCPart2Ch4UIDocManager : PhysSSCHSCChapterManager
         radiusSlider.SetSliderMinMaxValueNumType(0f, 10f, false);
         radiusSlider.SetSliderTexts(radiusText, $"{GetSliderValue(radiusSlider):0.0} r(m) ");
 
-        float currentVal = GetSliderValue(currentFlowSlider);
-        float radiusVal = GetSliderValue(radiusSlider);
-
         currentFlowSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            sec12ElectronSpinandMagneticFieldController.SetElectronSpeed(currentVal = GetSliderValue(currentFlowSlider));
+            sec12ElectronSpinandMagneticFieldController.SetElectronSpeed(GetSliderValue(currentFlowSlider));
             currentFlowSlider.SetSliderTexts(currentText, $"{GetSliderValue(currentFlowSlider):0.0} I(A)");
         });
 
         radiusSlider.GetSlider().onValueChanged.AddListener((a) =>
         {
-            sec12ElectronSpinandMagneticFieldController.SetMagneticpointCalculationPoint(radiusVal = GetSliderValue(radiusSlider));
+            sec12ElectronSpinandMagneticFieldController.SetMagneticpointCalculationPoint(GetSliderValue(radiusSlider));
             radiusSlider.SetSliderTexts(radiusText, $"{GetSliderValue(radiusSlider):0.0} r(m) ");
         });
 
