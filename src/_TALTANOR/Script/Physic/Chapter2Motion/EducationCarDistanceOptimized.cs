@@ -20,7 +20,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
         public PhysicsProperty propS;
         public PhysicsProperty propT;
 
-        // --- BƯỚC 1: Khởi tạo giá trị ban đầu ---
+        // --- Khởi tạo giá trị ban đầu ---
         protected override void InitializeProperties()
         {
             // Khởi tạo u: Default 10, Range 0-50
@@ -36,7 +36,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propT.Initialize(10f, 0f, 30f, (val) => val_t = val);
         }
 
-        // --- BƯỚC 2: Reset giá trị mặc định ---
+        // --- Reset giá trị mặc định ---
         protected override void ResetDefaults()
         {
             // Reset biến back-end
@@ -57,7 +57,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propT.ResetTo(10f);
         }
 
-        // --- BƯỚC 3: Thiết lập Mode UI (Input phụ thuộc vào Mode) ---
+        // --- Thiết lập Mode UI (Input phụ thuộc vào Mode) ---
         protected override void SetupUIForMode(int mode)
         {
             // Bật tất cả trước
@@ -101,7 +101,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             }
         }
 
-        // --- BƯỚC 4: Đăng ký các Solvers (Thuật toán giải) ---
+        // --- Đăng ký các Solvers (Thuật toán giải) ---
         protected override void RegisterSolvers()
         {
             // Mode 0: Giải tìm Quãng đường S

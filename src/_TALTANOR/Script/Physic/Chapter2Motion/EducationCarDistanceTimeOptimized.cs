@@ -15,7 +15,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
         public PhysicsProperty propA; // Var Gia_toc
         public PhysicsProperty propT; // Var Thoi_gian
 
-        // --- STEP 1: Initial Values  ---
+        // --- Initial Values ---
         protected override void InitializeProperties()
         {
             // Init s: Default 0, Range 0-500
@@ -31,7 +31,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propT.Initialize(5f, 0f, 30f, (val) => val_t = val);
         }
 
-        // --- STEP 2: Reset Default Behaviors ---
+        // --- Reset Default Behaviors ---
         protected override void ResetDefaults()
         {
             // 1. Reset BackEnd
@@ -51,7 +51,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propT.ResetTo(5);
         }
 
-        // --- STEP 3: Setup UI interaction according to Mode ---
+        // --- Setup UI interaction according to Mode ---
         protected override void SetupUIForMode(int mode)
         {
             // enable all first 
@@ -91,7 +91,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             }
         }
 
-        // --- STEP 4: Register Solvers---
+        // --- Register Solvers ---
         protected override void RegisterSolvers()
         {
             // Default Mode 0: Find Distance S

@@ -16,7 +16,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
         public PhysicsProperty propA;
         public PhysicsProperty propS;
 
-        // --- STEP 1: Initial Values  ---
+        // --- Initial Values ---
         protected override void InitializeProperties()
         {
             // init u: Default 20, Range 0-50
@@ -33,7 +33,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propS.Initialize(75f, 0f, 500f, (val) => val_s = val);
         }
 
-        // --- STEP 2: Reset Default Behaviors ---
+        // --- Reset Default Behaviors ---
         protected override void ResetDefaults()
         {
             // 1. Reset BackEnd
@@ -51,7 +51,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             propS.ResetTo(75);
         }
 
-        // --- STEP 3: Setup UI interaction according to Mode ---
+        // --- Setup UI interaction according to Mode ---
         protected override void SetupUIForMode(int mode)
         {
             // enable all first 
@@ -89,7 +89,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion
             }
         }
 
-        // --- STEP 4: Register Solvers ---
+        // --- Register Solvers ---
         protected override void RegisterSolvers()
         {
             // Mode 0: Solve final speed (v)
