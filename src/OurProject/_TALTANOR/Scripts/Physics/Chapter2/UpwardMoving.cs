@@ -397,7 +397,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     float currentH = (u * t) - (4.9f * t * t);
                     // Recomputes h through the v² route as a second check. It should equal
                     // currentH apart from float rounding.
-                    float finalV2 = (u * u - finalV * finalV) / (2 * 9.8f);
+                    float finalV2 = (u * u - finalV * finalV) / (2 * G);
                     // 1. v = u - gt
                     vEquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{v = u - gt}} \\\quad \Rightarrow \; v = {u.ToString("F1")} - {G.ToString("F1")} \times {t.ToString("F2")}";
@@ -421,7 +421,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     // คำนวณ t, h สำหรับสมการ
                     float currentT = (u - v) / G;
                     float currentH = (u * currentT) - (4.9f * currentT * currentT);
-                    float v2 = (u * u - v * v) / (2 * 9.8f);
+                    float v2 = (u * u - v * v) / (2 * G);
                     // 1. t = (u - v) / g
                     vEquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{t = \frac{{u - v}}{{g}}}} \\\quad \Rightarrow \; t = \frac{{{u.ToString("F1")} - {v.ToString("F1")}}}{{{G.ToString("F1")}}}";
