@@ -260,11 +260,11 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                 {
                     // u² = v² + 2gh with 2g written as 19.6. If v² + 19.6h is negative, Mathf.Sqrt
                     // returns NaN, and that NaN carries into _t and the UI.
-                    float value = _v * _v + 19.6f * _h;
+                    float uSquared = _v * _v + 19.6f * _h;
 
                     // Only the positive root is taken, so the launch speed found here is never
                     // negative. Example: v=0, h=122.5 gives u = √2401 = 49 m/s.
-                    _u = Mathf.Sqrt(value);
+                    _u = Mathf.Sqrt(uSquared);
 
                     _t = (_u - _v) / G;
                     SetInputAndSlider(inputU, sliderU, _u);
@@ -397,7 +397,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     float currentH = (u * t) - (4.9f * t * t);
                     // Recomputes h through the v² route as a second check. It should equal
                     // currentH apart from float rounding.
-                    float finalV2 = (u * u - finalV * finalV) / (2 * G);
+                    float hFromVSquared = (u * u - finalV * finalV) / (2 * G);
                     // 1. v = u - gt
                     vEquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{v = u - gt}} \\\quad \Rightarrow \; v = {u.ToString("F1")} - {G.ToString("F1")} \times {t.ToString("F2")}";
@@ -412,7 +412,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     // 3. h = (u^2 - v^2) / 2g
                     v2EquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{h = \frac{{u^2 - v^2}}{{2g}}}} \\\quad \Rightarrow \; h = \frac{{{u.ToString("F1")}^2 - {finalV.ToString("F2")}^2}}{{2 \times {G.ToString("F1")}}}";
-                    v2ResultTxt.text = $@"\quad \Rightarrow \; h = {finalV2.ToString("F2")}\ \text{{m}}";
+                    v2ResultTxt.text = $@"\quad \Rightarrow \; h = {hFromVSquared.ToString("F2")}\ \text{{m}}";
                     break;
                 }
 
@@ -421,7 +421,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     // คำนวณ t, h สำหรับสมการ
                     float currentT = (u - v) / G;
                     float currentH = (u * currentT) - (4.9f * currentT * currentT);
-                    float v2 = (u * u - v * v) / (2 * G);
+                    float hFromVSquared = (u * u - v * v) / (2 * G);
                     // 1. t = (u - v) / g
                     vEquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{t = \frac{{u - v}}{{g}}}} \\\quad \Rightarrow \; t = \frac{{{u.ToString("F1")} - {v.ToString("F1")}}}{{{G.ToString("F1")}}}";
@@ -436,7 +436,7 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
                     // 3. h = (u^2 - v^2) / 2g
                     v2EquationExplanationTxt.text =
                         $@"\quad \Rightarrow \; \mathbf{{h = \frac{{u^2 - v^2}}{{2g}}}} \\\quad \Rightarrow \; h = \frac{{{u.ToString("F1")}^2 - {v.ToString("F1")}^2}}{{2 \times {G.ToString("F1")}}}";
-                    v2ResultTxt.text = $@"\quad \Rightarrow \; h = {v2.ToString("F2")}\ \text{{m}}";
+                    v2ResultTxt.text = $@"\quad \Rightarrow \; h = {hFromVSquared.ToString("F2")}\ \text{{m}}";
                     break;
                 }
 
