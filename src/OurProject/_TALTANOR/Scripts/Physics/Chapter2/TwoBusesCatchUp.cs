@@ -170,18 +170,18 @@ namespace OurProject._TALTANOR.Scripts.Physics.Chapter2
             if (float.TryParse(bus2InputA.text, out float typedA2)) _a2 = typedA2;
 
             // ---- Equation 1: 2(u2 - u1) / (a1 - a2) ----
-            float tLand   = _a1 - _a2;
+            float tDenom  = _a1 - _a2;
             float tNum    = _u2 - _u1;
 
             // Both guards are needed for a positive meeting time: a zero denominator would divide
             // by zero, and a negative ratio would put the meeting in the past. On failure the
             // previous solution and animation state are left untouched.
-            if (tLand <= 0f) { if (catchUpLabel) catchUpLabel.text = "Bus 1 acceleration must be > Bus 2"; return; }
+            if (tDenom <= 0f) { if (catchUpLabel) catchUpLabel.text = "Bus 1 acceleration must be > Bus 2"; return; }
             if (tNum  <= 0f) { if (catchUpLabel) catchUpLabel.text = " Bus 2 initial velocity must be > Bus 1!"; return; }
             // Derived from u1 t + ½a1 t² = u2 t + ½a2 t², whose nonzero root is t = 2(u2 - u1)/(a1
             // - a2). With the defaults u1 = 5, a1 = 3, u2 = 10, a2 = 2 this gives t = 2·5/1 = 10
             // s.
-            _catchTime = (2f * tNum) / tLand;
+            _catchTime = (2f * tNum) / tDenom;
 
             // ---- Equation 2: u1 t + 0.5 * a1 * t^2 ----
             _catchDist = _u1 * _catchTime + 0.5f * _a1 * _catchTime * _catchTime;
