@@ -105,7 +105,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion.DistanceAndTime
             // Number of dividing sections on the axis Y is 5.
             for (int i = 0; i <= 5; i++)
             {
-                float normalized = (float)i / 5f; // 0, 0.2, 0.4...
+                float normalized = i / 5f; // 0, 0.2, 0.4...
                 float yPos = normalized * _graphHeight;
                 // The distance axis always starts at 0. Example: _distMax = 150 gives labels of 0,
                 // 30, 60, 90, 120 and 150 m.
@@ -134,7 +134,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion.DistanceAndTime
             // Draw Time beneath and the vertical ticks. 
             for (int i = 0; i <= 5; i++)
             {
-                float normalized = (float)i / 5f;
+                float normalized = i / 5f;
                 float xPos = normalized * _graphWidth;
                 float timeVal = normalized * _timeMax;
 
