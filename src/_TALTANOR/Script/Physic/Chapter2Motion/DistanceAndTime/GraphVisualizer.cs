@@ -79,8 +79,7 @@ namespace _TALTANOR.Script.Physic.Chapter2Motion.DistanceAndTime
         {
             if (currentPoint == null) return;
 
-            Vector2 uiPos = CoordsToPosition(time, dist);
-            currentPoint.anchoredPosition = uiPos;
+            currentPoint.anchoredPosition = CoordsToPosition(time, dist);
         }
 
         private void DrawGridSystem()
