@@ -15,8 +15,6 @@ public class VectorTriangularCalculators : MonoBehaviour
         Vector2 sum = r1 + r2;
 
         // --- Calculate magnitude ---
-        float mag1 = r1.magnitude;
-        float mag2 = r2.magnitude;
         // With the defaults, the sum is (-2, 3), so magSum is √13 ≈ 3.61.
         float magSum = sum.magnitude;
 
